@@ -1,0 +1,29 @@
+using RSUnityToolkit;
+
+using UnityEngine;
+
+public class DepthInput : MyMonoBehaviour
+{
+    /// <summary>
+    /// Reads a static area value, shared by every instance.
+    /// </summary>
+    public BlopInput.BlopAreas CurrentBlop
+    {
+        get
+        {
+            return DepthStreamInput.myArea;
+        }
+    }
+
+    public override void StartMe()
+    {
+    }
+
+    public override void UpdateMe()
+    {
+    }
+
+    public override void RenderMe(float sizefactor)
+    {
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Implemented by objects that adjust themselves to a curve's crookedness.
+/// </summary>
+public interface ICurveAdaptable {
+
+	void AdaptToCurve(float crookedness);
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class ShowScreenshot : MyMonoBehaviour {
+
+	// Use this for initialization
+	public override void StartMe () {
+		// Keeps the original z scale, sets x so that x:z matches the screen's width:height, and
+		// forces y to 1. Example: 1920x1080 with z 1 gives x 1.778.
+		float orgZScale = base.gameObject.transform.localScale.z;
+		float orgXScale = base.gameObject.transform.localScale.x;
+		Texture2D t = Singleton<Screenshot>.Instance.ReturnScreenshot(false); 
+		base.gameObject.renderer.material.mainTexture = t;
+		float screenRatio = (float)Screen.height / (float)Screen.width;
+		float scaleFactor = (orgXScale * screenRatio) / orgZScale;
+		base.gameObject.transform.localScale = new Vector3(orgXScale / scaleFactor, 1, (orgXScale * screenRatio) / scaleFactor);
+	}
+	
+	public override void UpdateMe ()
+	{
+	}
+	
+	public override void RenderMe (float sizefactor)
+	{
+	}
+}
