@@ -1,6 +1,6 @@
 using UnityEngine;
 using RSUnityToolkit;
-using RSUnityToolkit.MCTTypes;
+using static RSUnityToolkit.MCTTypes;
 
 [EventTrigger.EventTriggerAtt]
 public class ActivateAction: BaseAction

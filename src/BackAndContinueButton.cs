@@ -100,7 +100,7 @@ public class BackAndContinueButton : MyMonoBehaviour
 		
 		
 			// instantiate character model and initialize it
-			CharacterModel characterModel = CharacterManager.Instance.GetCharacter(SelectCharacter.selectedCharacterIndex);
+			Character characterModel = CharacterManager.Instance.GetCharacter(SelectCharacter.selectedCharacterIndex);
 	
 			NGUITools.SetLayer(Character.Instance.gameObject, 0);
 			Character.Instance.StartMe();

@@ -44,7 +44,7 @@ public class DemoVideoState : GameState
 
             if (value)
             {
-                VideoController.DimVideo();
+                VideoController.DimVideo(true);
                 VideoController.Pause();
             }
             else

@@ -10,7 +10,10 @@ public class GameController : Singleton<GameController>
 
 	public enum ReleaseMode
 	{
-		Live, Test
+		Live, Test,
+		RELEASE_MODE = Live,
+		DEBUG = Test, Debug = Test, DEBUG_MODE = Test, DEBUB_MODE = Test, DEV = Test, DEVELOPMENT = Test, Develop = Test,
+		prototype = Test, ADMIN = Test, VR = Test, FAIR_PLAY = Test, Release = Test
 	}
 
     public enum States

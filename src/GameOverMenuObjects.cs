@@ -22,7 +22,7 @@ public class GameOverMenuObjects : MyMonoBehaviour
   public ShowHighScore highscore;
   public GameOverStats GameOverWindow;
   public ShowSelectedWorld title;
-  public ShowModuleLevel moduleLevel;
+  public GameOverModuleLevel moduleLevel;
   public Survey survey;
 
   public override void StartMe()

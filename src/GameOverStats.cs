@@ -34,7 +34,7 @@ public class GameOverStats : MyMonoBehaviour
     Singleton<SoundManager>.Instance.PlayStandardAudio(SoundManager.StandardSounds.CONGRATS_SIMPLE);
 
     // The shared GameOverState holds the run's results, and the countdown changes them in place.
-    gameoverState = Singleton<GameController>.Instance.states[(int)GameController.States.GAME_OVER] as GameOverState;
+    gameoverState = Singleton<GameController>.Instance.states[(int)GameController.States.GAMEOVER] as GameOverState;
     studsCount.text = gameoverState.studsRun.ToString();
     portalsCount.text = gameoverState.portalsRun.ToString();
 
@@ -77,13 +77,13 @@ public class GameOverStats : MyMonoBehaviour
     string teamString = string.Empty;
     if(characterUnlocked)
     {
-      if(gameoverState.portalsRun >= Singleton<BalancingController>.Instance.UnlockTeam.UnlockTeamPortalsCount[(int)CharacterType.Alien])
+      if(gameoverState.portalsRun >= Singleton<BalancingController>.Instance.UnlockTeam.UnlockTeamPortalsCount[(int)GameController.Worlds.Alien])
         return I2.Loc.ScriptLocalization.Get("ALIEN UNLOCK");
 
-      if(gameoverState.portalsRun >= Singleton<BalancingController>.Instance.UnlockTeam.UnlockTeamPortalsCount[(int)CharacterType.Robot])
+      if(gameoverState.portalsRun >= Singleton<BalancingController>.Instance.UnlockTeam.UnlockTeamPortalsCount[(int)GameController.Worlds.Robot])
         return I2.Loc.ScriptLocalization.Get("ROBOT UNLOCK");
 
-      if(gameoverState.portalsRun >= Singleton<BalancingController>.Instance.UnlockTeam.UnlockTeamPortalsCount[(int)CharacterType.Pirate])
+      if(gameoverState.portalsRun >= Singleton<BalancingController>.Instance.UnlockTeam.UnlockTeamPortalsCount[(int)GameController.Worlds.Pirate])
         return I2.Loc.ScriptLocalization.Get("PIRATE UNLOCK");
     }
     return teamString;

@@ -68,7 +68,7 @@ public class GrabStateMachine : StateMachineBase
 	}
 	
 	IEnumerator Checkforgrab_EnterState() {
-		tutorialText.text = parentState.localizedAssets.getLocalizedString(FirstInstruction_LocalizedAssets.StringKeys.GRAB);
+		tutorialText.text = parentState.localizedAssets.getLocalizedString((int)FirstInstruction_LocalizedAssets.StringKeys.GRAB);
 		yield return null;
 	}
 	
@@ -118,7 +118,7 @@ public class GrabStateMachine : StateMachineBase
 	/// After three seconds of GOODJOB text, hides both items and raises the completion flag.
 	/// </summary>
 	IEnumerator Grabcompleted_EnterState() {
-		tutorialText.text = parentState.localizedAssets.getLocalizedString(FirstInstruction_LocalizedAssets.StringKeys.GOODJOB);
+		tutorialText.text = parentState.localizedAssets.getLocalizedString((int)FirstInstruction_LocalizedAssets.StringKeys.GOODJOB);
 		yield return new WaitForSeconds(3.0f);
 		
 		tutorialGameObjectList["DropItem"].SetActive(false);

@@ -160,6 +160,11 @@ public class HovercraftModel : MyMonoBehaviour
         All, Left, Right, Front, Back, Top, Bottom
     }
 
+    public enum Sounds
+    {
+        HOVER = 0, CRASHDOWN = 1, EXPLOSION = 2, TUNNEL = 3, TUNNEL_END = 4, XP = 5, DEBUFF = 6, DOUBLE_STUDS = 7
+    }
+
     #endregion
 
     GameObject[] FxOfLostModules;

@@ -200,7 +200,7 @@ public class HovercraftStats : MyMonoBehaviour
 		{
 			if(GameTime.Paused)
 				return;
-			if(raceState.currentRaceType == RaceState.RaceTypes.LAP)
+			if(raceState.currentRaceType == RaceState.RaceTypes.RACE_GROUND)
 			{
 				//  Normal Laps
 				currentBoosterValue = CurrentConfigMaxBoosterValue();

@@ -18,7 +18,7 @@ public class NewBackToState : MyMonoBehaviour
   /// Static fields are shared by all instances of this button.
   /// </summary>
   public static bool useWhomholeOrNot = false;
-  public static GameController.States gotoState = GameController.States.MENU;
+  public static GameController.States gotoState = GameController.States.MAINMENU;
   public static int stateIndex = 0;
 
   public int buttonIndex;

@@ -131,7 +131,7 @@ public class NewCharacterSelectedInStore : ButtonProgress
 		yield return new WaitForEndOfFrame();
 			
 		// instantiate character model and initialize it
-		CharacterModel characterModel = CharacterManager.Instance.GetCharacter((GameController.Worlds)selectedIndex,GameController.Gender.Male);
+		Character characterModel = CharacterManager.Instance.GetCharacter((GameController.Worlds)selectedIndex,GameController.Gender.Male);
 		// Layer 0 moves the racer out of the UI layer so it renders outside NGUI.
 		NGUITools.SetLayer(Character.Instance.gameObject, 0);
 		Character.Instance.StartMe();

@@ -377,8 +377,8 @@ public class Obstacle : RaceTrackItem, ICurveAdaptable
 
         if(this.myType == ObstacleType.SIDEWAYS)
         {
-            if(this.sidewaysMoveFrom != RaceTrackItemSpawner.Lanes.NONE &&
-               this.sidewaysMoveTo != RaceTrackItemSpawner.Lanes.NONE)
+            if(this.sidewaysMoveFrom != RaceTrackItemSpawner.Lanes.___ &&
+               this.sidewaysMoveTo != RaceTrackItemSpawner.Lanes.___)
             {
 
                 offsetposition = new Vector3(0,0, Mathf.Lerp(

@@ -189,7 +189,7 @@ public class PitstopPause : MyMonoBehaviour {
 		// Set before entering the wormhole state, so the target is already in place when that
 		// state runs.
 		WormholeState.stateToGoTo = GameController.States.GAMEOVER;
-		GameController.Instance.GoToState(GameController.States.WORMHOLE, exiting:true);
+		GameController.Instance.GoToState(GameController.States.WORMHOLE, true);
     }
 
     public void ExitGameButton()

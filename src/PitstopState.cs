@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using HighlightingSystem;
 
 public class PitstopState : GameState
 {
@@ -31,7 +32,7 @@ public class PitstopState : GameState
 		foreach (GameObject prefab in statePrefabs) {
 			// In development mode the scene's existing ObjectManager is reused instead of
 			// instantiating the prefab, so the same object is added once per prefab entry.
-			if (Singleton<GameController>.Instance.developmentState != GameController.DevelopmentState.NONE) {
+			if (Singleton<GameController>.Instance.developmentState != GameController.States.OFF) {
 				stateObjects.Add(FindObjectOfType<ObjectManager>().gameObject);
 			} else {
 				stateObjects.Add ((GameObject)GameObject.Instantiate (prefab));
@@ -55,7 +56,7 @@ public class PitstopState : GameState
 		if (!Singleton<Hovercraft>.hasInstance) {
 			GameObject.Instantiate (hovercraftPrefab);
 
-			HovercraftModel model = Singleton<ModuleManager>.Instance.GetHovercraftModel(Singleton<GameController>.Instance.Homeworld);
+			HovercraftModel model = Singleton<ModuleManager>.Instance.GetHovercraftModel(PitstopState.developmentWorld);
 			Singleton<ModuleManager>.Instance.GetHovercraftInstance();
 			Singleton<Hovercraft>.Instance.HoverCraftModelObj = model;
 			Singleton<Hovercraft>.Instance.StartMe();
@@ -69,7 +70,7 @@ public class PitstopState : GameState
 		Singleton<Hovercraft>.Instance.HoverCraftModelObj.ActivateModuleLostFX(0, FireSparkSmokeController.FxSystem.Smoke, false);
 		Singleton<Hovercraft>.Instance.HoverCraftModelObj.ActivateJetBeams(false);
 
-		if (Singleton<GameController>.Instance.developmentState != GameController.DevelopmentState.NONE) {
+		if (Singleton<GameController>.Instance.developmentState != GameController.States.OFF) {
             // Takes the first level-1 module of each type for the homeworld; an empty list from
             // GetModules throws here.
             Module moduleToAdd = Singleton<ModuleManager>.Instance.GetModules(Singleton<Hovercraft>.Instance.Homeworld,ModuleManager.ModuleType.Booster,ModuleManager.Levels.LEVEL_1)[0];

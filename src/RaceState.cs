@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using HovermodelSounds = HovercraftModel.Sounds;
 
 public class RaceState : GameState
 {

@@ -37,7 +37,7 @@ public class RaceTrackPosition : SmoothedGameObject {
 		CurrentRaceTrackPart = currentPoint.Parentpart;
 		this.Smoothing = 0.25f;
 
-		raceState = Singleton<GameController>.Instance.states[(int)EState.STATE_RACE] as RaceState;
+		raceState = Singleton<GameController>.Instance.states[(int)GameController.States.RACE] as RaceState;
 		
 
 	}

@@ -16,7 +16,7 @@ public class Ramp : RaceTrackItem {
 	private static RaceState GetRaceState{
 		get{
 			if(raceState == null)
-				raceState = Singleton<GameController>.Instance.states[(int)EState.STATE_RACE] as RaceState;
+				raceState = Singleton<GameController>.Instance.states[(int)GameController.States.RACE] as RaceState;
 
 			return raceState;
 		}
@@ -48,7 +48,7 @@ public class Ramp : RaceTrackItem {
 
 		// Only normal and booster races start a bonus phase, so a ramp hit during the bonus phase
 		// does nothing.
-		if (GetRaceState.currentRaceType == RaceState.RaceTypes.RACE_NORMAL || GetRaceState.currentRaceType == RaceState.RaceTypes.RACE_BOOSTER) {
+		if (GetRaceState.currentRaceType == RaceState.RaceTypes.RACE_GROUND || GetRaceState.currentRaceType == RaceState.RaceTypes.RACE_BOOSTER) {
 			RampTaken = true;
 			Singleton<SoundManager>.Instance.PlayAudio (rampSound);
 			GetRaceState.StartBonusTime ();

@@ -90,7 +90,7 @@ public class StageInStoreState : GameState
 			// Moves the shared hovercraft far away from the camera so it stays off this screen.
 			positionBehind.z -= 10000f;
 			positionBehind.x += 10000f;
-			Singleton<Hovercraft>.Instance.GoToPosition(positionBehind);
+			Singleton<Hovercraft>.Instance.GoToPosition(positionBehind, Singleton<Hovercraft>.Instance.transform.rotation);
 		}
     }
     

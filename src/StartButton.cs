@@ -50,7 +50,7 @@ public class StartButton : MyMonoBehaviour {
 		
 		if(LoadingState.FirstTimePlayer){
 
-			Singleton<SoundManager>.Instance.StopAudio(Singleton<SoundManager>.Instance.standardSoundsHolder, (int) SoundManager.StandardSounds.HOVERBOARD_START);
+			Singleton<SoundManager>.Instance.StopAudio(Singleton<SoundManager>.Instance.standardSoundsHolder, (int) SoundManager.StandardSounds.PLAYER_HOME_BG);
 		}
 
 		Singleton<SoundManager>.Instance.PlayStandardAudio(SoundManager.StandardSounds.FORWARD);

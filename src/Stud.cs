@@ -37,7 +37,7 @@ public class Stud : RaceTrackItem {
 	{
 		this.Type = ItemType.STUD;
 		pool = Singleton<RaceTrackItemPool>.Instance;
-		racestate = Singleton<GameController>.Instance.states[(int)EState.STATE_RACE] as RaceState;
+		racestate = Singleton<GameController>.Instance.states[(int)GameController.States.RACE] as RaceState;
 		myQuad = quads[0];
 	}
 	
@@ -118,7 +118,7 @@ public class Stud : RaceTrackItem {
 
 		if(other.tag=="Hovercraft"){
 
-			((RaceState)Singleton<GameController>.Instance.states[(int)EState.STATE_RACE]).GotCoin(myintvalue);
+			((RaceState)Singleton<GameController>.Instance.states[(int)GameController.States.RACE]).GotCoin(myintvalue);
 			if(myvalue == CoinValues.Blue){
 
 				sounds[1].Play();
@@ -140,7 +140,7 @@ public class Stud : RaceTrackItem {
 	public IEnumerator BoosterCollisionCollect(){
 		//Stud shows "up" then "goes up up and towards lower_right" and "shrinks disapears".
 		Myvalue = CoinValues.Blue;
-		((RaceState)Singleton<GameController>.Instance.states[(int)EState.STATE_RACE]).GotCoin(200);
+		((RaceState)Singleton<GameController>.Instance.states[(int)GameController.States.RACE]).GotCoin(200);
 		sounds[1].Play(); //studsound
 
 		isCollected = true;
@@ -196,7 +196,7 @@ public class Stud : RaceTrackItem {
 
 		// In a booster race the coin flies up toward 10 units above the camera anchor; otherwise
 		// it moves to the anchor itself.
-		if(((RaceState)Singleton<GameController>.Instance.states[(int)EState.STATE_RACE]).currentRaceType == RaceState.RaceTypes.RACE_BOOSTER)
+		if(((RaceState)Singleton<GameController>.Instance.states[(int)GameController.States.RACE]).currentRaceType == RaceState.RaceTypes.RACE_BOOSTER)
 		{
 			targetVector += Vector3.up*10f;
 		}

@@ -13,7 +13,7 @@ public class Studs : MyMonoBehaviour {
 
 		// Outside the release development state every start overwrites the slot's studs with
 		// 100000, discarding the saved value.
-		if (GameController.Instance.developmentState != GameController.DevelopmentState.Release) {
+		if (GameController.Instance.developmentState != GameController.States.OFF) {
 			SaverLoader.Instance.SelectedSlot.Studs = 100000;
 		}
 

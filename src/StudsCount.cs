@@ -9,7 +9,7 @@ public class StudsCount : MyMonoBehaviour {
 	{
 		// In any development state other than NONE, the slot's studs are set to 1000 before being
 		// shown.
-		if(Singleton<GameController>.Instance.developmentState!=GameController.DevelopmentState.NONE)
+		if(Singleton<GameController>.Instance.developmentState!=GameController.States.OFF)
 		{
             
 			Singleton<SaverLoader>.Instance.SelectedSlot.Studs=1000; 

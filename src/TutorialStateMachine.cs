@@ -53,20 +53,20 @@ public class TutorialStateMachine : StateMachineBase
 		character.SetBonusMode(true);
 		character.Tutorial();
 		
-		displayTexts.Add("RaiseRightHand", parentState.localizedAssets.getLocalizedString(FirstInstruction_LocalizedAssets.StringKeys.RAISERIGHTHAND));
-		displayTexts.Add("RaiseLeftHand", parentState.localizedAssets.getLocalizedString(FirstInstruction_LocalizedAssets.StringKeys.RAISELEFTHAND));
-		displayTexts.Add("RaiseHand", parentState.localizedAssets.getLocalizedString(FirstInstruction_LocalizedAssets.StringKeys.RAISEHAND));
-		displayTexts.Add("SelectItem", parentState.localizedAssets.getLocalizedString(FirstInstruction_LocalizedAssets.StringKeys.SELECTITEM));
-		displayTexts.Add("Nice", parentState.localizedAssets.getLocalizedString(FirstInstruction_LocalizedAssets.StringKeys.NICE));
-		displayTexts.Add("Alright", parentState.localizedAssets.getLocalizedString(FirstInstruction_LocalizedAssets.StringKeys.ALRIGHT));
-		displayTexts.Add("Reach", parentState.localizedAssets.getLocalizedString(FirstInstruction_LocalizedAssets.StringKeys.REACH));
-		displayTexts.Add("Great", parentState.localizedAssets.getLocalizedString(FirstInstruction_LocalizedAssets.StringKeys.GREAT));
-		displayTexts.Add("LeanRight", parentState.localizedAssets.getLocalizedString(FirstInstruction_LocalizedAssets.StringKeys.LEANRIGHT));
-		displayTexts.Add("LeanLeft", parentState.localizedAssets.getLocalizedString(FirstInstruction_LocalizedAssets.StringKeys.LEANLEFT));
-		displayTexts.Add("Awesome", parentState.localizedAssets.getLocalizedString(FirstInstruction_LocalizedAssets.StringKeys.AWESOME));
-		displayTexts.Add("Completed", parentState.localizedAssets.getLocalizedString(FirstInstruction_LocalizedAssets.StringKeys.COMPLETED));
-		displayTexts.Add("GoodJob", parentState.localizedAssets.getLocalizedString(FirstInstruction_LocalizedAssets.StringKeys.GOODJOB));
-		displayTexts.Add("Grab", parentState.localizedAssets.getLocalizedString(FirstInstruction_LocalizedAssets.StringKeys.GRAB));
+		displayTexts.Add("RaiseRightHand", parentState.localizedAssets.getLocalizedString((int)FirstInstruction_LocalizedAssets.StringKeys.RAISERIGHTHAND));
+		displayTexts.Add("RaiseLeftHand", parentState.localizedAssets.getLocalizedString((int)FirstInstruction_LocalizedAssets.StringKeys.RAISELEFTHAND));
+		displayTexts.Add("RaiseHand", parentState.localizedAssets.getLocalizedString((int)FirstInstruction_LocalizedAssets.StringKeys.RAISEHAND));
+		displayTexts.Add("SelectItem", parentState.localizedAssets.getLocalizedString((int)FirstInstruction_LocalizedAssets.StringKeys.SELECTITEM));
+		displayTexts.Add("Nice", parentState.localizedAssets.getLocalizedString((int)FirstInstruction_LocalizedAssets.StringKeys.NICE));
+		displayTexts.Add("Alright", parentState.localizedAssets.getLocalizedString((int)FirstInstruction_LocalizedAssets.StringKeys.ALRIGHT));
+		displayTexts.Add("Reach", parentState.localizedAssets.getLocalizedString((int)FirstInstruction_LocalizedAssets.StringKeys.REACH));
+		displayTexts.Add("Great", parentState.localizedAssets.getLocalizedString((int)FirstInstruction_LocalizedAssets.StringKeys.GREAT));
+		displayTexts.Add("LeanRight", parentState.localizedAssets.getLocalizedString((int)FirstInstruction_LocalizedAssets.StringKeys.LEANRIGHT));
+		displayTexts.Add("LeanLeft", parentState.localizedAssets.getLocalizedString((int)FirstInstruction_LocalizedAssets.StringKeys.LEANLEFT));
+		displayTexts.Add("Awesome", parentState.localizedAssets.getLocalizedString((int)FirstInstruction_LocalizedAssets.StringKeys.AWESOME));
+		displayTexts.Add("Completed", parentState.localizedAssets.getLocalizedString((int)FirstInstruction_LocalizedAssets.StringKeys.COMPLETED));
+		displayTexts.Add("GoodJob", parentState.localizedAssets.getLocalizedString((int)FirstInstruction_LocalizedAssets.StringKeys.GOODJOB));
+		displayTexts.Add("Grab", parentState.localizedAssets.getLocalizedString((int)FirstInstruction_LocalizedAssets.StringKeys.GRAB));
 		
 		// tutorialObjects must hold at least 14 entries in exactly this index order.
 		tutorialGameObjectList.Add("RightGreenHand", tutorialObjects[0]);

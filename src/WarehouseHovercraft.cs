@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Vectrosity;
+using HighlightingSystem;
 
 /// <summary>
 /// Drives the shared Hovercraft singleton on the warehouse and pit-stop screens. This object's
@@ -402,7 +403,7 @@ public class WarehouseHovercraft : MyMonoBehaviour {
         ScrollSprite tempClickedSprite = clickedScrollSprite.GetComponent<ScrollSprite>(); 
 	  
         // Only unlocked sprites can be selected; picking a locked one clears the selection.
-        if (tempClickedSprite.moduleStatus == ModuleManager.LockLightStatus.unlocked)
+        if (tempClickedSprite.moduleStatus == ModuleManager.ModuleStatus.BOUGHT)
         {
             currentSelectedScrollSprite = tempClickedSprite;
 

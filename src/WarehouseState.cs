@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using HighlightingSystem;
 
 /// <summary>
 /// Warehouse hub; readies the craft and pilot and leaves through the wormhole when the craft
@@ -38,7 +39,7 @@ public class WarehouseState : GameState
     {
       // Outside NONE, every prefab slot reuses the one ObjectManager already in the scene, so the
       // list may hold the same object several times.
-      if(Singleton<GameController>.Instance.developmentState != GameController.DevelopmentStates.NONE)
+      if(Singleton<GameController>.Instance.developmentState != GameController.States.OFF)
       {
         stateObjects.Add((GameObject)GameObject.FindObjectOfType<ObjectManager>().gameObject);
       }
@@ -81,7 +82,7 @@ public class WarehouseState : GameState
 
     // In development states the craft and pilot are set up at initialize as well as again in
     // RunImplementation.
-    if(Singleton<GameController>.Instance.developmentState != GameController.DevelopmentStates.NONE)
+    if(Singleton<GameController>.Instance.developmentState != GameController.States.OFF)
     {
       Debug.Log("Setting up character in development state");
       SetUpHovercraft();

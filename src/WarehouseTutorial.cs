@@ -69,7 +69,7 @@ public class WarehouseTutorial : MyMonoBehaviour {
 		switch (tutorialType) {
 		case GameController.States.WAREHOUSE:
 			// Outside release the warehouse tutorial runs even for returning players.
-			if (LoadingState.FirstTimePlayer || GameController.Instance.developmentState != GameController.DevelopmentState.Release) {
+			if (LoadingState.FirstTimePlayer || GameController.Instance.developmentState != GameController.States.OFF) {
 				tutorialInformation.informationText.text = ScriptLocalization.Get("MISSING MODULE") + "\n" + ScriptLocalization.Get("ADD MODULE");
 				StartTutorial = StartWarehouseTutorial;
 				StartCoroutine(DelayedStart(3f));

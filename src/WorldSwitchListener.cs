@@ -28,7 +28,7 @@ public class WorldSwitchListener : MyMonoBehaviour {
 		uiSprite = gameObject.GetComponent<UISprite>();
 		spriteNormal = uiSprite.spriteName;
 
-		if(Singleton<ModuleManager>.Instance.GetHovercraftStatus(world) == ModuleManager.ModuleStatus.BOUGHT){
+		if(Singleton<ModuleManager>.Instance.GetHovercraftStatus(world) == ModuleManager.HovercraftStatus.BOUGHT){
 
 			isWorldHovercraftBought = true;
 			uiSprite.color = Color.white;

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows the best run (portals) of the selected save slot on the end-of-race screen.
+/// </summary>
+public class ShowHighScore : MyMonoBehaviour
+{
+  public UILabel highscoreCount;
+  public UISprite highscoreImage;
+
+  public override void StartMe()
+  {
+    // A cleared slot has no HighScores; it shows 0.
+    HighScores highScores = Singleton<SaverLoader>.Instance.SelectedSlot.HighScores;
+    updateHighScore(highScores != null ? highScores.HighScore : 0);
+  }
+
+  public override void UpdateMe()
+  {
+  }
+
+  public override void RenderMe(float sizefactor)
+  {
+  }
+
+  public void updateHighScore(float score)
+  {
+    highscoreCount.text = ((int)score).ToString();
+  }
+}

@@ -1,0 +1,146 @@
+// Stand-in for the Unity engine (a whole engine: a plain stand-in): Component, Behaviour and MonoBehaviour,
+// with Unity's messages, coroutines and Invoke run by the frame loop in Engine.cs.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        [NonSerialized] internal GameObject go;
+        [NonSerialized] internal bool awoken;
+
+        public GameObject gameObject { get { return go; } }
+        public Transform transform { get { return go.transform; } }
+        public override string name { get { return go.name; } set { go.name = value; } }
+        public string tag { get { return go.tag; } set { go.tag = value; } }
+
+        public Component GetComponent(Type type) { return go.GetComponent(type); }
+        public T GetComponent<T>() { return go.GetComponent<T>(); }
+        public Component GetComponent(string type) { return go.GetComponent(type); }
+        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+        public Component[] GetComponents(Type type) { return go.GetComponents(type); }
+        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
+        public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
+        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
+        public Component[] GetComponentsInChildren(Type type) { return go.GetComponentsInChildren(type); }
+        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
+        public bool CompareTag(string tag) { return go.CompareTag(tag); }
+
+        public void SendMessage(string methodName) { go.SendMessage(methodName); }
+        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            go.BroadcastMessage(methodName, value, options);
+        }
+
+        // Unity 4 shortcuts
+        public Renderer renderer { get { return go.renderer; } }
+        public Collider collider { get { return go.collider; } }
+        public Rigidbody rigidbody { get { return go.rigidbody; } }
+        public Camera camera { get { return go.camera; } }
+        public Light light { get { return go.light; } }
+        public AudioSource audio { get { return go.audio; } }
+        public Animation animation { get { return go.animation; } }
+    }
+
+    public class Behaviour : Component
+    {
+        [SerializeField] bool m_Enabled = true;
+
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set
+            {
+                if (m_Enabled == value) return;
+                m_Enabled = value;
+                if (go != null && awoken && go.activeInHierarchy) Engine.Call(this, value ? "OnEnable" : "OnDisable");
+            }
+        }
+
+        public bool isActiveAndEnabled { get { return m_Enabled && go.activeInHierarchy; } }
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool isDone { get; internal set; }
+        public float progress { get { return isDone ? 1f : 0f; } }
+    }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour owner;
+        internal IEnumerator routine;
+        internal string methodName;
+        internal object waitingOn;
+        internal int yieldFrame;
+        internal float resumeTime;
+        internal bool done;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        [NonSerialized] internal bool started;
+
+        public bool useGUILayout = true;
+
+        public static void print(object message) { Debug.Log(message); }
+
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var m = Engine.FindMethod(GetType(), methodName);
+            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
+            return Engine.StartCoroutine(this, routine, methodName);
+        }
+
+        public void StopCoroutine(string methodName)
+        {
+            foreach (var c in Engine.coroutines.Where(c => c.owner == this && c.methodName == methodName)) c.done = true;
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            foreach (var c in Engine.coroutines.Where(c => c.owner == this && c.routine == routine)) c.done = true;
+        }
+
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
+
+        public void StopAllCoroutines()
+        {
+            foreach (var c in Engine.coroutines.Where(c => c.owner == this)) c.done = true;
+        }
+
+        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        {
+            Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, time = Time.time + time, repeat = repeatRate });
+        }
+
+        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
+
+        public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
+
+        public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.owner == this && i.method == methodName); }
+    }
+}

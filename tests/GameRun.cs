@@ -1,0 +1,31 @@
+// Starts the game as the player does, with its own data folder and no configuration server reachable, and
+// drives it with the player's commands.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class GameRun
+{
+    public readonly StringWriter Output = new StringWriter();
+    public readonly Player Player;
+    public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    public GameRun(GameController.ReleaseMode mode = GameController.ReleaseMode.Live, GameController.States developmentState = GameController.States.OFF)
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+        Environment.SetEnvironmentVariable("WWW_URL_MAP", "http://racing-config.example=http://127.0.0.1:9");
+        Player = new Player(Output);
+        Player.Start(mode, developmentState);
+    }
+
+    public GameController.States State { get { return Player.Controller.CurrentState; } }
+
+    public GameRun Do(params string[] commands)
+    {
+        foreach (var command in commands) Player.Execute(command);
+        return this;
+    }
+}
