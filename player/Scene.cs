@@ -56,7 +56,12 @@ public static class Scene
             c.screenShotPrefab = Prefab<Screenshot>("Screenshot");
             c.networkControllerPrefab = Prefab<NetworkController>("NetworkController");
             c.aspectRatioManagerPrefab = Prefab<AspectRatioManager>("AspectRatioManager");
-            c.operatorControlPrefab = Prefab<OperatorAdjustContol>("OperatorAdjustContol");
+            c.operatorControlPrefab = Prefab<OperatorAdjustContol>("OperatorAdjustContol", o =>
+            {
+                o.OperatorCamera = Make<Camera>("OperatorCamera", o.transform, cam => cam.enabled = false);
+                o.RSImage = Child(o.transform, "RSImage");
+                o.RSImage.SetActive(false);
+            });
             c.fadingBlack = Style();
         }));
         return controller;
@@ -234,7 +239,7 @@ public static class Scene
     static SoundsHolder Sounds(Transform parent, params string[] clips)
     {
         Func<SoundsHolder> build = () => Make<SoundsHolder>("Sounds", parent, h => h.sources = clips.Select(clip =>
-            Make<AudioSource>(clip, h.transform, s => { s.clip = Clip(clip); s.playOnAwake = false; s.loop = clip == "backgroundMusic"; })).ToArray());
+            Make<AudioSource>(clip, h.transform, s => { s.clip = Clip(clip); s.loop = clip == "backgroundMusic"; })).ToArray());
         return parent == null ? Engine.Prefab(build) : build();
     }
 

@@ -221,6 +221,9 @@ public class GameController : Singleton<GameController>
 	    aspectRatioManager = (AspectRatioManager)Instantiate(aspectRatioManagerPrefab);
 	    aspectRatioManager.StartMe();
 
+        operatorControl = (OperatorAdjustContol)Instantiate(operatorControlPrefab);
+        operatorControl.StartMe();
+
         LightManager = gameObject.AddComponent<LightControl>();
 
 		qualityManager = new GameObject("QualityManager", new Type[] { typeof(QualityManager) }).GetComponent<QualityManager>();
@@ -337,6 +340,7 @@ public class GameController : Singleton<GameController>
         characterManager.UpdateMe();
         worldController.UpdateMe();
         networkController.UpdateMe();
+        operatorControl.UpdateMe();
 
         if (cameraHelp && cameraHelp.gameObject.activeSelf)
 		{
@@ -375,6 +379,7 @@ public class GameController : Singleton<GameController>
 		}
 
         networkController.RenderMe(sizeFactor);
+        operatorControl.RenderMe(sizeFactor);
 
         var previousColor = GUI.color;
 		var oneColor = Color.white;

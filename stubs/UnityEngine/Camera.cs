@@ -12,7 +12,7 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
+        public float fieldOfView = 60f, nearClipPlane = 0.3f, orthographicSize = 5f, depth;
         public bool orthographic;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
         public int cullingMask = -1;
@@ -27,7 +27,6 @@ namespace UnityEngine
         }
 
         public static Camera current { get; internal set; }
-        public static Camera[] allCameras { get { return FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray(); } }
         public static void SetupCurrent(Camera cur) { current = cur; }
 
         public Rect pixelRect
@@ -48,7 +47,7 @@ namespace UnityEngine
             return new Vector3(0.5f + local.x / (2f * h * aspect), 0.5f + local.y / (2f * h), local.z);
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 position)
+        Vector3 ViewportToWorldPoint(Vector3 position)
         {
             float h = HalfHeight(position.z);
             var local = new Vector3((position.x - 0.5f) * 2f * h * aspect, (position.y - 0.5f) * 2f * h, position.z);

@@ -75,7 +75,7 @@ namespace UnityEngine
             for (var t = type; t != null && t != typeof(Object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly) continue;
+                    if (f.Attributes.HasFlag(FieldAttributes.NotSerialized) || f.IsInitOnly) continue;
                     bool engineType = t.Assembly == typeof(Object).Assembly;
                     bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField), false) || (engineType && !f.Name.Contains("k__BackingField"));
                     if (serialized) list.Add(f);

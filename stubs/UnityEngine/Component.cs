@@ -17,22 +17,14 @@ namespace UnityEngine
         public override string name { get { return go.name; } set { go.name = value; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
 
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(string type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return go.GetComponents(type); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
         public Component[] GetComponentsInChildren(Type type) { return go.GetComponentsInChildren(type); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public bool CompareTag(string tag) { return go.CompareTag(tag); }
 
         public void SendMessage(string methodName) { go.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
         public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             go.BroadcastMessage(methodName, value, options);
@@ -43,9 +35,7 @@ namespace UnityEngine
         public Collider collider { get { return go.collider; } }
         public Rigidbody rigidbody { get { return go.rigidbody; } }
         public Camera camera { get { return go.camera; } }
-        public Light light { get { return go.light; } }
         public AudioSource audio { get { return go.audio; } }
-        public Animation animation { get { return go.animation; } }
     }
 
     public class Behaviour : Component
@@ -63,7 +53,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return m_Enabled && go.activeInHierarchy; } }
     }
 
     public class YieldInstruction { }
@@ -79,7 +68,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -123,7 +111,6 @@ namespace UnityEngine
             foreach (var c in Engine.coroutines.Where(c => c.owner == this && c.routine == routine)) c.done = true;
         }
 
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 
         public void StopAllCoroutines()
         {
@@ -137,10 +124,7 @@ namespace UnityEngine
             Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, time = Time.time + time, repeat = repeatRate });
         }
 
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
 
-        public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
 
-        public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.owner == this && i.method == methodName); }
     }
 }

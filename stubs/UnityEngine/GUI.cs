@@ -19,21 +19,10 @@ namespace UnityEngine
     public class GUIStyle
     {
         public string name = "";
-        public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState();
+        public GUIStyleState normal = new GUIStyleState();
         public int fontSize;
         public FontStyle fontStyle;
         public TextAnchor alignment;
-        public bool wordWrap;
-
-        public GUIStyle() { }
-
-        public GUIStyle(GUIStyle other)
-        {
-            name = other.name; fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment; wordWrap = other.wordWrap;
-            normal = new GUIStyleState { background = other.normal.background, textColor = other.normal.textColor };
-            hover = new GUIStyleState { background = other.hover.background, textColor = other.hover.textColor };
-            active = new GUIStyleState { background = other.active.background, textColor = other.active.textColor };
-        }
 
         /// <summary>No font is rendered: a character is taken as half the font size wide and a line as 1.2 sizes high.</summary>
         public Vector2 CalcSize(GUIContent content)
@@ -43,17 +32,13 @@ namespace UnityEngine
             return new Vector2(text.Length * size * 0.5f, size * 1.2f);
         }
 
-        public static GUIStyle none { get { return new GUIStyle(); } }
     }
 
     public class GUIContent
     {
         public string text;
-        public Texture image;
         public static GUIContent none { get { return new GUIContent(""); } }
-        public GUIContent() { text = ""; }
         public GUIContent(string text) { this.text = text; }
-        public GUIContent(Texture image) { this.image = image; text = ""; }
     }
 
     public sealed class GUISkin
@@ -69,11 +54,9 @@ namespace UnityEngine
 
     public static class GUI
     {
-        public static Color color = Color.white, backgroundColor = Color.white, contentColor = Color.white;
+        public static Color color = Color.white, backgroundColor = Color.white;
         public static Matrix4x4 matrix = Matrix4x4.identity;
         public static GUISkin skin = new GUISkin();
-        public static int depth;
-        public static bool enabled = true;
         static readonly Stack<Vector2> groups = new Stack<Vector2>();
 
         internal static void BeginFrame()
@@ -87,7 +70,7 @@ namespace UnityEngine
         /// <summary>Whether this frame's left click falls inside the rect, in the current group and GUI matrix.</summary>
         static bool Clicked(Rect position)
         {
-            if (!enabled || !Input.GetMouseButtonDown(0) || Event.current == null) return false;
+            if (!Input.GetMouseButtonDown(0) || Event.current == null) return false;
             Vector2 p = matrix.inverse.MultiplyPoint3x4(Event.current.mousePosition);
             foreach (var g in groups) p -= g;
             return position.Contains(p);
@@ -96,23 +79,18 @@ namespace UnityEngine
         public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
         public static void Label(Rect position, Texture image) { }
-        public static void Label(Rect position, GUIContent content, GUIStyle style) { }
-        public static void Box(Rect position, string text) { }
         public static void Box(Rect position, string text, GUIStyle style) { }
         public static void Box(Rect position, GUIContent content, GUIStyle style) { }
         public static void DrawTexture(Rect position, Texture image) { }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
         public static bool Button(Rect position, string text) { return Clicked(position); }
         public static bool Button(Rect position, string text, GUIStyle style) { return Clicked(position); }
-        public static bool Button(Rect position, Texture image) { return Clicked(position); }
-        public static bool Button(Rect position, Texture image, GUIStyle style) { return Clicked(position); }
         public static void BeginGroup(Rect position) { groups.Push(new Vector2(position.x, position.y)); }
         public static void EndGroup() { if (groups.Count > 0) groups.Pop(); }
     }
 
     public static class GUILayout
     {
-        public static void Label(string text, params GUILayoutOption[] options) { }
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
     }
 

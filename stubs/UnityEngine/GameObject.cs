@@ -63,11 +63,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)components.FirstOrDefault(c => c is T); }
 
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
-
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-
-        public Component[] GetComponents(Type type) { return components.Where(type.IsInstanceOfType).ToArray(); }
 
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
 
@@ -102,7 +98,6 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
@@ -138,9 +133,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {

@@ -18,11 +18,10 @@ namespace UnityEngine
 
         public int GetInstanceID() { return id; }
 
-        public override string ToString() { return name + " (" + GetType().Name + ")"; }
+        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
 
-        public override int GetHashCode() { return id; }
+
 
         static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
 
@@ -56,11 +55,8 @@ namespace UnityEngine
 
         public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
 
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-
-        public static void DontDestroyOnLoad(Object target) { }
 
         public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 
@@ -80,8 +76,6 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
     }
-
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 

@@ -44,19 +44,15 @@ namespace UnityEngine
         }
     }
 
-    public sealed class MeshCollider : Collider { }
-
     public sealed class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public float mass = 1f, drag, angularDrag = 0.05f;
+        public float mass = 1f, angularDrag = 0.05f;
         public bool isKinematic, useGravity = true;
 
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode) { velocity += mode == ForceMode.VelocityChange ? force : force / mass * Time.fixedDeltaTime; }
         public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z)); }
         public void AddTorque(Vector3 torque) { angularVelocity += torque / mass * Time.fixedDeltaTime; }
-        public void AddTorque(Vector3 torque, ForceMode mode) { angularVelocity += mode == ForceMode.VelocityChange ? torque : torque / mass * Time.fixedDeltaTime; }
     }
 
     public struct ContactPoint
@@ -69,9 +65,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public ContactPoint[] contacts;
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public struct RaycastHit
@@ -79,8 +72,6 @@ namespace UnityEngine
         public Vector3 point, normal;
         public float distance;
         public Collider collider;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
     public static class Physics
@@ -170,7 +161,6 @@ namespace UnityEngine
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
             return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, DefaultRaycastLayers);

@@ -31,9 +31,8 @@ namespace UnityEngine
         public void SetColor(string name, Color value) { properties[name] = value; }
         public Color GetColor(string name) { return Get(name, Color.white); }
         public void SetFloat(string name, float value) { properties[name] = value; }
-        public float GetFloat(string name) { return Get(name, 0f); }
         public void SetTexture(string name, Texture value) { properties[name] = value; }
-        public Texture GetTexture(string name) { return Get<Texture>(name, null); }
+        Texture GetTexture(string name) { return Get<Texture>(name, null); }
         public void SetTextureOffset(string name, Vector2 value) { properties[name + "_Offset"] = value; }
         public Vector2 GetTextureOffset(string name) { return Get(name + "_Offset", Vector2.zero); }
         public void SetTextureScale(string name, Vector2 value) { properties[name + "_Scale"] = value; }
@@ -41,16 +40,12 @@ namespace UnityEngine
     }
 
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum TextureWrapMode { Repeat, Clamp }
-    public enum FilterMode { Point, Bilinear, Trilinear }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
         public int anisoLevel = 1;
-        public TextureWrapMode wrapMode;
-        public FilterMode filterMode = FilterMode.Bilinear;
     }
 
     public class Texture2D : Texture
@@ -67,7 +62,6 @@ namespace UnityEngine
         }
 
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
-        public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
         public void Apply() { }
 
         /// <summary>Reads the screen into the texture: nothing is drawn, so the screen reads back black.</summary>
@@ -109,23 +103,13 @@ namespace UnityEngine
         }
     }
 
-    public sealed class MovieTexture : Texture
-    {
-        public float duration = 1f;
-        public bool loop;
-        [NonSerialized] float startTime = -1f;
-        public bool isPlaying { get { return startTime >= 0f && (loop || Time.time - startTime < duration); } }
-        public void Play() { startTime = Time.time; }
-        public void Pause() { startTime = -1f; }
-        public void Stop() { startTime = -1f; }
-    }
+    public sealed class MovieTexture : Texture { }
 
     public class Renderer : Component
     {
         public bool enabled = true;
         public Material sharedMaterial;
         [NonSerialized] bool ownMaterial;
-        public bool castShadows = true, receiveShadows = true;
 
         public Material material
         {
@@ -144,7 +128,7 @@ namespace UnityEngine
             get
             {
                 var filter = GetComponent<MeshFilter>();
-                var local = filter != null && filter.sharedMesh != null ? filter.sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.zero);
+                var local = filter != null && filter.mesh != null ? filter.mesh.bounds : new Bounds(Vector3.zero, Vector3.zero);
                 return Physics.WorldBounds(transform, local.center, local.size);
             }
         }
@@ -175,9 +159,6 @@ namespace UnityEngine
             }
         }
 
-        public void RecalculateNormals() { normals = vertices.Select(v => Vector3.up).ToArray(); }
-        public void RecalculateBounds() { }
-
         internal static Mesh Primitive(PrimitiveType type)
         {
             var m = new Mesh { name = type.ToString() };
@@ -190,8 +171,7 @@ namespace UnityEngine
 
     public sealed class MeshFilter : Component
     {
-        public Mesh sharedMesh;
-        public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
+        public Mesh mesh;
     }
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
@@ -199,16 +179,11 @@ namespace UnityEngine
     public sealed class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
-        public int fontSize;
-        public float characterSize = 1f;
-        public TextAnchor anchor;
     }
 
     public sealed class Light : Behaviour
     {
-        public float intensity = 1f, range = 10f;
-        public Color color = Color.white;
+        public float intensity = 1f;
         public int cullingMask = -1;
     }
 
@@ -216,19 +191,15 @@ namespace UnityEngine
     {
         public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
         public Texture texture;
-        public Rect pixelInset;
     }
 
     public sealed class AudioClip : Object
     {
         public float length { get; private set; }
-        public int samples { get; private set; }
-        public int frequency { get; private set; }
-        public int channels { get; private set; }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = (float)lengthSamples / frequency };
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
         }
     }
 
@@ -236,12 +207,10 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
-        public bool loop, mute, playOnAwake = true;
+        public bool loop;
         [NonSerialized] float startTime;
         [NonSerialized] float pausedAt = -1f;
         [NonSerialized] bool playing;
-
-        void Awake() { if (playOnAwake && clip != null) Play(); }
 
         public bool isPlaying
         {
@@ -269,73 +238,44 @@ namespace UnityEngine
 
         public void Pause() { if (isPlaying) { pausedAt = time; playing = false; } }
         public void Stop() { playing = false; pausedAt = -1f; }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public sealed class AnimationClip : Object
     {
         public float length = 1f;
-        public WrapMode wrapMode;
     }
-
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
     public sealed class AnimationState
     {
         public string name;
         public AnimationClip clip;
-        public float speed = 1f, time, weight;
-        public bool enabled;
-        public WrapMode wrapMode;
+        public float speed = 1f, time;
         public float length { get { return clip != null ? clip.length : 0f; } }
     }
 
+    /// <summary>Legacy animation: a state plays from Play until its clip's length has passed.</summary>
     public sealed class Animation : Behaviour, IEnumerable
     {
-        public AnimationClip clip;
         public AnimationClip[] clips = new AnimationClip[0];
-        public WrapMode wrapMode;
         [NonSerialized] List<AnimationState> states;
         [NonSerialized] AnimationState current;
         [NonSerialized] float startTime;
 
         List<AnimationState> States
         {
-            get
-            {
-                if (states == null)
-                    states = clips.Concat(new[] { clip }).Where(c => c != null).Distinct()
-                        .Select(c => new AnimationState { name = c.name, clip = c, wrapMode = c.wrapMode }).ToList();
-                return states;
-            }
+            get { return states ?? (states = clips.Where(c => c != null).Select(c => new AnimationState { name = c.name, clip = c }).ToList()); }
         }
 
-        public AnimationState this[string name] { get { return States.FirstOrDefault(s => s.name == name); } }
         public IEnumerator GetEnumerator() { return States.GetEnumerator(); }
 
-        public bool isPlaying
-        {
-            get
-            {
-                if (current == null) return false;
-                var mode = current.wrapMode == WrapMode.Default ? wrapMode : current.wrapMode;
-                return mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever
-                    || (Time.time - startTime) * Mathf.Abs(current.speed) < current.length;
-            }
-        }
-
-        public bool Play() { return clip != null && Play(clip.name); }
+        public bool isPlaying { get { return current != null && (Time.time - startTime) * Mathf.Abs(current.speed) < current.length; } }
 
         public bool Play(string animation)
         {
-            current = this[animation];
+            current = States.FirstOrDefault(s => s.name == animation);
             startTime = Time.time;
             return current != null;
         }
-
-        public void CrossFade(string animation) { Play(animation); }
-        public void Stop() { current = null; }
     }
 
     public sealed class Animator : Behaviour
@@ -345,29 +285,17 @@ namespace UnityEngine
         [NonSerialized] string state;
 
         public void Play(string stateName) { state = stateName; }
-        public void Play(string stateName, int layer) { state = stateName; }
         public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && (bool)v; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
-        public float GetFloat(string name) { return parameters.TryGetValue(name, out var v) ? (float)v : 0f; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public void SetTrigger(string name) { parameters[name] = true; }
     }
 
     public sealed class ParticleSystem : Component
     {
         public bool enableEmission = true;
-        public float emissionRate = 10f, startSize = 1f, startSpeed = 5f, duration = 5f;
-        public Color startColor = Color.white;
-        public bool loop = true;
         [NonSerialized] bool playing;
 
-        public bool isPlaying { get { return playing; } }
         public void Play() { playing = true; }
         public void Stop() { playing = false; }
-        public void Pause() { playing = false; }
-        public void Clear() { }
-        public void Emit(int count) { }
     }
 
     [Serializable]

@@ -13,11 +13,9 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
         public static float fixedDeltaTime { get { return deltaTime; } }
         public static float fixedTime { get { return time; } }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
 
@@ -116,7 +114,6 @@ namespace UnityEngine
         }
 
         public static string dataPath { get { return Folder("Data"); } }
-        public static string persistentDataPath { get { return Folder("Persistent"); } }
         public static bool isPlaying { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static int targetFrameRate = -1;
@@ -166,14 +163,8 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Set(key, "i:" + value); }
-        public static void SetFloat(string key, float value) { Set(key, "f:" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, "s:" + value); }
         public static int GetInt(string key, int defaultValue = 0) { var v = Get(key, 'i'); return v == null ? defaultValue : int.Parse(v); }
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            var v = Get(key, 'f');
-            return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture);
-        }
         public static string GetString(string key, string defaultValue = "") { return Get(key, 's') ?? defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
@@ -186,15 +177,9 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Engine.LogHandler(message == null ? "Null" : message.ToString(), LogType.Log); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Engine.LogHandler(message?.ToString(), LogType.Warning); }
         public static void LogError(object message) { Engine.LogHandler(message?.ToString(), LogType.Error); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Engine.LogHandler(exception.ToString(), LogType.Exception); }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public static class SystemInfo
@@ -212,9 +197,7 @@ namespace UnityEngine
     {
         public static string[] names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
         static int level = 3;
-        public static int GetQualityLevel() { return level; }
         public static void SetQualityLevel(int index) { level = Mathf.Clamp(index, 0, names.Length - 1); }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { SetQualityLevel(index); }
     }
 
     public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
@@ -255,7 +238,6 @@ namespace UnityEngine
         public static Color color;
         public static void DrawCube(Vector3 center, Vector3 size) { }
         public static void DrawRay(Vector3 from, Vector3 direction) { }
-        public static void DrawRay(Ray r) { }
         public static void DrawWireSphere(Vector3 center, float radius) { }
     }
 
@@ -283,6 +265,5 @@ namespace UnityEngine
         public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
 
         public static int NameToLayer(string layerName) { return Array.IndexOf(LayerNames, layerName); }
-        public static string LayerToName(int layer) { return LayerNames[layer] ?? ""; }
     }
 }

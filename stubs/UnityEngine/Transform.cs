@@ -21,7 +21,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform newParent) { SetParent(newParent, true); }
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
@@ -61,12 +60,6 @@ namespace UnityEngine
 
         public Transform FindChild(string name) { return Find(name); }
 
-        public bool IsChildOf(Transform other)
-        {
-            for (var t = this; t != null; t = t.parentTransform) if (t == other) return true;
-            return false;
-        }
-
         public Vector3 position
         {
             get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }
@@ -97,7 +90,6 @@ namespace UnityEngine
             return parentTransform == null ? local : parentTransform.TransformPoint(local);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
@@ -107,10 +99,8 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
 
         public void Translate(Vector3 translation, Space relativeTo)
         {
@@ -124,7 +114,6 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-        public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
 
         public void Rotate(Vector3 eulerAngles, Space relativeTo)
         {
@@ -133,7 +122,6 @@ namespace UnityEngine
             else rotation = q * rotation;
         }
 
-        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
 
         public void Rotate(Vector3 axis, float angle, Space relativeTo)
         {

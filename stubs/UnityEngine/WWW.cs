@@ -10,22 +10,17 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(2) };
 
-        public string url { get; private set; }
         public string text { get; private set; }
         public string error { get; private set; }
-        public byte[] bytes { get; private set; }
         public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
 
         public WWW(string url)
         {
-            this.url = Map(url);
             try
             {
-                using (var response = client.GetAsync(this.url).GetAwaiter().GetResult())
+                using (var response = client.GetAsync(Map(url)).GetAwaiter().GetResult())
                 {
-                    bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-                    text = System.Text.Encoding.UTF8.GetString(bytes);
+                    text = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
                     if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
             }
@@ -33,7 +28,6 @@ namespace UnityEngine
             {
                 error = e.InnerException != null ? e.InnerException.Message : e.Message;
                 text = "";
-                bytes = new byte[0];
             }
         }
 
