@@ -91,7 +91,10 @@ public class Player
                     if (words.Length > 3 && words[3] == "click") { Engine.MouseButton(0, true); Frame(); Engine.MouseButton(0, false); }
                     Frame();
                     break;
-                case "click": UICamera.Click(Target(rest)); Frame(); break;
+                case "click":
+                    if (!UICamera.Click(Target(rest))) output.WriteLine("error: the click on " + rest + " is blocked");
+                    Frame();
+                    break;
                 default: output.WriteLine("unknown command: " + words[0]); break;
             }
         }

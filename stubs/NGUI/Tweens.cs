@@ -122,6 +122,18 @@ public abstract class UITweener : MonoBehaviour
         comp.enabled = true;
         return comp;
     }
+
+    /// <summary>A tween begun with no duration takes its end value at once.</summary>
+    protected static T Started<T>(T comp) where T : UITweener
+    {
+        if (comp.duration <= 0f)
+        {
+            comp.tweenFactor = 1f;
+            comp.Sample(1f, true);
+            comp.enabled = false;
+        }
+        return comp;
+    }
 }
 
 /// <summary>
@@ -165,13 +177,7 @@ public class TweenAlpha : UITweener
         TweenAlpha comp = Begin<TweenAlpha>(go, duration);
         comp.from = comp.value;
         comp.to = alpha;
-        if (duration <= 0f)
-        {
-            comp.tweenFactor = 1f;
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
+        return Started(comp);
     }
 }
 
@@ -200,13 +206,7 @@ public class TweenScale : UITweener
         TweenScale comp = Begin<TweenScale>(go, duration);
         comp.from = comp.value;
         comp.to = scale;
-        if (duration <= 0f)
-        {
-            comp.tweenFactor = 1f;
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
+        return Started(comp);
     }
 }
 
