@@ -52,7 +52,7 @@ public class ApplicationConfiguration
 
     public override string ToString()
     {
-        return "CurrentVersion: " + CurrentVersion + "/MinimumVersion: " + MinimumVersion + "/KillSwitch: " + KillSwitch;
+        return CurrentVersion + "/" + MinimumVersion + "/" + KillSwitch;
     }
 
     /// <summary>

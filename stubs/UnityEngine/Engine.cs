@@ -70,6 +70,11 @@ namespace UnityEngine
         /// <summary>Removes every object, coroutine and pending call, and sets time and input back to the start.</summary>
         public static void Reset()
         {
+            foreach (var go in objects)
+            {
+                go.destroyed = true;
+                foreach (var c in go.components) c.destroyed = true;
+            }
             objects.Clear();
             destroyQueue.Clear();
             coroutines.Clear();
