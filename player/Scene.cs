@@ -47,7 +47,7 @@ public static class Scene
             });
             c.moduleManagerPrefab = Prefab<ModuleManager>("ModuleManager", m =>
             {
-                foreach (var world in m.allModuleStatus.Select((t, i) => i).ToArray())
+                for (int world = 0; world < m.allModuleStatus.Length; world++)
                     m.allModuleStatus[world] = new ModuleUnlockTable { types = new[] { new ModuleTypeUnlockTable(), new ModuleTypeUnlockTable(), new ModuleTypeUnlockTable() } };
             });
             c.characterManagerPrefab = Prefab<CharacterManager>("CharacterManager");

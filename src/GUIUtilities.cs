@@ -21,9 +21,10 @@ public static class GUIUtilities
     public static void Text(Rect anchor, string text, GUIStyle style)
     {
         Vector2 size = style.CalcSize(new GUIContent(text));
-        string alignment = style.alignment.ToString();
-        float fractionX = alignment.EndsWith("Left") ? 0f : alignment.EndsWith("Right") ? 1f : 0.5f;
-        float fractionY = alignment.StartsWith("Upper") ? 0f : alignment.StartsWith("Lower") ? 1f : 0.5f;
+        // TextAnchor runs Upper, Middle, Lower rows of Left, Center, Right.
+        int anchorIndex = (int)style.alignment;
+        float fractionX = anchorIndex % 3 * 0.5f;
+        float fractionY = anchorIndex / 3 * 0.5f;
         GUI.Label(new Rect(anchor.x - size.x * fractionX, anchor.y - size.y * fractionY, size.x, size.y), text, style);
     }
 }
