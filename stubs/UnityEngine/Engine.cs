@@ -20,7 +20,7 @@ namespace UnityEngine
         internal static List<Invocation> invokes = new List<Invocation>();
         internal static Dictionary<string, Action> levels = new Dictionary<string, Action>();
         internal static List<KeyValuePair<string, AsyncOperation>> pendingLevels = new List<KeyValuePair<string, AsyncOperation>>();
-        static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo[]> methodCache = new Dictionary<(Type, string), MethodInfo[]>();
         static int building;
 
         internal class Invocation { public MonoBehaviour owner; public string method; public float time, repeat; }
@@ -201,15 +201,19 @@ namespace UnityEngine
             }
         }
 
-        internal static MethodInfo FindMethod(Type type, string name)
+        /// <summary>The methods of that name with at most one parameter, on the nearest class that declares any.</summary>
+        static MethodInfo[] Candidates(Type type, string name)
         {
             var key = (type, name);
-            if (methodCache.TryGetValue(key, out var m)) return m;
-            for (var t = type; t != null && m == null; t = t.BaseType)
-                m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .Where(x => x.Name == name && x.GetParameters().Length <= 1).OrderBy(x => x.GetParameters().Length).FirstOrDefault();
-            return methodCache[key] = m;
+            if (methodCache.TryGetValue(key, out var found)) return found;
+            found = new MethodInfo[0];
+            for (var t = type; t != null && found.Length == 0; t = t.BaseType)
+                found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .Where(x => x.Name == name && x.GetParameters().Length <= 1).OrderBy(x => x.GetParameters().Length).ToArray();
+            return methodCache[key] = found;
         }
+
+        internal static MethodInfo FindMethod(Type type, string name) { return Candidates(type, name).FirstOrDefault(); }
 
         /// <summary>Calls one of Unity's messages on a component, if it has it; an exception is logged, as Unity does.</summary>
         internal static void Call(Component c, string method)
@@ -231,16 +235,11 @@ namespace UnityEngine
         internal static bool Message(Component c, string method, object value)
         {
             if (!(c is MonoBehaviour)) return false;
-            MethodInfo m = null;
-            for (var t = c.GetType(); t != null && m == null; t = t.BaseType)
-            {
-                var found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .Where(x => x.Name == method && x.GetParameters().Length <= 1).ToArray();
-                m = found.FirstOrDefault(x => x.GetParameters().Length == 1 && (value == null ? !x.GetParameters()[0].ParameterType.IsValueType
-                        : x.GetParameters()[0].ParameterType.IsInstanceOfType(value)))
-                    ?? found.FirstOrDefault(x => x.GetParameters().Length == 0)
-                    ?? found.FirstOrDefault();
-            }
+            var found = Candidates(c.GetType(), method);
+            var m = found.FirstOrDefault(x => x.GetParameters().Length == 1 && (value == null ? !x.GetParameters()[0].ParameterType.IsValueType
+                    : x.GetParameters()[0].ParameterType.IsInstanceOfType(value)))
+                ?? found.FirstOrDefault(x => x.GetParameters().Length == 0)
+                ?? found.FirstOrDefault();
             if (m == null) return false;
             var ps = m.GetParameters();
             object[] args = null;
