@@ -138,7 +138,8 @@ namespace UnityEngine
         static object Empty(Type type, int depth)
         {
             if (type == typeof(string)) return "";
-            if (!Serializable(type) || typeof(Object).IsAssignableFrom(type)) return typeof(Object).IsAssignableFrom(type) ? null : Skip;
+            if (typeof(Object).IsAssignableFrom(type)) return null;
+            if (!Serializable(type)) return Skip;
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (type.IsAbstract || type.IsValueType || depth > 6) return Skip;
             var value = Activator.CreateInstance(type, true);
