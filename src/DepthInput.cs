@@ -17,6 +17,11 @@ public class DepthInput : MyMonoBehaviour
 
     public override void StartMe()
     {
+        // Without a depth camera the mouse stands in for the trackers.
+        if (!RealSenseCamera.Attached)
+        {
+            InputController.Instance.SwitchToMouse();
+        }
     }
 
     public override void UpdateMe()

@@ -1,7 +1,8 @@
-// Starts the game as the player does, with its own data folder and no configuration server reachable, and
-// drives it with the player's commands.
+// Starts the game as the player does, with its own data folder and the configuration server pointed at this
+// machine (by default a closed port: no reply), and drives it with the player's commands.
 using System;
 using System.IO;
+using RSUnityToolkit;
 using UnityEngine;
 using Xunit;
 
@@ -11,12 +12,15 @@ public sealed class GameRun
 {
     public readonly StringWriter Output = new StringWriter();
     public readonly Player Player;
-    public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    public readonly string DataDir;
 
-    public GameRun(GameController.ReleaseMode mode = GameController.ReleaseMode.Live, GameController.States developmentState = GameController.States.OFF)
+    public GameRun(GameController.ReleaseMode mode = GameController.ReleaseMode.Live, GameController.States developmentState = GameController.States.OFF,
+        string configServer = "http://127.0.0.1:9", bool camera = true, string dataDir = null)
     {
+        DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
-        Environment.SetEnvironmentVariable("WWW_URL_MAP", "http://racing-config.example=http://127.0.0.1:9");
+        Environment.SetEnvironmentVariable("WWW_URL_MAP", "http://racing-config.example=" + configServer);
+        RealSenseCamera.Attached = camera;
         Player = new Player(Output);
         Player.Start(mode, developmentState);
     }
