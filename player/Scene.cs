@@ -6,7 +6,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-public static class Scene
+public static partial class Scene
 {
     /// <summary>Builds the scene; the GameController starts on the first frame.</summary>
     public static GameController Build(GameController.ReleaseMode mode, GameController.States developmentState)
@@ -22,7 +22,7 @@ public static class Scene
             c.developmentState = developmentState;
             c.statePrefabs = States();
             c.localizationControllerPrefab = Prefab<LocalizationController>("LocalizationController");
-            c.balancingControllerPrefab = Prefab<BalancingController>("BalancingController");
+            c.balancingControllerPrefab = Prefab<BalancingController>("BalancingController", Balancing);
             c.analyticsPrefab = Prefab<Analytics>("Analytics", a =>
             {
                 a.gua = new GoogleUniversalAnalytics { trackingID = "UA-00000000-1", appName = "HovercraftRacing" };
@@ -49,8 +49,9 @@ public static class Scene
             {
                 for (int world = 0; world < m.allModuleStatus.Length; world++)
                     m.allModuleStatus[world] = new ModuleUnlockTable { types = new[] { new ModuleTypeUnlockTable(), new ModuleTypeUnlockTable(), new ModuleTypeUnlockTable() } };
+                Models(m);
             });
-            c.characterManagerPrefab = Prefab<CharacterManager>("CharacterManager");
+            c.characterManagerPrefab = Prefab<CharacterManager>("CharacterManager", m => m.characterPrefabs = Characters());
             c.worldControllerPrefab = Prefab<WorldController>("WorldController");
             c.saverLoaderPrefab = Prefab<SaverLoader>("SaverLoader", s => s.saveSlotPrefab = Prefab<SaveSlot>("SaveSlot"));
             c.screenShotPrefab = Prefab<Screenshot>("Screenshot");
@@ -96,7 +97,7 @@ public static class Scene
             State<PitstopState, PitstopState_LocalizedAssets>("State_Pitstop"),
             State<WormholeState, WormholeState_LocalizedAssets>("State_Wormhole"),
             State<FirstInstructionsState, FirstInstruction_LocalizedAssets>("State_FirstInstructions"),
-            State<LoadingState, LoadingState_LocalizedAssets>("State_Loading"),
+            State<LoadingState, LoadingState_LocalizedAssets>("State_Loading", Loading),
             State<GameOverState, GameOverState_LocalizedAssets>("State_GameOver"),
             State<DemoVideoState, StartupState_LocalizedAssets>("State_DemoVideo"),
             State<StageInStoreState, StageState_LocalizedAssets>("State_StageInStore"),
@@ -108,6 +109,26 @@ public static class Scene
                 s.soundsPrefab = Sounds(null, "backgroundMusic");
             }),
         };
+    }
+
+    /// <summary>BalancingController's settings: module and board values, prices and the teams' unlock thresholds.</summary>
+    static void Balancing(BalancingController b)
+    {
+        b.moduleValues = new ModuleValues
+        {
+            level1BoosterValue = 1, level2BoosterValue = 2, level3BoosterValue = 3,
+            level1ShieldValue = 1, level2ShieldValue = 2, level3ShieldValue = 3,
+            level1WingValue = 1, level2WingValue = 2, level3WingValue = 3,
+        };
+        b.hovercraftValues = new HovercraftValues
+        {
+            earthHovercraftBoosterValue = 2, earthHovercraftShieldValue = 2, earthHovercraftWingValue = 2,
+            pirateHovercraftBoosterValue = 3, pirateHovercraftShieldValue = 1, pirateHovercraftWingValue = 2,
+            robotHovercraftBoosterValue = 1, robotHovercraftShieldValue = 3, robotHovercraftWingValue = 2,
+            alienHovercraftBoosterValue = 2, alienHovercraftShieldValue = 1, alienHovercraftWingValue = 3,
+        };
+        b.prices = new Prices { moduleLevel2 = 500, moduleLevel3 = 1500, hovercraft = 2000 };
+        b.UnlockTeam = new UnlockTeamPortals { UnlockTeamPortalsCount = new[] { 0, 5, 10, 15 } };
     }
 
     static void KillSwitch(KillSwitchStateObjects o)

@@ -37,6 +37,7 @@ public class LoadSlot : ButtonProgress
                 GameObject.Find("StatsBody").GetComponent(typeof(TextMesh));
             sb.text = "studs:" + studs + "\nHighscore: " + highscore;
             selectedslot = slot;
+            NewLoadSlot.selectedslot = slot;
             Debug.Log(selectedslot);
         }
     }

@@ -8,7 +8,7 @@ using System.Collections;
 /// </summary>
 public class LoadingState : GameState {
 
-    public PlayerInfo[] allSlots;
+    public PlayerInfo[] allSlots = new PlayerInfo[4];
     public GameObject[]           loadedmodels;
     public GameObject[]           loadedCharacters;
     /// <summary>
@@ -86,6 +86,18 @@ public class LoadingState : GameState {
         this.StudsNumber = GameObject.Find("Studs");
         this.SlotName = GameObject.Find("Name");
 
+        // Runs before the snapshot and the model and character loops, so a non-empty slot missing its
+        // hovercraft or character is cleared first and shown as a new game.
+        for (int i = 0; i < 4; i++)
+        {
+            if (!Singleton<SaverLoader>.Instance.AllSlots[i].IsEmpty)
+            {
+                if(Singleton<SaverLoader>.Instance.AllSlots[i].Hovercraft == null ||
+                   Singleton<SaverLoader>.Instance.AllSlots[i].Character == null)
+                    Singleton<SaverLoader>.Instance.AllSlots[i].Clear();
+            }
+        }
+
         // Every loop here assumes four slots, so allSlots, loadedmodels, loadedCharacters, slots
         // and slotTexts each need at least four entries.
         for (int i = 0; i < 4; i++)
@@ -113,18 +125,6 @@ public class LoadingState : GameState {
             else
             {
                 stateObjects.slotTexts[i].text = "NEW GAME";
-            }
-        }
-
-        // Runs before the model and character loops, so a non-empty slot missing its hovercraft or
-        // character is cleared first.
-        for (int i = 0; i < 4; i++)
-        {
-            if (!Singleton<SaverLoader>.Instance.AllSlots[i].IsEmpty)
-            {
-                if(Singleton<SaverLoader>.Instance.AllSlots[i].Hovercraft == null ||
-                   Singleton<SaverLoader>.Instance.AllSlots[i].Character == null)
-                    Singleton<SaverLoader>.Instance.AllSlots[i].Clear();
             }
         }
 

@@ -33,6 +33,11 @@ public class MainMenuButtons : MyMonoBehaviour
 			{
 				NewLoadSlot.selectedslot = (SaveSlot.SaveSlots)i;
 				Singleton<SaverLoader>.Instance.SelectSlot(NewLoadSlot.selectedslot);
+				// A new player, as a new slot chosen in LOADING is.
+				LoadingState.FirstTimePlayer = true;
+				Statistics.Set(Statistics.StatisticsEntry.TutorialOne, 0);
+				Statistics.Set(Statistics.StatisticsEntry.TutorialTwo, 0);
+				Statistics.Set(Statistics.StatisticsEntry.RampTaken, 0);
 				break;
 			}
 		}
@@ -91,6 +96,7 @@ public class MainMenuButtons : MyMonoBehaviour
     public void ContinueButton()
     {
         nextState = GameController.States.GAMEOVER;
+        Singleton<SaverLoader>.Instance.SelectSlot(NewLoadSlot.selectedslot);
         GoToSelectedState();
     }
 

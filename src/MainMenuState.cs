@@ -30,6 +30,7 @@ public class MainMenuState : GameState
         // Created on start, not on initialize. DestroyMeImplementation checks for null in case the
         // state was never started.
         this.rendererSetting = (RenderSettingsController)Object.Instantiate(this.renderSettingPrefab);
+        this.rendererSetting.SetValues();
         stateObjects.StartMe();
 
         if (Singleton<Character>.hasInstance) {

@@ -243,7 +243,7 @@ public class SaveSlot : MyMonoBehaviour {
 		if (PlayerPrefs.HasKey("Slot_"+(int)slot+"HighScores"))
 		{
             PlayerPrefs.DeleteKey("Slot_" + (int)slot + "HighScores");
-			HighScores = null;
+			HighScores = new HighScores();
 		}
 		
 		if (PlayerPrefs.HasKey("Slot_"+(int)slot+"Character"))

@@ -27,6 +27,12 @@ public sealed class GameRun
 
     public GameController.States State { get { return Player.Controller.CurrentState; } }
 
+    /// <summary>Boots through the splash, the kill switch and the intro slideshow to the main menu.</summary>
+    public GameRun ToMainMenu()
+    {
+        return Do("wait 12", "click Next", "wait 1", "click Next", "wait 1", "click Next", "wait 2");
+    }
+
     public GameRun Do(params string[] commands)
     {
         foreach (var command in commands) Player.Execute(command);

@@ -1,0 +1,90 @@
+// The scene's model prefabs, built in code: the four worlds' hoverboards with their connectors, the
+// modules for every world and level, and the racers that CharacterManager creates. Art is blank.
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static partial class Scene
+{
+    /// <summary>ModuleManager's prefabs: a board per world, and modules for every Worlds value, All included.</summary>
+    static void Models(ModuleManager m)
+    {
+        m.allHovercraftModelPrefabs = Enumerable.Range(0, 4).Select(w => Board((GameController.Worlds)w)).ToArray();
+        m.allModulePrefabs = Enum.GetValues(typeof(GameController.Worlds)).Cast<GameController.Worlds>().Select(w => new ModulePrefabs
+        {
+            boosters = Modules(w, ModuleManager.ModuleType.Booster),
+            shields = Modules(w, ModuleManager.ModuleType.Shield),
+            wings = Modules(w, ModuleManager.ModuleType.Wing),
+        }).ToArray();
+    }
+
+    static Module[] Modules(GameController.Worlds world, ModuleManager.ModuleType type)
+    {
+        return Enumerable.Range(0, 3).Select(level => Prefab<Module>(world + "_" + type + "_" + (level + 1), m =>
+        {
+            m.world = world;
+            m.Type = type;
+            m.level = (ModuleManager.Levels)level;
+            Painted(m.transform, "Model");
+        })).ToArray();
+    }
+
+    /// <summary>A board: six connectors in ModulePositions order, the racer's anchor, 8 sounds and its effects.</summary>
+    static HovercraftModel Board(GameController.Worlds world)
+    {
+        return Prefab<HovercraftModel>("Hovercraft_" + world, h =>
+        {
+            h.homeworld = world;
+            h.connectors = Enum.GetNames(typeof(Hovercraft.ModulePositions)).Select(p =>
+            {
+                var connector = Make<Connector>(p, h.transform);
+                connector.gameObject.AddComponent<BoxCollider>();
+                return Child(connector.transform, "Mount");
+            }).ToArray();
+            h.sounds = Sounds(h.transform, Enum.GetNames(typeof(HovercraftModel.Sounds)));
+            h.LeftRumbleStripPlane = Painted(h.transform, "LeftRumbleStripPlane");
+            h.RightRumbleStripPlane = Painted(h.transform, "RightRumbleStripPlane");
+            h.epicExplosionAssetsPrefab = Prefab<EpicExplosionAssets>("EpicExplosionAssets");
+            h.FireSparclesSmokePrefab = Prefab<FireSparkSmokeController>("FireSparclesSmoke", f =>
+                f.ParticlsSystems = new[] { "Fire", "Smoke", "Sparks" }.Select(n => Painted(f.transform, n).AddComponent<ParticleSystem>()).ToArray()).gameObject;
+            h.ModuleExplosionPrefab = Prefab<ModuleExplosionController>("ModuleExplosion", e =>
+            {
+                var parts = Enumerable.Range(0, 4).Select(i => Painted(e.transform, "Particles" + i)).ToArray();
+                foreach (var part in parts) part.AddComponent<ParticleSystem>();
+                Serialized(e, "ParticlesGameObjects", parts);
+                e.ParticlesColorOne = new Color[4];
+                e.ParticlesColorTwo = new Color[4];
+            }).gameObject;
+        });
+    }
+
+    /// <summary>CharacterManager's racers, index world + 4 · gender.</summary>
+    static Character[] Characters()
+    {
+        return Enumerable.Range(0, 8).Select(i => Prefab<Character>("Character_" + (GameController.Worlds)(i % 4) + "_" + (GameController.Gender)(i / 4), c =>
+        {
+            c.homeworld = (GameController.Worlds)(i % 4);
+            c.gender = (GameController.Gender)(i / 4);
+            c.headRenderer = Painted(c.transform, "Head").GetComponent<Renderer>();
+            c.headMaterials = new[] { c.headRenderer.sharedMaterial };
+            var faceLight = Child(c.transform, "FaceLight");
+            faceLight.AddComponent<Light>();
+            Serialized(c, "faceLightGO", faceLight);
+        })).ToArray();
+    }
+
+    /// <summary>Sets a private field that the prefab serialized.</summary>
+    static void Serialized(Component component, string field, object value)
+    {
+        component.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(component, value);
+    }
+
+    /// <summary>A child with a renderer that draws a blank material.</summary>
+    static GameObject Painted(Transform parent, string name)
+    {
+        var go = Child(parent, name);
+        go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse")) { name = name };
+        return go;
+    }
+}
