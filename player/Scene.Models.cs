@@ -80,6 +80,19 @@ public static partial class Scene
         component.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(component, value);
     }
 
+    /// <summary>CharacterManager's racers on the stage, index world + 4 · gender, each with its outline and the player's expressions.</summary>
+    static StageCharacter[] StageCharacters()
+    {
+        return Enumerable.Range(0, 8).Select(i => Prefab<StageCharacter>("StageCharacter_" + (GameController.Worlds)(i % 4) + "_" + (GameController.Gender)(i / 4), c =>
+        {
+            c.homeworld = (GameController.Worlds)(i % 4);
+            c.gender = (GameController.Gender)(i / 4);
+            c.gameObject.AddComponent<HighlightingSystem.Highlighter>();
+            c.headRenderer = Painted(c.transform, "Head").GetComponent<Renderer>();
+            c.headMaterials = Enum.GetNames(typeof(MimicInput.Mimics)).Select(m => new Material(Shader.Find("Diffuse")) { name = m }).ToArray();
+        })).ToArray();
+    }
+
     /// <summary>A child with a renderer that draws a blank material.</summary>
     static GameObject Painted(Transform parent, string name)
     {

@@ -49,10 +49,22 @@ public static partial class Scene
             {
                 for (int world = 0; world < m.allModuleStatus.Length; world++)
                     m.allModuleStatus[world] = new ModuleUnlockTable { types = new[] { new ModuleTypeUnlockTable(), new ModuleTypeUnlockTable(), new ModuleTypeUnlockTable() } };
+                m.allHovercraftStatus.worlds[0] = true;
                 Models(m);
             });
-            c.characterManagerPrefab = Prefab<CharacterManager>("CharacterManager", m => m.characterPrefabs = Characters());
-            c.worldControllerPrefab = Prefab<WorldController>("WorldController");
+            c.characterManagerPrefab = Prefab<CharacterManager>("CharacterManager", m =>
+            {
+                m.characterPrefabs = Characters();
+                m.stageCharacterPrefabs = StageCharacters();
+                m.unlockTable = new CharacterUnlockTable();
+                m.unlockTable.worlds[0] = true;
+            });
+            // Team and world 0 and the Earth board are a new player's from the start.
+            c.worldControllerPrefab = Prefab<WorldController>("WorldController", w =>
+            {
+                w.unlockTable = new WorldUnlockTable();
+                w.unlockTable.worlds[0] = true;
+            });
             c.saverLoaderPrefab = Prefab<SaverLoader>("SaverLoader", s => s.saveSlotPrefab = Prefab<SaveSlot>("SaveSlot"));
             c.screenShotPrefab = Prefab<Screenshot>("Screenshot");
             c.networkControllerPrefab = Prefab<NetworkController>("NetworkController");
@@ -90,7 +102,7 @@ public static partial class Scene
                 s.renderSettingPrefab = Prefab<RenderSettingsController>("RenderSettings");
                 s.soundsPrefab = Sounds(null, "backgroundMusic");
             }),
-            State<StageState, StageState_LocalizedAssets>("State_Stage"),
+            State<StageState, StageState_LocalizedAssets>("State_Stage", Stage),
             State<ShowroomState, ShowroomState_LocalizedAssets>("State_Showroom"),
             State<WarehouseState, WarehouseState_LocalizedAssets>("State_Warehouse"),
             State<RaceState, RaceState_LocalizedAssets>("State_Race"),

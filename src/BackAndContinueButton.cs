@@ -59,8 +59,8 @@ public class BackAndContinueButton : MyMonoBehaviour
 				}
 				GameController.Instance.GoToState(nextState_FirstTimePlayer, true);
 				
-				// CurrentState is read after GoToState, so these checks see the state just
-				// entered.
+				// GoToState only begins the switch, so CurrentState is still the state being
+				// left: leaving STAGE drops the racer, leaving SHOWROOM the hovercraft.
 				if (GameController.Instance.CurrentState == GameController.States.STAGE)
 				{
 					if (Character.hasInstance)

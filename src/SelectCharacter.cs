@@ -76,7 +76,8 @@ public class SelectCharacter : MyMonoBehaviour
                     this.teamNameLabel.text = ScriptLocalization.Get("TEAM ALIEN");
                     break;
             }
-            this.spotLight[SelectCharacter.selectedGenderIndex].SetActive(true);
+            // For worlds 1 and 3 the saved racer stands at the other spot (see StageState's layout).
+            this.spotLight[(SelectCharacter.selectedWorldIndex == 1 || SelectCharacter.selectedWorldIndex == 3) ? 1 - SelectCharacter.selectedGenderIndex : SelectCharacter.selectedGenderIndex].SetActive(true);
         }
         // Every button runs this, so the saved world's slot is set to its selected sprite once per
         // slot.
