@@ -10,6 +10,14 @@ public static partial class Scene
     /// <summary>ModuleManager's prefabs: a board per world, and modules for every Worlds value, All included.</summary>
     static void Models(ModuleManager m)
     {
+        m.hovercraftPrefab = Prefab<Hovercraft>("Hovercraft", h =>
+        {
+            h.hovercraftStats = h.gameObject.AddComponent<HovercraftStats>();
+            h.hovercraftStats.hovercraft = h;
+            h.hovercraftCollider = Child(h.transform, "HovercraftCollider").AddComponent<BoxCollider>();
+            h.hovercraftCollider.gameObject.tag = "Hovercraft";
+            h.shadowPrefab = Prefab<HovercraftShadow>("Shadow");
+        });
         m.allHovercraftModelPrefabs = Enumerable.Range(0, 4).Select(w => Board((GameController.Worlds)w)).ToArray();
         m.allModulePrefabs = Enum.GetValues(typeof(GameController.Worlds)).Cast<GameController.Worlds>().Select(w => new ModulePrefabs
         {

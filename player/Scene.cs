@@ -103,7 +103,7 @@ public static partial class Scene
                 s.soundsPrefab = Sounds(null, "backgroundMusic");
             }),
             State<StageState, StageState_LocalizedAssets>("State_Stage", Stage),
-            State<ShowroomState, ShowroomState_LocalizedAssets>("State_Showroom"),
+            State<ShowroomState, ShowroomState_LocalizedAssets>("State_Showroom", Showroom),
             State<WarehouseState, WarehouseState_LocalizedAssets>("State_Warehouse"),
             State<RaceState, RaceState_LocalizedAssets>("State_Race"),
             State<PitstopState, PitstopState_LocalizedAssets>("State_Pitstop"),

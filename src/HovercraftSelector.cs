@@ -32,8 +32,8 @@ public class HovercraftSelector : MonoBehaviour {
     // singleton.
     yield return new WaitForEndOfFrame();
 
-    Singleton<Hovercraft>.Instance.StartMe();
     Singleton<Hovercraft>.Instance.HoverCraftModelObj = model;
+    Singleton<Hovercraft>.Instance.StartMe();
     Singleton<Hovercraft>.Instance.GoToPosition(Vector3.zero, Quaternion.identity);
     // The state change to WAREHOUSE comes only after the new board is positioned.
     Singleton<GameController>.Instance.GoToState(GameController.States.WAREHOUSE, true);

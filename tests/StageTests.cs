@@ -17,7 +17,7 @@ public class StageTests
     public void PickATeamAndARacerAndContinueToTheShowroom()
     {
         var run = NewPlayerWithBestRun(0).Do("click Racer_1", "click Continue", "wait 2");
-        Assert.Equal(GameController.States.SHOWROOM, run.Player.Controller.NextState);
+        Assert.Equal(GameController.States.SHOWROOM, run.State);
         var character = SaverLoader.Instance.SelectedSlot.Character;
         Assert.Equal(GameController.Worlds.Earth, character.homeworld);
         Assert.Equal(GameController.Gender.Female, character.gender);
@@ -30,13 +30,13 @@ public class StageTests
         var run = NewPlayerWithBestRun(4).Do("click Team_Pirate");
         Assert.Equal("5", GameObject.Find("PortalNumber").GetComponent<UILabel>().text);
         run.Do("click Continue", "wait 2");
-        Assert.Equal(GameController.States.STAGE, run.Player.Controller.NextState);
+        Assert.Equal(GameController.States.STAGE, run.State);
         run.Do("click Close", "click Continue", "wait 2");
         Assert.Equal(GameController.Worlds.Earth, SaverLoader.Instance.SelectedSlot.Character.homeworld);
 
         run = NewPlayerWithBestRun(5).Do("click Team_Pirate", "click Racer_0", "click Continue", "wait 2");
         Assert.Null(GameObject.Find("PortalNumber"));
-        Assert.Equal(GameController.States.SHOWROOM, run.Player.Controller.NextState);
+        Assert.Equal(GameController.States.SHOWROOM, run.State);
         Assert.Equal(GameController.Worlds.Pirate, SaverLoader.Instance.SelectedSlot.Character.homeworld);
     }
 }
