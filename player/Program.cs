@@ -95,6 +95,10 @@ public class Player
                     if (!UICamera.Click(Target(rest))) output.WriteLine("error: the click on " + rest + " is blocked");
                     Frame();
                     break;
+                case "drag":
+                    if (!UICamera.Drag(Target(words[1]), Target(words[2]))) output.WriteLine("error: the drag of " + words[1] + " is blocked");
+                    Frame();
+                    break;
                 default: output.WriteLine("unknown command: " + words[0]); break;
             }
         }

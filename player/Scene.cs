@@ -15,6 +15,7 @@ public static partial class Scene
         LayerMask.LayerNames[9] = "UI2D";
         LayerMask.LayerNames[10] = "UI3D";
         LayerMask.LayerNames[11] = "Face";
+        LayerMask.LayerNames[12] = "Wormhole";
         GameController controller = null;
         Engine.Build(() => controller = Make<GameController>("GameController", null, c =>
         {
@@ -104,10 +105,10 @@ public static partial class Scene
             }),
             State<StageState, StageState_LocalizedAssets>("State_Stage", Stage),
             State<ShowroomState, ShowroomState_LocalizedAssets>("State_Showroom", Showroom),
-            State<WarehouseState, WarehouseState_LocalizedAssets>("State_Warehouse"),
+            State<WarehouseState, WarehouseState_LocalizedAssets>("State_Warehouse", Warehouse),
             State<RaceState, RaceState_LocalizedAssets>("State_Race"),
             State<PitstopState, PitstopState_LocalizedAssets>("State_Pitstop"),
-            State<WormholeState, WormholeState_LocalizedAssets>("State_Wormhole"),
+            State<WormholeState, WormholeState_LocalizedAssets>("State_Wormhole", Wormhole),
             State<FirstInstructionsState, FirstInstruction_LocalizedAssets>("State_FirstInstructions"),
             State<LoadingState, LoadingState_LocalizedAssets>("State_Loading", Loading),
             State<GameOverState, GameOverState_LocalizedAssets>("State_GameOver"),

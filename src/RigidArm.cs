@@ -131,6 +131,8 @@ public class RigidArm : MyMonoBehaviour
             Quaternion.Slerp(upperLeftQuat, upperRightQuat, viewportX),
             Quaternion.Slerp(lowerLeftQuat, lowerRightQuat, viewportX), viewportY);
         
+        smoothedHandPosition = Vector3.SmoothDamp(smoothedHandPosition, rightHand, ref velocity, smoothingFactor);
+
         // Set the position and rotation for the whole arm
         this.transform.position = armCamera.camera.ScreenToWorldPoint(smoothedHandPosition); 
   		this.transform.rotation = result;

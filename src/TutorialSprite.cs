@@ -70,6 +70,7 @@ public class TutorialSprite : MyMonoBehaviour {
 		hashParams.Add("position", tempPos);
 		hashParams.Add("time", tweenDuration);
 		hashParams.Add("onupdate", "OnTweenUpdate");
+		hashParams.Add("onupdatetarget", this.gameObject);
 		hashParams.Add("oncomplete", "TweenCompleted");
 		hashParams.Add("oncompletetarget", this.gameObject);
 		hashParams.Add("easetype", easeType);

@@ -317,8 +317,7 @@ public class WarehouseHovercraft : MyMonoBehaviour {
 		CountdownTimer.TimerEnds += OnTimerEnd;
 		HovercraftStatModule.OnStatModuleClickedEvent += OnStatModuleClicked;
 		PitstopPause.PitStopPause +=OnPitStopPause;
-
-	   
+		CameraHelpOperator.CameraAlignmentDone += CameraAlignmentDone;
 	}
 	
 	void OnDisable()
@@ -345,6 +344,7 @@ public class WarehouseHovercraft : MyMonoBehaviour {
 		CountdownTimer.TimerEnds -= OnTimerEnd;
 		HovercraftStatModule.OnStatModuleClickedEvent -= OnStatModuleClicked;
 		PitstopPause.PitStopPause -=OnPitStopPause;
+		CameraHelpOperator.CameraAlignmentDone -= CameraAlignmentDone;
 	}
 	
 	void OnDrag(Vector2 delta)
@@ -611,7 +611,8 @@ public class WarehouseHovercraft : MyMonoBehaviour {
 
 
 	/// <summary>
-	/// Same exit as a pit stop reaching the exit: wormhole, then race.
+	/// Same exit as a pit stop reaching the exit: wormhole, then race. Raised by the camera help when
+	/// the player is in place, or by the Go button.
 	/// </summary>
 	public void CameraAlignmentDone()
 	{

@@ -66,6 +66,9 @@ public class WarehouseTutorial : MyMonoBehaviour {
 
 	public override void StartMe() {
 
+		// A tutorial left unfinished on an earlier visit must not carry over.
+		isTutorialMode = false;
+
 		switch (tutorialType) {
 		case GameController.States.WAREHOUSE:
 			// Outside release the warehouse tutorial runs even for returning players.

@@ -46,7 +46,8 @@ namespace UnityEngine
                     {
                         if (go.isAsset) continue;
                         foreach (var c in go.components) if (!c.awoken) Cloner.FillDefaults(c);
-                        if (go.activeInHierarchy) Wake(go);
+                        // Only what this build made wakes; a level loaded later leaves the scene's scripts as they are.
+                        if (go.activeInHierarchy) foreach (var c in go.components.ToArray()) if (!c.awoken && !c.destroyed) Activate(c);
                     }
             }
         }
@@ -70,6 +71,15 @@ namespace UnityEngine
         /// <summary>Removes every object, coroutine and pending call, and sets time and input back to the start.</summary>
         public static void Reset()
         {
+            // The old scene is unloaded as Unity unloads one: its scripts get OnDisable and OnDestroy, so that
+            // static events let go of them. What they log then belongs to no run.
+            var log = LogHandler;
+            LogHandler = (text, type) => { };
+            try
+            {
+                foreach (var go in objects.Where(g => !g.isAsset && !g.destroyed && g.transform.parentTransform == null).ToArray()) DestroyNow(go);
+            }
+            finally { LogHandler = log; }
             foreach (var go in objects)
             {
                 go.destroyed = true;
