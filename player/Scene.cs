@@ -98,7 +98,7 @@ public static partial class Scene
             State<WormholeState, WormholeState_LocalizedAssets>("State_Wormhole"),
             State<FirstInstructionsState, FirstInstruction_LocalizedAssets>("State_FirstInstructions"),
             State<LoadingState, LoadingState_LocalizedAssets>("State_Loading", Loading),
-            State<GameOverState, GameOverState_LocalizedAssets>("State_GameOver"),
+            State<GameOverState, GameOverState_LocalizedAssets>("State_GameOver", GameOver),
             State<DemoVideoState, StartupState_LocalizedAssets>("State_DemoVideo"),
             State<StageInStoreState, StageState_LocalizedAssets>("State_StageInStore"),
             State<KillSwitchState, KillSwitchState_LocalizedAssets>("State_KillSwitch", s =>

@@ -10,9 +10,7 @@ public class ShowHighScore : MyMonoBehaviour
 
   public override void StartMe()
   {
-    // A cleared slot has no HighScores; it shows 0.
-    HighScores highScores = Singleton<SaverLoader>.Instance.SelectedSlot.HighScores;
-    updateHighScore(highScores != null ? highScores.HighScore : 0);
+    updateHighScore(Singleton<SaverLoader>.Instance.SelectedSlot.HighScores.HighScore);
   }
 
   public override void UpdateMe()

@@ -8,7 +8,7 @@ public class MenuTests
     /// Saves a slot as the screens that make a player do: a racer, a board with two modules, studs and a best
     /// run, marked as played as the player home marks it.
     /// </summary>
-    static void Save(SaveSlot.SaveSlots slot, int studs, int portals)
+    internal static void Save(SaveSlot.SaveSlots slot, int studs, int portals)
     {
         SaverLoader.Instance.SelectSlot(slot);
         var saved = SaverLoader.Instance.SelectedSlot;
@@ -43,9 +43,8 @@ public class MenuTests
         Assert.Equal("SLOT 2", Label("Name"));
         Assert.Equal("STUD COUNT 1234", Label("Studs"));
         Assert.Equal("PORTAL COUNT 7", Label("HighScore"));
-        // GAMEOVER's scene comes with the player home; until then the switch to it is begun and not finished.
         run.Do("click Continue", "wait 2");
-        Assert.Equal(GameController.States.GAMEOVER, run.Player.Controller.NextState);
+        Assert.Equal(GameController.States.GAMEOVER, run.State);
         Assert.Equal(SaveSlot.SaveSlots.Slot_2, SaverLoader.Instance.SelectedSlot.slot);
         Assert.Equal(1234, SaverLoader.Instance.SelectedSlot.Studs);
     }
@@ -114,7 +113,7 @@ public class MenuTests
         var run = new GameRun(dataDir: first.DataDir).ToMainMenu();
         Assert.False(ModuleManager.Instance.allHovercraftStatus.worlds[2]);
         run.Do("click Continue", "wait 2");
-        Assert.Equal(GameController.States.GAMEOVER, run.Player.Controller.NextState);
+        Assert.Equal(GameController.States.GAMEOVER, run.State);
         Assert.True(ModuleManager.Instance.allHovercraftStatus.worlds[2]);
     }
 
