@@ -97,6 +97,8 @@ public class MainMenuButtons : MyMonoBehaviour
     {
         nextState = GameController.States.GAMEOVER;
         Singleton<SaverLoader>.Instance.SelectSlot(NewLoadSlot.selectedslot);
+        // Records the slot's unlock count, as LOADING's Continue does, to compare against after a race.
+        Singleton<CharacterManager>.Instance.lastCharacterUnlocked = Singleton<CharacterManager>.Instance.CharactersUnlocked();
         GoToSelectedState();
     }
 

@@ -39,6 +39,8 @@ public class SurveyController : Singleton<SurveyController>
     /// </summary>
     public void CheckForSurvey()
     {
+        // The flag belongs to the slot being activated: another slot's survey must not show for it.
+        showSurvey = false;
         if (!surveyTaken.Equals(SurveyTypes.NO) && !surveyTaken.Equals(SurveyTypes.YES))
         {
             startedCount++;

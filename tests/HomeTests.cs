@@ -1,0 +1,144 @@
+using System;
+using UnityEngine;
+using Xunit;
+using Slots = SaveSlot.SaveSlots;
+
+public class HomeTests
+{
+    /// <summary>
+    /// Stands in for a race until the race is built: leaves what RaceState leaves at its end (GoToPitStop counts
+    /// the portals, GameOver banks the studs and sets IsReturnedFromRace) and takes the photo as EpicExplosion does.
+    /// </summary>
+    static void FinishRace(int portals, int studs)
+    {
+        for (int i = 0; i < portals; i++) Statistics.Increase(Statistics.StatisticsEntry.PortalsUsedRun, 1);
+        Statistics.Increase(Statistics.StatisticsEntry.CoinCollectedAlltime, studs);
+        Statistics.Set(Statistics.StatisticsEntry.CoinCollectedRun, studs);
+        SaverLoader.Instance.SelectedSlot.Studs += studs;
+        GameOverState.IsReturnedFromRace = true;
+        Statistics.Increase(Statistics.StatisticsEntry.RoundsPlayed);
+        Statistics.Set(Statistics.StatisticsEntry.Dead, 1);
+        GameCamera.Instance.MakeScreenshot();
+    }
+
+    static Transform Home(string path) { return GameObject.Find("GameOverObjects(Clone)").transform.Find(path); }
+
+    static string Label(string path) { return Home(path).GetComponent<UILabel>().text; }
+
+    /// <summary>A saved slot continued from the main menu, as a player with a save starts.</summary>
+    static GameRun ToMainMenuWithSlot(int studs, int portals)
+    {
+        var run = new GameRun().Do("wait 1");
+        MenuTests.Save(Slots.Slot_2, 10, 1);
+        MenuTests.Save(Slots.Slot_1, studs, portals);
+        NewLoadSlot.selectedslot = Slots.Slot_1;
+        return run.ToMainMenu();
+    }
+
+    [Fact]
+    public void AfterARaceHomeCountsTheStudsInKeepsTheBestRunAndLeadsOn()
+    {
+        var run = ToMainMenuWithSlot(100, 3);
+        FinishRace(6, 250);
+        run.Do("click Play", "wait 2", "click Slot_1", "click Continue", "wait 2");
+        Assert.Equal(GameController.States.GAMEOVER, run.State);
+        Assert.Equal("250", Label("GameOverWindow/Stats/StudsRow/StudsCount"));
+        Assert.Equal("100", Label("GameOverWindow/Stats/StudsRow/StudsAllCount"));
+        Assert.Equal("6", Label("GameOverWindow/PortalsCount"));
+        Assert.Equal("350", Label("StudCounter/studCount"));
+        Assert.Same(Screenshot.Instance.ReturnScreenshot(), Home("ScreenshotPlane").renderer.material.mainTexture);
+        Assert.True(System.IO.File.Exists(Application.dataPath + "/SavedScreen.png"));
+
+        run.Do("wait 12");
+        Assert.Equal("0", Label("GameOverWindow/Stats/StudsRow/StudsCount"));
+        Assert.Equal("350", Label("GameOverWindow/Stats/StudsRow/StudsAllCount"));
+        Assert.Equal("6", Label("BestRun/highscoreCount"));
+        Assert.Equal("PIRATE UNLOCK", Label("GameOverWindow/RacerUnlock"));
+        var slot = SaverLoader.Instance.SelectedSlot;
+        Assert.Equal(6, slot.HighScores.HighScore);
+        Assert.Equal(350, slot.Studs);
+        Assert.Equal("3/6/", SaverLoader.Instance.GetString("Slot_0HighScores"));
+        Assert.Equal(350, SaverLoader.Instance.GetInt("Slot_0Studs"));
+        Assert.Equal(0, Statistics.Get(Statistics.StatisticsEntry.PortalsUsedRun));
+
+        run.Do("click OK", "key A");
+        Assert.False(Home("GameOverWindow").gameObject.activeSelf);
+        Assert.False(GameOverState.IsReturnedFromRace);
+        run.Do("click Home", "wait 2");
+        Assert.Equal(GameController.States.MAINMENU, run.State);
+    }
+
+    [Fact]
+    public void HighScoresKeepTheBestFiveInOrderAndReadBackTheirSavedForm()
+    {
+        var scores = new HighScores();
+        foreach (var score in new float[] { 5, 3, 9, 1, 7 }) scores.AddHighScore(score);
+        Assert.Equal(1, scores.AddHighScore(12));
+        Assert.Equal(3, scores.AddHighScore(7));
+        Assert.Equal(6, scores.AddHighScore(2));
+        Assert.Equal(new float[] { 3, 5, 7, 9, 12 }, scores.Highscores);
+        Assert.Equal(12, scores.HighScore);
+        Assert.Equal("3/5/7/9/12/", scores.ToString());
+        Assert.Equal(scores.Highscores, new HighScores("12/3/9/5/7/").Highscores);
+        Assert.Equal(0, new HighScores("").HighScore);
+    }
+
+    [Fact]
+    public void ATeamUnlocksWhenARunReachesItsThresholdOtherwiseRecordOrComplimentShows()
+    {
+        var run = ToMainMenuWithSlot(0, 3);
+        FinishRace(4, 10);
+        run.Do("click Continue", "wait 14");
+        Assert.False(Home("GameOverWindow/RacerUnlock").gameObject.activeSelf);
+        Assert.Equal("NEW RECORD", Label("GameOverWindow/NewPortalsRecord"));
+        Assert.False(CharacterManager.Instance.GetCharacterStatus(GameController.Worlds.Pirate));
+
+        run.Do("click OK");
+        FinishRace(5, 10);
+        run.Do("click Home", "wait 2", "click Continue", "wait 14");
+        Assert.Equal("PIRATE UNLOCK", Label("GameOverWindow/RacerUnlock"));
+        Assert.True(CharacterManager.Instance.GetCharacterStatus(GameController.Worlds.Pirate));
+        Assert.Equal("True-True-False-False", SaverLoader.Instance.GetString("Slot_0CharacterTable"));
+
+        run.Do("click OK");
+        FinishRace(2, 10);
+        run.Do("click Home", "wait 2", "click Continue", "wait 14");
+        Assert.False(Home("GameOverWindow/RacerUnlock").gameObject.activeSelf);
+        Assert.Contains(Label("GameOverWindow/NewPortalsRecord"), new[] { "GOOD JOB", "AWESOME RUN", "GREAT RACE" });
+        run.Do("click OK", "click Race", "wait 1");
+        Assert.Equal(GameController.States.WORMHOLE, run.Player.Controller.NextState);
+        Assert.Equal(GameController.States.RACE, WormholeState.stateToGoTo);
+    }
+
+    static bool SurveyShown(GameRun run, string slot = null)
+    {
+        run.Do("click Home", "wait 2");
+        run.Do(slot == null ? new[] { "click Continue", "wait 2" } : new[] { "click Play", "wait 2", "click " + slot, "click Continue", "wait 2" });
+        return Home("Survey").gameObject.activeSelf;
+    }
+
+    [Fact]
+    public void TheSurveyAsksFromTheThirdVisitLaterAgainAfterSevenDaysNoNeverAgain()
+    {
+        var run = ToMainMenuWithSlot(0, 3).Do("click Continue", "wait 2");
+        Assert.False(Home("Survey").gameObject.activeSelf);
+        Assert.False(SurveyShown(run));
+        Assert.True(SurveyShown(run));
+        Assert.False(SurveyShown(run, "Slot_2"));
+        Assert.True(SurveyShown(run, "Slot_1"));
+
+        run.Do("click SurveyLater");
+        Assert.False(SurveyShown(run));
+        SurveyController.Instance.laterDate = DateTime.Now.AddDays(-7).ToString("MM/dd/yyyy hh:mm tt");  // as Later writes it
+        SaverLoader.Instance.SelectedSlot.Save();
+        Assert.False(SurveyShown(run));
+        SurveyController.Instance.laterDate = DateTime.Now.AddDays(-8).ToString("MM/dd/yyyy hh:mm tt");
+        SaverLoader.Instance.SelectedSlot.Save();
+        Assert.True(SurveyShown(run));
+
+        run.Do("click SurveyNo");
+        Assert.False(SurveyShown(run));
+        Assert.False(SurveyShown(run));
+        Assert.StartsWith("7_3_", SaverLoader.Instance.GetString("Slot_0Survey"));
+    }
+}
