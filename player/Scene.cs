@@ -21,7 +21,8 @@ public static partial class Scene
             c.Mode = mode;
             c.developmentState = developmentState;
             c.statePrefabs = States();
-            c.localizationControllerPrefab = Prefab<LocalizationController>("LocalizationController");
+            c.localizationControllerPrefab = Prefab<LocalizationController>("LocalizationController", Localization);
+            Make<LanguageSwitcher>("LanguageSwitcher", c.transform);
             c.balancingControllerPrefab = Prefab<BalancingController>("BalancingController", Balancing);
             c.analyticsPrefab = Prefab<Analytics>("Analytics", a =>
             {
@@ -157,6 +158,7 @@ public static partial class Scene
             s.offset = 1920f;
             s.slides = Enumerable.Range(0, 3).Select(i => Make<UISprite>("Slide" + i, s.transform).transform).ToArray();
             for (int i = 1; i < s.slides.Length; i++) s.slides[i].localPosition = Vector3.right * s.offset;
+            IntroLabels(s);
             s.next = Button(s.transform, "Next", s, "Next").gameObject.AddComponent<UISprite>();
             s.back = Button(s.transform, "Back", s, "Previous").gameObject;
             s.skip = Make<UILabel>("Skip", s.transform, l => l.alpha = 0f).gameObject;
@@ -177,6 +179,7 @@ public static partial class Scene
             Button(buttons.transform, name, buttons, name + "Button");
         Button(buttons.settingModal.transform, "SettingsClose", buttons, "SettingsButtonOnClose");
         Button(buttons.settingModal.transform, "SoundCheckbox", buttons, "SwitchSound");
+        LanguageButtons(buttons.settingModal.transform);
         buttons.soundCheck.transform.parent = buttons.settingModal.transform;
         buttons.settingModal.SetActive(false);
         var help = Make<HelpMenuButtonsController>("HelpMenu", buttons.helpModal.transform);
@@ -196,7 +199,7 @@ public static partial class Scene
     {
         return Prefab<TState>(name, s =>
         {
-            s.localizedAssetsPrefab = Prefab<TAssets>(typeof(TAssets).Name);
+            s.localizedAssetsPrefab = Prefab<TAssets>(typeof(TAssets).Name, LocalizedAssetSets);
             setup?.Invoke(s);
         });
     }

@@ -8,7 +8,7 @@ public class MenuTests
     /// Saves a slot as the screens that make a player do: a racer, a board with two modules, studs and a best
     /// run, marked as played as the player home marks it.
     /// </summary>
-    static void Save(SaveSlot.SaveSlots slot, int studs, int portals)
+    internal static void Save(SaveSlot.SaveSlots slot, int studs, int portals)
     {
         SaverLoader.Instance.SelectSlot(slot);
         var saved = SaverLoader.Instance.SelectedSlot;
