@@ -69,20 +69,21 @@ public class LocalizationController : Singleton<LocalizationController>
         if (lang.Contains("de")) {
             language = SupportedLanguages.GERMAN;
         } else if (lang.Contains("en")) {
-            if (lang.Contains("UK")) {
+            if (lang.Contains("GB")) {
                 language = SupportedLanguages.ENGLISH_UK;
             } else {
                 language = SupportedLanguages.ENGLISH_US;
             }
         } else if (lang.Contains("zh")) {
-            // Culture names that do not contain "CHT" all fall to Simplified Chinese.
-            if (lang.Contains("CHT")) {
+            if (lang.Contains("CHT") || lang.Contains("TW") || lang.Contains("HK") || lang.Contains("MO") || lang.Contains("Hant")) {
                 language = SupportedLanguages.CHINESE_TRADITIONAL;
             } else {
                 language = SupportedLanguages.CHINESE_SIMPLIFIED;
             }
         } else if (lang.Contains("fr")) {
             language = SupportedLanguages.FRENCH;
+        } else if (lang.Contains("it")) {
+            language = SupportedLanguages.ITALIAN;
         } else if (lang.Contains("es")) {
             language = SupportedLanguages.SPANISH;
         } else if (lang.Contains("ja")) {

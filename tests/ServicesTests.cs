@@ -1,6 +1,8 @@
+using System.Globalization;
 using I2.Loc;
 using UnityEngine;
 using Xunit;
+using Language = LocalizationController.SupportedLanguages;
 
 public class ServicesTests
 {
@@ -24,5 +26,20 @@ public class ServicesTests
         var run = new GameRun().Do("wait 1", "key E", "wait 12");
         Assert.Equal(GameController.States.INTROVIDEO, run.State);
         Assert.Equal(-304f, GameObject.Find("Label9").transform.localPosition.y);
+    }
+
+    [Theory]
+    [InlineData("it-IT", Language.ITALIAN, "PIT STOP")]
+    [InlineData("en-GB", Language.ENGLISH_UK, "PIT STOP")]
+    [InlineData("zh-TW", Language.CHINESE_TRADITIONAL, "PIT STOP")]
+    [InlineData("de-DE", Language.GERMAN, "BOXENSTOPP")]
+    public void TheOsCultureChoosesTheLanguageAndItsLegacyStringsAtStart(string culture, Language language, string pitStop)
+    {
+        var before = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo(culture);
+        try { new GameRun(); }
+        finally { CultureInfo.CurrentCulture = before; }
+        Assert.Equal(language, LocalizationController.Instance.language);
+        Assert.Equal(pitStop, LocalizationController.Instance.getLocalizedString((int)LocalizationController.StringKeys.PITSTOP));
     }
 }
