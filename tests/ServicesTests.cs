@@ -9,6 +9,18 @@ public class ServicesTests
     static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
 
     [Fact]
+    public void StateChangesAndMenuVisitsAreReportedAndExitReportsTheStop()
+    {
+        var run = new GameRun().ToMainMenu().Do("click Settings", "click SettingsClose", "click ExitGame");
+        var install = PlayerPrefs.GetString("UA-00000000-1_HovercraftRacing");
+        var hit = "GA event: " + install + " | " + install.Substring(0, 8) + "..." + install.Substring(install.Length - 3) + "_01 [";
+        var output = run.Output.ToString();
+        Assert.Contains(hit + "Screen] | Mainmenu [", output);
+        Assert.Contains(hit + "Screen] | Mainmenu / Settings [", output);
+        Assert.Contains(hit + "Stop] | - TBD - [", output);
+    }
+
+    [Fact]
     public void TheLanguageKeysAndButtonsSwitchTheTermsAndTheShownTexts()
     {
         var run = new GameRun().Do("wait 1");
