@@ -98,6 +98,8 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
+        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
