@@ -67,7 +67,8 @@ public static partial class Scene
             c.homeworld = (GameController.Worlds)(i % 4);
             c.gender = (GameController.Gender)(i / 4);
             c.headRenderer = Painted(c.transform, "Head").GetComponent<Renderer>();
-            c.headMaterials = new[] { c.headRenderer.sharedMaterial };
+            // One head per MimicInput.Mimics value: the racer shows the tracked mimic (src/Character.cs:113-114).
+            c.headMaterials = Enum.GetNames(typeof(MimicInput.Mimics)).Select(m => new Material(Shader.Find("Diffuse")) { name = m }).ToArray();
             var faceLight = Child(c.transform, "FaceLight");
             faceLight.AddComponent<Light>();
             Serialized(c, "faceLightGO", faceLight);

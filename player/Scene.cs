@@ -96,7 +96,7 @@ public static partial class Scene
             State<RaceState, RaceState_LocalizedAssets>("State_Race"),
             State<PitstopState, PitstopState_LocalizedAssets>("State_Pitstop"),
             State<WormholeState, WormholeState_LocalizedAssets>("State_Wormhole"),
-            State<FirstInstructionsState, FirstInstruction_LocalizedAssets>("State_FirstInstructions"),
+            State<FirstInstructionsState, FirstInstruction_LocalizedAssets>("State_FirstInstructions", FirstInstructions),
             State<LoadingState, LoadingState_LocalizedAssets>("State_Loading", Loading),
             State<GameOverState, GameOverState_LocalizedAssets>("State_GameOver"),
             State<DemoVideoState, StartupState_LocalizedAssets>("State_DemoVideo"),
