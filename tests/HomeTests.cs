@@ -106,7 +106,7 @@ public class HomeTests
         Assert.False(Home("GameOverWindow/RacerUnlock").gameObject.activeSelf);
         Assert.Contains(Label("GameOverWindow/NewPortalsRecord"), new[] { "GOOD JOB", "AWESOME RUN", "GREAT RACE" });
         run.Do("click OK", "click Race", "wait 1");
-        Assert.Equal(GameController.States.WORMHOLE, run.Player.Controller.NextState);
+        Assert.Equal(GameController.States.WORMHOLE, run.State);
         Assert.Equal(GameController.States.RACE, WormholeState.stateToGoTo);
     }
 
