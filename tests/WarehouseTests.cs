@@ -22,6 +22,28 @@ public class WarehouseTests
     static string Text(string dialog) { return GameObject.Find(dialog).transform.Find("Dialog/Text").GetComponent<UILabel>().text; }
 
     [Fact]
+    public void AReturningPlayerFitsABoughtModuleAndNextSavesTheSlotAndGoesHome()
+    {
+        var run = new GameRun().Do("wait 1");
+        MenuTests.Save(SaveSlot.SaveSlots.Slot_1, 2000, 3);
+        run.ToMainMenu().Do("click Play", "wait 2", "click Continue", "wait 3", "click Warehouse", "wait 3");
+        Assert.Equal(GameController.States.WAREHOUSE, run.State);
+        Assert.False(LoadingState.FirstTimePlayer);
+        var shield = ShieldBar();
+
+        run.Do("click ScrollSprite_04", "click Yes", "click ScrollSprite_04", "click FRONT_LEFT");
+        Assert.Equal(ModuleManager.Levels.LEVEL_2, Fitted(Positions.FRONT_LEFT).level);
+        Assert.True(ShieldBar() > shield);
+
+        run.Do("click Start", "wait 3");
+        Assert.Equal(GameController.States.GAMEOVER, run.State);
+        var saved = new HovercraftConfiguration(SaverLoader.Instance.GetString("Slot_0Hovercraft"));
+        Assert.Equal(GameController.Worlds.Robot, saved.homeworld);
+        Assert.Equal(ModuleManager.Levels.LEVEL_2, saved.modules[(int)Positions.FRONT_LEFT].level);
+        Assert.Equal(1500, SaverLoader.Instance.GetInt("Slot_0Studs"));
+    }
+
+    [Fact]
     public void ANewPlayerFitsTheMissingModuleAndLeavesThroughTheWormholeToTheRace()
     {
         var run = WarehouseWith(0);
@@ -41,6 +63,17 @@ public class WarehouseTests
         Assert.NotNull(new HovercraftConfiguration(SaverLoader.Instance.GetString("Slot_0Hovercraft")).modules[(int)Positions.FRONT_LEFT]);
         run.Do("wait 3");
         Assert.Equal(GameController.States.RACE, run.Player.Controller.NextState);
+    }
+
+    [Fact]
+    public void ANewPlayerGoingHomeConfirmsFirstAndLosesTheSlot()
+    {
+        var run = WarehouseWith(300).Do("click Home", "click No", "wait 1");
+        Assert.Equal(GameController.States.WAREHOUSE, run.State);
+        run.Do("click Home", "click Yes", "wait 2");
+        Assert.Equal(GameController.States.MAINMENU, run.State);
+        Assert.True(SaverLoader.Instance.AllSlots[0].IsEmpty);
+        Assert.False(PlayerPrefs.HasKey("Slot_0Studs"));
     }
 
     [Fact]
