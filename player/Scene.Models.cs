@@ -25,6 +25,8 @@ public static partial class Scene
             shields = Modules(w, ModuleManager.ModuleType.Shield),
             wings = Modules(w, ModuleManager.ModuleType.Wing),
         }).ToArray();
+        // The pit stop's development start builds the same craft (src/PitstopState.cs:56-57).
+        pitstopState.hovercraftPrefab = m.hovercraftPrefab.gameObject;
     }
 
     static Module[] Modules(GameController.Worlds world, ModuleManager.ModuleType type)
@@ -34,6 +36,8 @@ public static partial class Scene
             m.world = world;
             m.Type = type;
             m.level = (ModuleManager.Levels)level;
+            // Off until the pit stop puts the part on a tray (src/PitstopParts.cs:286).
+            m.gameObject.AddComponent<BoxCollider>().enabled = false;
             Painted(m.transform, "Model");
         })).ToArray();
     }

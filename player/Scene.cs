@@ -108,7 +108,7 @@ public static partial class Scene
             State<ShowroomState, ShowroomState_LocalizedAssets>("State_Showroom", Showroom),
             State<WarehouseState, WarehouseState_LocalizedAssets>("State_Warehouse", Warehouse),
             State<RaceState, RaceState_LocalizedAssets>("State_Race"),
-            State<PitstopState, PitstopState_LocalizedAssets>("State_Pitstop"),
+            State<PitstopState, PitstopState_LocalizedAssets>("State_Pitstop", Pitstop),
             State<WormholeState, WormholeState_LocalizedAssets>("State_Wormhole", Wormhole),
             State<FirstInstructionsState, FirstInstruction_LocalizedAssets>("State_FirstInstructions", FirstInstructions),
             State<LoadingState, LoadingState_LocalizedAssets>("State_Loading", Loading),

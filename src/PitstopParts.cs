@@ -115,9 +115,11 @@ public class PitstopParts : MyMonoBehaviour
             }
         }
 
-        // Found no positions?
+        // Found no positions? With no slot or no part left the craft leaves, as a full craft does in
+        // WarehouseHovercraft.AddModule.
         if (candidateModulePosition == -1 ||
             partClonesRemaining == 0) {
+            FindObjectOfType<WarehouseHovercraft>().MoveToExit();
             return;
         }
 
@@ -157,18 +159,19 @@ public class PitstopParts : MyMonoBehaviour
         selectionArrow.end = Hovercraft.Instance.HoverCraftModelObj.
                 									connectors[(int)modulePosition].gameObject;
 
-        // Move the hovercraft
+        // Move the hovercraft through its mover, which sets the craft to its own place every frame.
+        GameObject mover = FindObjectOfType<WarehouseHovercraft>().gameObject;
         float moveTime = 0.5f;
         // The move takes 0.5 s but the rotation takes 2 s, so the craft arrives before it finishes
         // turning.
-        iTween.MoveTo(Hovercraft.Instance.gameObject,
+        iTween.MoveTo(mover,
                       iTween.Hash("position", hovercraftOrientations[(int)modulePosition].transform.position,
                                   "time", moveTime));
 
         Quaternion rot = hovercraftOrientations[(int)modulePosition].transform.rotation;
 
         float rotateTime = 2.0f;
-        iTween.RotateTo(Hovercraft.Instance.gameObject,
+        iTween.RotateTo(mover,
                         iTween.Hash("rotation", rot.eulerAngles,
                                      "time", rotateTime,
                                      "onComplete", "OnFinishedRotate",
