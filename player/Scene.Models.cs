@@ -14,9 +14,30 @@ public static partial class Scene
         {
             h.hovercraftStats = h.gameObject.AddComponent<HovercraftStats>();
             h.hovercraftStats.hovercraft = h;
-            h.hovercraftCollider = Child(h.transform, "HovercraftCollider").AddComponent<BoxCollider>();
-            h.hovercraftCollider.gameObject.tag = "Hovercraft";
-            h.shadowPrefab = Prefab<HovercraftShadow>("Shadow");
+            var collider = Child(h.transform, "HovercraftCollider").AddComponent<BoxCollider>();
+            collider.size = new Vector3(6, 4, 6);
+            collider.gameObject.tag = "Hovercraft";
+            // The kinematic body lets the track items' triggers see the craft.
+            var body = collider.gameObject.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            body.useGravity = false;
+            h.hovercraftCollider = collider;
+            h.shadowPrefab = Prefab<HovercraftShadow>("Shadow", shadow =>
+            {
+                shadow.shadowPlane = Painted(shadow.transform, "ShadowPlane");
+                shadow.frontPosition = Child(shadow.transform, "Front");
+                shadow.frontPosition.transform.localPosition = new Vector3(0, 0, 3);
+                shadow.backPosition = Child(shadow.transform, "Back");
+                shadow.backPosition.transform.localPosition = new Vector3(0, 0, -3);
+            });
+            // The race camera looks on from behind the craft (the track runs along +x); the bonus camera from higher up.
+            foreach (var (field, position) in new[] { ("raceCameraPosition", new Vector3(-25, 12, 0)), ("raceCameraLookAt", new Vector3(15, 3, 0)),
+                ("cameraAnchor", new Vector3(-20, 6, 0)), ("cameraAnchorBonus", new Vector3(15, 0, 0)) })
+            {
+                var anchor = Child(h.transform, field);
+                anchor.transform.localPosition = position;
+                typeof(Hovercraft).GetField(field).SetValue(h, anchor);
+            }
         });
         m.allHovercraftModelPrefabs = Enumerable.Range(0, 4).Select(w => Board((GameController.Worlds)w)).ToArray();
         m.allModulePrefabs = Enum.GetValues(typeof(GameController.Worlds)).Cast<GameController.Worlds>().Select(w => new ModulePrefabs
@@ -53,7 +74,11 @@ public static partial class Scene
             h.sounds = Sounds(h.transform, Enum.GetNames(typeof(HovercraftModel.Sounds)));
             h.LeftRumbleStripPlane = Painted(h.transform, "LeftRumbleStripPlane");
             h.RightRumbleStripPlane = Painted(h.transform, "RightRumbleStripPlane");
-            h.epicExplosionAssetsPrefab = Prefab<EpicExplosionAssets>("EpicExplosionAssets");
+            h.epicExplosionAssetsPrefab = Prefab<EpicExplosionAssets>("EpicExplosionAssets", ExplosionAssets);
+            h.blueStudPool = Enumerable.Range(0, 5).Select(i => Make<Stud>("BlueStud" + i, h.transform, Stud).gameObject).ToArray();
+            foreach (var stud in h.blueStudPool) stud.SetActive(false);
+            h.doubleStudFly = Make<DoubleStudFly>("DoubleStudFly", h.transform, d => Painted(d.transform, "Quad"));
+            h.doubleStudFly.gameObject.SetActive(false);
             h.FireSparclesSmokePrefab = Prefab<FireSparkSmokeController>("FireSparclesSmoke", f =>
                 f.ParticlsSystems = new[] { "Fire", "Smoke", "Sparks" }.Select(n => Painted(f.transform, n).AddComponent<ParticleSystem>()).ToArray()).gameObject;
             h.ModuleExplosionPrefab = Prefab<ModuleExplosionController>("ModuleExplosion", e =>
@@ -65,6 +90,20 @@ public static partial class Scene
                 e.ParticlesColorTwo = new Color[4];
             }).gameObject;
         });
+    }
+
+    /// <summary>The crash that ends a race: the explosion model with its long and short clips, the craft's and the cameraman's places, and the smoke.</summary>
+    static void ExplosionAssets(EpicExplosionAssets e)
+    {
+        e.explosionClip = new AnimationClip { name = "EpicExplosion", length = 10 };
+        e.explosionClipShort = new AnimationClip { name = "EpicExplosionShort", length = 6 };
+        e.explosionModel = Painted(e.transform, "ExplosionModel");
+        e.explosionModel.AddComponent<Animation>().clips = new[] { e.explosionClip, e.explosionClipShort };
+        e.hovercraftParent = Painted(e.explosionModel.transform, "HovercraftParent");
+        e.cameraParent = Painted(e.explosionModel.transform, "CameraParent");
+        e.cameraParent.transform.localPosition = new Vector3(-30, 5, 10);
+        e.smoke = Painted(e.hovercraftParent.transform, "Smoke").AddComponent<ParticleSystem>();
+        Painted(e.transform, "Cameraman");
     }
 
     /// <summary>CharacterManager's racers, index world + 4 · gender.</summary>

@@ -40,7 +40,12 @@ public static partial class Scene
             });
             c.gameCameraPrefab = Prefab<GameCamera>("GameCamera", g =>
             {
-                g.cameraPrefab = Prefab<Camera>("Main Camera", cam => cam.gameObject.tag = "MainCamera");
+                g.cameraPrefab = Prefab<Camera>("Main Camera", cam =>
+                {
+                    cam.gameObject.tag = "MainCamera";
+                    // Collected studs fly to the camera's first child.
+                    Child(cam.transform, "StudTarget").transform.localPosition = new Vector3(0, -2, 5);
+                });
                 g.cameraPrefab.gameObject.AddComponent<MainCameraScreenshot>();
                 g.cameraDummy = Make<SmoothedGameObject>("CameraDummy", g.transform);
                 g.standardCullingMask = -1;
@@ -105,7 +110,7 @@ public static partial class Scene
             State<StageState, StageState_LocalizedAssets>("State_Stage", Stage),
             State<ShowroomState, ShowroomState_LocalizedAssets>("State_Showroom", Showroom),
             State<WarehouseState, WarehouseState_LocalizedAssets>("State_Warehouse"),
-            State<RaceState, RaceState_LocalizedAssets>("State_Race"),
+            State<RaceState, RaceState_LocalizedAssets>("State_Race", Race),
             State<PitstopState, PitstopState_LocalizedAssets>("State_Pitstop"),
             State<WormholeState, WormholeState_LocalizedAssets>("State_Wormhole"),
             State<FirstInstructionsState, FirstInstruction_LocalizedAssets>("State_FirstInstructions"),
@@ -123,7 +128,7 @@ public static partial class Scene
         };
     }
 
-    /// <summary>BalancingController's settings: module and board values, prices and the teams' unlock thresholds.</summary>
+    /// <summary>BalancingController's settings: module and board values, prices, the teams' unlock thresholds, and the race's play and spawning values.</summary>
     static void Balancing(BalancingController b)
     {
         b.moduleValues = new ModuleValues
@@ -141,6 +146,19 @@ public static partial class Scene
         };
         b.prices = new Prices { moduleLevel2 = 500, moduleLevel3 = 1500, hovercraft = 2000 };
         b.UnlockTeam = new UnlockTeamPortals { UnlockTeamPortalsCount = new[] { 0, 5, 10, 15 } };
+        b.gamePlayValues = new GamePlayValues
+        {
+            speedFactor = 1, powerUpEffectTime = 10,
+            minShieldTime = 4, maxShieldTime = 10, minWingTime = 3, maxWingTime = 30, minBoosterTime = 3, maxBoosterTime = 30,
+            obstacleMoveSpeedIncreasePerDifficulty = 0.05f, nodesForDifficultyIncrease = 100, headMovementSensitivity = 60,
+        };
+        b.spawningValues = new SpawningValues
+        {
+            mindistanceObsStartGame = 4, maxdistanceObsStartGame = 8, mindistanceObs = 4, maxdistanceObs = 8, mindistanceObsEndGame = 2,
+            mindistanceLaneChange = 4, maxdistanceLaneChange = 10, mindistancePortal = 40, maxdistancePortal = 80,
+            mindistanceRamp = 30, maxdistanceRamp = 60, mindistancePowerUp = 40, maxdistancePowerUp = 80,
+            mindistanceDebuff = 40, maxdistanceDebuff = 80, mindistanceEnergyPack = 40, maxdistanceEnergyPack = 80,
+        };
     }
 
     static void KillSwitch(KillSwitchStateObjects o)

@@ -139,12 +139,10 @@ public class BonusStud : RaceTrackItem
         StudRotator.transform.Rotate(new Vector3(0,GameTime.DeltaTime*360,0));
         if(racestate.currentRaceType == RaceState.RaceTypes.RACE_BONUS){
             // Within 20 units the upper-right coin needs a right lean and the upper-left one a
-            // left lean.
-            if(Vector3.Distance(this.transform.position, hovercraft.transform.position) < 20f){
+            // left lean. A collected coin, still in range while it flies off, scores no more.
+            if(!isCollected && Vector3.Distance(this.transform.position, hovercraft.transform.position) < 20f){
                 if(this.StudPosition == StudPositions.UPPERRIGHT){
                     if(Singleton<Character>.Instance.currentBendPosition == Character.BendPositions.BendRight){
-                        // UpdateMe keeps running after pickup, so a coin still in range with the
-                        // lean held can score again each frame.
                         PickUp();
                     }
                 }

@@ -295,10 +295,13 @@ public class HovercraftStats : MyMonoBehaviour
 						}
 					}
 				} else {
-					// Runs every frame until the last timer expires, so source 4 gets Play called
-					// repeatedly.
-					hovercraft.hoverCraftModel.sounds.sources [3].Stop ();
-					hovercraft.hoverCraftModel.sounds.sources [4].Play ();
+					// The tunnel sound gives way to the booster-end sound once, as the last window
+					// begins.
+					if (blinkingTimes == 3) {
+						hovercraft.hoverCraftModel.sounds.sources [3].Stop ();
+						hovercraft.hoverCraftModel.sounds.sources [4].Play ();
+						blinkingTimes ++;
+					}
 					if (visibilityTime <= 0) {
 						hovercraft.hoverCraftModel.ActivateBoosterShield (false);
 						break;

@@ -141,13 +141,12 @@ public class Obstacle : RaceTrackItem, ICurveAdaptable
         if(raceState.currentRaceType == RaceState.RaceTypes.ENDING_EPIC_EXPLOSION){
 			Singleton<SoundManager>.Instance.StopAudio(this.obstacleMove);
         }
-
-        if(GameTime.Paused && this.obstacleMove.isPlaying)
+        else if(GameTime.Paused && this.obstacleMove.isPlaying)
         {
             Singleton<SoundManager>.Instance.PauseAudio(this.obstacleMove);                
         }
-        // Keeps the move loop playing again after a pause.
-        if(!GameTime.Paused && !this.obstacleMove.isPlaying)
+        // Keeps the move loop playing again after a pause, but not through the explosion.
+        else if(!GameTime.Paused && !this.obstacleMove.isPlaying)
         {
             Singleton<SoundManager>.Instance.PlayAudio(this.obstacleMove);                                
         }

@@ -99,6 +99,12 @@ public class RaceState : GameState
     #region run stuff
     protected override IEnumerator InitializeMeImplementation()
     {
+        // A race entered with no craft (a development start) gets the racer and the craft with its
+        // model here, as WormholeState does, before the racer's homeworld picks the world.
+        if (!Singleton<Hovercraft>.hasInstance)
+        {
+            Hovercraft.InitHovercraft();
+        }
         int sceneIndex = -1;
         if (RaceState.lastLevel == GameController.Worlds.All)
         {
@@ -131,11 +137,6 @@ public class RaceState : GameState
         raceTrack = (RaceTrack)Instantiate(RaceTrackPrefab);
 
         yield return new WaitForSeconds(0);
-        if (!Singleton<Hovercraft>.hasInstance)
-        {
-            Instantiate(HovercraftPrefab);
-            hovercraft.StartMe();
-        }
         Singleton<Hovercraft>.Instance.HoverCraftModelObj.ActivateModuleLostFXonEmptyConnectors();
         Singleton<Character>.Instance.StartMe();
 

@@ -57,6 +57,8 @@ public class RaceTrackPart : MyMonoBehaviour {
 		envObstacles = new List<EnvObstacle>();
 		foreach (EnvObstacle envObst in this.gameObject.GetComponentsInChildren(typeof(EnvObstacle))) {
 			envObstacles.Add(envObst);
+			// Started here, since StartMe is what makes it an obstacle that the craft's hit counts.
+			envObst.StartMe();
 			envObst.DeactivateMe();
 		}
 		

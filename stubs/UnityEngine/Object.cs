@@ -71,7 +71,10 @@ namespace UnityEngine
                 if (type.IsAssignableFrom(typeof(GameObject))) found.Add(go);
                 foreach (var c in go.components) if (type.IsInstanceOfType(c)) found.Add(c);
             }
-            return found.ToArray();
+            // An array of the type asked for, as Unity gives, so that callers may cast it to T[].
+            var array = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(array);
+            return array;
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }

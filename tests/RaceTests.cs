@@ -1,0 +1,115 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+using RaceTypes = RaceState.RaceTypes;
+
+public class RaceTests : IDisposable
+{
+    const string LeftLane = "mouse 274 540", MiddleLane = "mouse 960 540", RightLane = "mouse 1646 540";
+
+    GameRun run;
+
+    RaceState Racing { get { return (RaceState)run.Player.Controller.states[(int)GameController.States.RACE]; } }
+
+    /// <summary>
+    /// A returning player's race, steered with the mouse while LeftControl is held. The spawn settings keep the
+    /// studs on the left lane, which puts every obstacle on the middle lane, and space out what a test leaves out.
+    /// </summary>
+    GameRun Race(Action<SpawningValues> spawning = null)
+    {
+        LoadingState.FirstTimePlayer = false;
+        run = new GameRun(GameController.ReleaseMode.Test, GameController.States.RACE);
+        UnityEngine.Random.seed = 11;
+        var values = BalancingController.Instance.spawningValues;
+        values.mindistanceLaneChange = values.maxdistanceLaneChange = 1000;
+        values.mindistanceRamp = values.maxdistanceRamp = values.mindistancePortal = values.maxdistancePortal = 1000;
+        values.mindistancePowerUp = values.maxdistancePowerUp = values.mindistanceDebuff = values.maxdistanceDebuff = 1000;
+        values.mindistanceEnergyPack = values.maxdistanceEnergyPack = 1000;
+        spawning?.Invoke(values);
+        return run.Do("hold LeftControl", MiddleLane, "wait 1");
+    }
+
+    /// <summary>A race left running ends as quitting it does, so that the next one starts at the home world again.</summary>
+    public void Dispose() { Racing.QuitReset(); }
+
+    /// <summary>Waits in steps of a tenth of a second until the condition holds, for at most that long.</summary>
+    bool WaitFor(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds && !condition(); t += 0.1f) run.Do("wait 0.1");
+        return condition();
+    }
+
+    [Fact]
+    public void StudsOnTheLaneDrivenCountUp()
+    {
+        Race().Do(LeftLane, "wait 12");
+        int studs = Hud.Instance.Studs;
+        Assert.True(studs > 0);
+        run.Do("wait 5");
+        Assert.True(Hud.Instance.Studs > studs);
+        Assert.Equal(6, Hovercraft.Instance.getModulesLeft());
+    }
+
+    [Fact]
+    public void HittingObstaclesUntilNoModuleIsLeftEndsTheRaceAndBanksItsStuds()
+    {
+        Race(v => v.mindistanceObs = v.maxdistanceObs = v.mindistanceObsStartGame = v.maxdistanceObsStartGame = 2);
+        int banked = SaverLoader.Instance.SelectedSlot.Studs, studs = 0;
+        // Studs on the left lane first, then the obstacles on the middle one.
+        run.Do(LeftLane, "wait 10", MiddleLane);
+        Assert.True(WaitFor(() =>
+        {
+            if (run.Player.Controller.NextState != GameController.States.RACE) return true;
+            studs = Hud.Instance.Studs;
+            return false;
+        }, 60));
+        Assert.Equal(0, Hovercraft.Instance.getModulesLeft());
+        Assert.True(studs > 0);
+        Assert.Equal(banked + studs, SaverLoader.Instance.SelectedSlot.Studs);
+        // The explosion, its countdown and the photo come first; then the wormhole, on a black screen, leads to
+        // GAMEOVER. WORMHOLE's scene comes with the warehouse; until then the switch to it is begun and not finished.
+        Assert.Equal(GameController.States.WORMHOLE, run.Player.Controller.NextState);
+        Assert.Equal(GameController.States.GAMEOVER, WormholeState.stateToGoTo);
+        Assert.True(WaitFor(() => Racing.state == GameState.GameStateStates.STOPPED, 15));
+        Assert.True(File.Exists(Path.Combine(Application.dataPath, "SavedScreen.png")));
+    }
+
+    [Fact]
+    public void ARampStartsTheBonusFlightThatEndsAfterTheWingTime()
+    {
+        Race(v => v.mindistanceRamp = v.maxdistanceRamp = 4);
+        Assert.True(WaitFor(() => Racing.currentRaceType == RaceTypes.RACE_BONUS, 30));
+        float wingTime = Hovercraft.Instance.HovercraftStats.CurrentConfigMaxWingValue();
+        run.Do("wait " + (wingTime - 0.5f));
+        Assert.Equal(RaceTypes.RACE_BONUS, Racing.currentRaceType);
+        run.Do("wait 1");
+        Assert.Equal(RaceTypes.RACE_GROUND, Racing.currentRaceType);
+    }
+
+    [Fact]
+    public void APortalWithFewerThanSixModulesLeadsToThePitStop()
+    {
+        Race(v => v.mindistancePortal = v.maxdistancePortal = 4);
+        Hovercraft.Instance.LooseModule();
+        run.Do(RightLane);
+        Assert.True(WaitFor(() => run.Player.Controller.NextState == GameController.States.WORMHOLE, 30));
+        Assert.Equal(GameController.States.PITSTOP, WormholeState.stateToGoTo);
+    }
+
+    [Fact]
+    public void PauseStopsGameTimeAndResumeStartsItAgain()
+    {
+        Race().Do("wait 2", "key Escape", "wait 0.5");
+        Assert.True(GameTime.Paused);
+        Assert.NotNull(GameObject.Find("PauseMenu"));
+        var car = RaceTrack.Instance.raceTrackPath.carPosition.transform;
+        var position = car.position;
+        run.Do("wait 2");
+        Assert.Equal(position, car.position);
+        run.Do("click Resume", "wait 1");
+        Assert.False(GameTime.Paused);
+        Assert.Null(GameObject.Find("PauseMenu"));
+        Assert.True(Vector3.Distance(position, car.position) > 10);
+    }
+}
