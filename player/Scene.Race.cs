@@ -41,6 +41,7 @@ public static partial class Scene
             p.buildPosition = Tracker(t.transform, "BuildPosition");
             p.erasePosition = Tracker(t.transform, "ErasePosition");
             p.spawnPosition = Tracker(t.transform, "SpawnPosition");
+            t.thingsToStopForDebgingwithD = new[] { p.carPosition, p.cameraPosition, p.buildPosition, p.erasePosition, p.spawnPosition };
             p.itemSpawner = Make<RaceTrackItemSpawner>("ItemSpawner", p.transform, i =>
             {
                 i.buildPosition = p.buildPosition;
