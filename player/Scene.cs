@@ -24,6 +24,7 @@ public static partial class Scene
             c.statePrefabs = States();
             c.localizationControllerPrefab = Prefab<LocalizationController>("LocalizationController", Localization);
             Make<LanguageSwitcher>("LanguageSwitcher", c.transform);
+            Make<HUDFps>("HUDFps", c.transform, f => f.style = new GUIStyle { fontSize = 24 });
             c.balancingControllerPrefab = Prefab<BalancingController>("BalancingController", Balancing);
             c.analyticsPrefab = Prefab<Analytics>("Analytics", a =>
             {

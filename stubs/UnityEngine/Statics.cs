@@ -187,7 +187,8 @@ namespace UnityEngine
         public static string deviceModel { get { return "Stand-in PC"; } }
         public static string deviceName { get { return Environment.MachineName; } }
         public static int processorCount { get { return Environment.ProcessorCount; } }
-        public static string processorType { get { return "Intel(R) Core(TM) i5 CPU"; } }
+        /// <summary>Plain data; a test may name another processor.</summary>
+        public static string processorType { get; set; } = "Intel(R) Core(TM) i5 CPU";
         public static int systemMemorySize { get { return 8192; } }
         public static int graphicsMemorySize { get { return 1024; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
