@@ -15,13 +15,16 @@ public static partial class Scene
         LayerMask.LayerNames[9] = "UI2D";
         LayerMask.LayerNames[10] = "UI3D";
         LayerMask.LayerNames[11] = "Face";
+        LayerMask.LayerNames[12] = "Wormhole";
         GameController controller = null;
         Engine.Build(() => controller = Make<GameController>("GameController", null, c =>
         {
             c.Mode = mode;
             c.developmentState = developmentState;
             c.statePrefabs = States();
-            c.localizationControllerPrefab = Prefab<LocalizationController>("LocalizationController");
+            c.localizationControllerPrefab = Prefab<LocalizationController>("LocalizationController", Localization);
+            Make<LanguageSwitcher>("LanguageSwitcher", c.transform);
+            Make<HUDFps>("HUDFps", c.transform, f => f.style = new GUIStyle { fontSize = 24 });
             c.balancingControllerPrefab = Prefab<BalancingController>("BalancingController", Balancing);
             c.analyticsPrefab = Prefab<Analytics>("Analytics", a =>
             {
@@ -109,13 +112,13 @@ public static partial class Scene
             }),
             State<StageState, StageState_LocalizedAssets>("State_Stage", Stage),
             State<ShowroomState, ShowroomState_LocalizedAssets>("State_Showroom", Showroom),
-            State<WarehouseState, WarehouseState_LocalizedAssets>("State_Warehouse"),
+            State<WarehouseState, WarehouseState_LocalizedAssets>("State_Warehouse", Warehouse),
             State<RaceState, RaceState_LocalizedAssets>("State_Race", Race),
             State<PitstopState, PitstopState_LocalizedAssets>("State_Pitstop"),
-            State<WormholeState, WormholeState_LocalizedAssets>("State_Wormhole"),
-            State<FirstInstructionsState, FirstInstruction_LocalizedAssets>("State_FirstInstructions"),
+            State<WormholeState, WormholeState_LocalizedAssets>("State_Wormhole", Wormhole),
+            State<FirstInstructionsState, FirstInstruction_LocalizedAssets>("State_FirstInstructions", FirstInstructions),
             State<LoadingState, LoadingState_LocalizedAssets>("State_Loading", Loading),
-            State<GameOverState, GameOverState_LocalizedAssets>("State_GameOver"),
+            State<GameOverState, GameOverState_LocalizedAssets>("State_GameOver", GameOver),
             State<DemoVideoState, StartupState_LocalizedAssets>("State_DemoVideo"),
             State<StageInStoreState, StageState_LocalizedAssets>("State_StageInStore"),
             State<KillSwitchState, KillSwitchState_LocalizedAssets>("State_KillSwitch", s =>
@@ -187,6 +190,7 @@ public static partial class Scene
             s.offset = 1920f;
             s.slides = Enumerable.Range(0, 3).Select(i => Make<UISprite>("Slide" + i, s.transform).transform).ToArray();
             for (int i = 1; i < s.slides.Length; i++) s.slides[i].localPosition = Vector3.right * s.offset;
+            IntroLabels(s);
             s.next = Button(s.transform, "Next", s, "Next").gameObject.AddComponent<UISprite>();
             s.back = Button(s.transform, "Back", s, "Previous").gameObject;
             s.skip = Make<UILabel>("Skip", s.transform, l => l.alpha = 0f).gameObject;
@@ -207,6 +211,7 @@ public static partial class Scene
             Button(buttons.transform, name, buttons, name + "Button");
         Button(buttons.settingModal.transform, "SettingsClose", buttons, "SettingsButtonOnClose");
         Button(buttons.settingModal.transform, "SoundCheckbox", buttons, "SwitchSound");
+        LanguageButtons(buttons.settingModal.transform);
         buttons.soundCheck.transform.parent = buttons.settingModal.transform;
         buttons.settingModal.SetActive(false);
         var help = Make<HelpMenuButtonsController>("HelpMenu", buttons.helpModal.transform);
@@ -226,7 +231,7 @@ public static partial class Scene
     {
         return Prefab<TState>(name, s =>
         {
-            s.localizedAssetsPrefab = Prefab<TAssets>(typeof(TAssets).Name);
+            s.localizedAssetsPrefab = Prefab<TAssets>(typeof(TAssets).Name, LocalizedAssetSets);
             setup?.Invoke(s);
         });
     }

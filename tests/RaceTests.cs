@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using RaceTypes = RaceState.RaceTypes;
 
-public class RaceTests : IDisposable
+public class RaceTests
 {
     const string LeftLane = "mouse 274 540", MiddleLane = "mouse 960 540", RightLane = "mouse 1646 540";
 
@@ -18,6 +18,7 @@ public class RaceTests : IDisposable
     /// </summary>
     GameRun Race(Action<SpawningValues> spawning = null)
     {
+        FreshStart();
         LoadingState.FirstTimePlayer = false;
         run = new GameRun(GameController.ReleaseMode.Test, GameController.States.RACE);
         UnityEngine.Random.seed = 11;
@@ -30,8 +31,15 @@ public class RaceTests : IDisposable
         return run.Do("hold LeftControl", MiddleLane, "wait 1");
     }
 
-    /// <summary>A race left running ends as quitting it does, so that the next one starts at the home world again.</summary>
-    public void Dispose() { Racing.QuitReset(); }
+    /// <summary>
+    /// As the game starts afresh: a race that an earlier test left running ends as quitting it does (the next
+    /// starts at the home world), and the process-wide statistics are cleared.
+    /// </summary>
+    static void FreshStart()
+    {
+        UnityEngine.Object.FindObjectOfType<RaceState>()?.QuitReset();
+        Statistics.ResetAll();
+    }
 
     /// <summary>Waits in steps of a tenth of a second until the condition holds, for at most that long.</summary>
     bool WaitFor(Func<bool> condition, float seconds)
@@ -41,14 +49,22 @@ public class RaceTests : IDisposable
     }
 
     [Fact]
-    public void StudsOnTheLaneDrivenCountUp()
+    public void ANewPlayerRacesFromTheWarehouseAndCollectsStuds()
     {
-        Race().Do(LeftLane, "wait 12");
+        FreshStart();
+        run = new GameRun().Do("wait 1");
+        UnityEngine.Random.seed = 11;
+        run.ToMainMenu().Do("click NewPlayer", "wait 2", "click Continue", "wait 2", "click Continue", "wait 3",
+            "click ScrollSprite_01", "click FRONT_LEFT", "click Start", "hold LeftControl", MiddleLane);
+        Assert.True(WaitFor(() => run.State == GameController.States.RACE, 10));
+        // A first-time player's head tutorial holds the race until the head has leant each way.
+        run.Do("wait 0.5");
+        Assert.Equal(0, GameTime.TimeFactor);
+        run.Do("mouse 1500 540", "wait 0.5", "mouse 400 540", "wait 1", MiddleLane);
+        Assert.Equal(1, GameTime.TimeFactor);
         int studs = Hud.Instance.Studs;
-        Assert.True(studs > 0);
-        run.Do("wait 5");
+        run.Do("wait 10");
         Assert.True(Hud.Instance.Studs > studs);
-        Assert.Equal(6, Hovercraft.Instance.getModulesLeft());
     }
 
     [Fact]
@@ -67,11 +83,10 @@ public class RaceTests : IDisposable
         Assert.Equal(0, Hovercraft.Instance.getModulesLeft());
         Assert.True(studs > 0);
         Assert.Equal(banked + studs, SaverLoader.Instance.SelectedSlot.Studs);
-        // The explosion, its countdown and the photo come first; then the wormhole, on a black screen, leads to
-        // GAMEOVER. WORMHOLE's scene comes with the warehouse; until then the switch to it is begun and not finished.
+        // The explosion, its countdown and the photo come first; then the wormhole, on a black screen, leads home.
         Assert.Equal(GameController.States.WORMHOLE, run.Player.Controller.NextState);
         Assert.Equal(GameController.States.GAMEOVER, WormholeState.stateToGoTo);
-        Assert.True(WaitFor(() => Racing.state == GameState.GameStateStates.STOPPED, 15));
+        Assert.True(WaitFor(() => run.State == GameController.States.GAMEOVER, 20));
         Assert.True(File.Exists(Path.Combine(Application.dataPath, "SavedScreen.png")));
     }
 
