@@ -15,7 +15,7 @@ public static partial class Scene
             h.hovercraftStats = h.gameObject.AddComponent<HovercraftStats>();
             h.hovercraftStats.hovercraft = h;
             var collider = Child(h.transform, "HovercraftCollider").AddComponent<BoxCollider>();
-            collider.size = new Vector3(6, 4, 6);
+            collider.size = new Vector3(6, 4, 4);
             collider.gameObject.tag = "Hovercraft";
             // The kinematic body lets the track items' triggers see the craft.
             var body = collider.gameObject.AddComponent<Rigidbody>();

@@ -200,7 +200,7 @@ public static partial class Scene
                 body.isKinematic = true;
                 body.useGravity = false;
                 o.myAnimator = Child(o.transform, "Models");
-                Trigger(o.myAnimator, new Vector3(6, 4, 6)).center = Vector3.zero;
+                Trigger(o.myAnimator, new Vector3(4, 4, 4)).center = Vector3.zero;
                 foreach (var model in new[] { "Still0", "Still1", "Still2", "Towards", "Sideways" }) Painted(o.myAnimator.transform, model);
                 o.myPositionPrefab = Prefab<RaceTrackPosition>("ObstaclePosition");
                 o.obstacleHit = Make<AudioSource>("obstacleHit", o.transform, a => a.clip = Clip("obstacleHit"));

@@ -68,6 +68,15 @@ public class RaceTests
     }
 
     [Fact]
+    public void ATrackPartsStaticBarrierOnTheLaneDrivenTakesTheShield()
+    {
+        // Only a barrier stands on the left lane; the spawned obstacles keep to the middle one.
+        Race().Do(LeftLane);
+        Assert.True(WaitFor(() => !Hovercraft.Instance.HovercraftStats.shieldActive, 60));
+        Assert.Equal(1, Statistics.Get(Statistics.StatisticsEntry.ObstaclesHit));
+    }
+
+    [Fact]
     public void HittingObstaclesUntilNoModuleIsLeftEndsTheRaceAndBanksItsStuds()
     {
         Race(v => v.mindistanceObs = v.maxdistanceObs = v.mindistanceObsStartGame = v.maxdistanceObsStartGame = 2);
@@ -105,15 +114,21 @@ public class RaceTests
     [Fact]
     public void APortalWithFewerThanSixModulesLeadsToThePitStop()
     {
-        Race(v => v.mindistancePortal = v.maxdistancePortal = 4);
-        Hovercraft.Instance.LooseModule();
-        run.Do(RightLane);
+        FreshStart();
+        run = new GameRun().Do("wait 1");
+        // A returning player whose board carries two modules races from home.
+        MenuTests.Save(SaveSlot.SaveSlots.Slot_1, 100, 3);
+        BalancingController.Instance.spawningValues.mindistancePortal = BalancingController.Instance.spawningValues.maxdistancePortal = 4;
+        run.ToMainMenu().Do("click Play", "wait 2", "click Slot_1", "click Continue", "wait 2", "click Race", "hold LeftControl", RightLane);
+        Assert.True(WaitFor(() => run.State == GameController.States.RACE, 10));
         Assert.True(WaitFor(() => run.Player.Controller.NextState == GameController.States.WORMHOLE, 30));
         Assert.Equal(GameController.States.PITSTOP, WormholeState.stateToGoTo);
+        // PITSTOP's scene comes with the pit stop; until then the switch to it is begun and not finished.
+        Assert.True(WaitFor(() => run.Player.Controller.NextState == GameController.States.PITSTOP, 10));
     }
 
     [Fact]
-    public void PauseStopsGameTimeAndResumeStartsItAgain()
+    public void PauseStopsGameTimeResumeStartsItAgainAndQuitGoesHome()
     {
         Race().Do("wait 2", "key Escape", "wait 0.5");
         Assert.True(GameTime.Paused);
@@ -126,5 +141,33 @@ public class RaceTests
         Assert.False(GameTime.Paused);
         Assert.Null(GameObject.Find("PauseMenu"));
         Assert.True(Vector3.Distance(position, car.position) > 10);
+
+        // Space pauses too; quitting the race drops its studs and goes home.
+        int banked = SaverLoader.Instance.SelectedSlot.Studs;
+        Assert.True(Hud.Instance.Studs > 0);
+        run.Do("key Space", "wait 0.5", "click QuitRace");
+        Assert.Equal(GameController.States.WORMHOLE, run.Player.Controller.NextState);
+        Assert.Equal(GameController.States.GAMEOVER, WormholeState.stateToGoTo);
+        Assert.Equal(banked, SaverLoader.Instance.SelectedSlot.Studs);
+        Assert.True(WaitFor(() => run.State == GameController.States.GAMEOVER, 10));
+    }
+
+    [Fact]
+    public void LosingTheHeadHoldsTheRaceAndAfterTenSecondsTheCameraHelpLeadsBackIn()
+    {
+        FreshStart();
+        LoadingState.FirstTimePlayer = false;
+        // In Live mode the depth camera tracks the head; the stand-in's head never moves, so it is soon lost.
+        run = new GameRun(GameController.ReleaseMode.Live, GameController.States.RACE).Do("wait 4");
+        Assert.NotNull(GameObject.Find("HeadLost"));
+        Assert.Equal(0, GameTime.TimeFactor);
+        run.Do("wait 10");
+        Assert.Null(GameObject.Find("HeadLost"));
+        Assert.NotNull(GameObject.Find("CameraHelp"));
+        Assert.Equal(0, GameTime.TimeFactor);
+        // The mouse stands in for the head; centred, the camera help counts down and the race goes on.
+        run.Do("hold LeftControl", MiddleLane, "wait 4");
+        Assert.Null(GameObject.Find("CameraHelp"));
+        Assert.Equal(1, GameTime.TimeFactor);
     }
 }
