@@ -25,19 +25,14 @@ public static partial class Scene
             h.shadowPrefab = Prefab<HovercraftShadow>("Shadow", shadow =>
             {
                 shadow.shadowPlane = Painted(shadow.transform, "ShadowPlane");
-                shadow.frontPosition = Child(shadow.transform, "Front");
-                shadow.frontPosition.transform.localPosition = new Vector3(0, 0, 3);
-                shadow.backPosition = Child(shadow.transform, "Back");
-                shadow.backPosition.transform.localPosition = new Vector3(0, 0, -3);
+                shadow.frontPosition = Anchor(shadow.transform, "Front", new Vector3(0, 0, 3));
+                shadow.backPosition = Anchor(shadow.transform, "Back", new Vector3(0, 0, -3));
             });
             // The race camera looks on from behind the craft (the track runs along +x); the bonus camera from higher up.
-            foreach (var (field, position) in new[] { ("raceCameraPosition", new Vector3(-25, 12, 0)), ("raceCameraLookAt", new Vector3(15, 3, 0)),
-                ("cameraAnchor", new Vector3(-20, 6, 0)), ("cameraAnchorBonus", new Vector3(15, 0, 0)) })
-            {
-                var anchor = Child(h.transform, field);
-                anchor.transform.localPosition = position;
-                typeof(Hovercraft).GetField(field).SetValue(h, anchor);
-            }
+            h.raceCameraPosition = Anchor(h.transform, "RaceCameraPosition", new Vector3(-25, 12, 0));
+            h.raceCameraLookAt = Anchor(h.transform, "RaceCameraLookAt", new Vector3(15, 3, 0));
+            h.cameraAnchor = Anchor(h.transform, "CameraAnchor", new Vector3(-20, 6, 0));
+            h.cameraAnchorBonus = Anchor(h.transform, "CameraAnchorBonus", new Vector3(15, 0, 0));
         });
         m.allHovercraftModelPrefabs = Enumerable.Range(0, 4).Select(w => Board((GameController.Worlds)w)).ToArray();
         m.allModulePrefabs = Enum.GetValues(typeof(GameController.Worlds)).Cast<GameController.Worlds>().Select(w => new ModulePrefabs
@@ -90,6 +85,13 @@ public static partial class Scene
                 e.ParticlesColorTwo = new Color[4];
             }).gameObject;
         });
+    }
+
+    static GameObject Anchor(Transform parent, string name, Vector3 localPosition)
+    {
+        var anchor = Child(parent, name);
+        anchor.transform.localPosition = localPosition;
+        return anchor;
     }
 
     /// <summary>The crash that ends a race: the explosion model with its long and short clips, the craft's and the cameraman's places, and the smoke.</summary>

@@ -130,8 +130,7 @@ public static partial class Scene
         i.wormholePrefab = PerWorld(w => Prefab<Portal>("Portal_" + w, p =>
         {
             Item(p, new Vector3(4, 10, 8));
-            p.PositionToGoTo = Child(p.transform, "PositionToGoTo");
-            p.PositionToGoTo.transform.localPosition = new Vector3(30, 0, 0);
+            p.PositionToGoTo = Anchor(p.transform, "PositionToGoTo", new Vector3(30, 0, 0));
             Arrows(p.arrowPlane = Child(p.transform, "ArrowPlane").transform);
         }));
         i.rampPrefab = PerWorld(w => Prefab<Ramp>("Ramp_" + w, r =>
