@@ -99,6 +99,10 @@ public static partial class Scene
             c.gameObject.AddComponent<HighlightingSystem.Highlighter>();
             c.headRenderer = Painted(c.transform, "Head").GetComponent<Renderer>();
             c.headMaterials = Enum.GetNames(typeof(MimicInput.Mimics)).Select(m => new Material(Shader.Find("Diffuse")) { name = m }).ToArray();
+            // The parts that the in-store pick outlines: each draws its material, then the outline (materials[1]).
+            c.outlineObjects = Enumerable.Range(0, 4).Select(part => Painted(c.transform, "Outline" + part)).ToArray();
+            foreach (var part in c.outlineObjects)
+                part.renderer.materials = new[] { part.renderer.sharedMaterial, new Material(Shader.Find("Outline")) { name = "Outline" } };
         })).ToArray();
     }
 

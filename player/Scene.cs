@@ -113,8 +113,8 @@ public static partial class Scene
             State<FirstInstructionsState, FirstInstruction_LocalizedAssets>("State_FirstInstructions", FirstInstructions),
             State<LoadingState, LoadingState_LocalizedAssets>("State_Loading", Loading),
             State<GameOverState, GameOverState_LocalizedAssets>("State_GameOver", GameOver),
-            State<DemoVideoState, StartupState_LocalizedAssets>("State_DemoVideo"),
-            State<StageInStoreState, StageState_LocalizedAssets>("State_StageInStore"),
+            State<DemoVideoState, StartupState_LocalizedAssets>("State_DemoVideo", DemoVideo),
+            State<StageInStoreState, StageState_LocalizedAssets>("State_StageInStore", StageInStore),
             State<KillSwitchState, KillSwitchState_LocalizedAssets>("State_KillSwitch", s =>
                 s.killSwitchStateObjectsPrefab = Prefab<KillSwitchStateObjects>("KillSwitchObjects", KillSwitch)),
             State<IntroVideoState, MainmenuState_LocalizedAssets>("State_IntroVideo", s =>

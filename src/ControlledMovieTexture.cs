@@ -39,6 +39,8 @@ public class ControlledMovieTexture : MyMonoBehaviour
         {
             // Stays null if the texture is not a MovieTexture.
             _MovieTexture = _GuiTexture.texture as MovieTexture;
+            if (_MovieTexture != null)
+                _MovieTexture.loop = Loop;
             _StartColor = _GuiTexture.color;
         }
         // A slideshow inside the prefab gets a back-reference so it can set the complete flag.
@@ -105,7 +107,10 @@ public class ControlledMovieTexture : MyMonoBehaviour
     {
         // The object is activated even when there is no audio, so silent clips still show.
         _ClipGO.SetActive(true);
-        if (!HasSoundSource)
+        if (_MovieTexture != null)
+            _MovieTexture.Play();
+        // Play is called every frame that nobody is detected; a playing sound goes on rather than restarting.
+        if (!HasSoundSource || _AudioSource.isPlaying)
             return;
 
         _AudioSource.Play();
@@ -113,6 +118,8 @@ public class ControlledMovieTexture : MyMonoBehaviour
 
     public void Pause()
     {
+        if (_MovieTexture != null)
+            _MovieTexture.Pause();
         if (!HasSoundSource)
             return;
 
@@ -121,6 +128,8 @@ public class ControlledMovieTexture : MyMonoBehaviour
 
     public void Stop()
     {
+        if (_MovieTexture != null)
+            _MovieTexture.Stop();
         if (HasSoundSource)
         {
             _AudioSource.Stop();

@@ -55,6 +55,12 @@ public class StageInStoreState : GameState
 
     public override void StartMeImplementation()
     {
+		// Each visitor starts with no racer picked, in the slot whose tables the showroom reads.
+		startButtonIndex = -1;
+		NewCharacterSelectedInStore.characterSelectedOrNot = false;
+		NewCharacterSelectedInStore.selectedIndex = -1;
+		Singleton<SaverLoader>.Instance.SelectSlot(NewLoadSlot.selectedslot);
+
 		for (int i = 0; i < loadedmodels.Length; i++)
 		{
 			if (loadedmodels[i] == null)
@@ -119,6 +125,9 @@ public class StageInStoreState : GameState
         if (state == GameStateStates.RUNNING)
         {
             stateObjects.UpdateMe();
+            // The racers show the player's expression.
+            foreach (var sc in stageCharacter)
+                if (sc != null) sc.UpdateMe();
         }
         if (state == GameStateStates.STOPPING)
         {

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (a whole engine: a plain stand-in): rendering, sound, animation, particles and
 // video as plain data holders. Nothing is drawn or heard; state is kept where the game reads it back.
-// AudioSource.isPlaying is true from Play until the clip's length has passed, unless it loops.
+// AudioSource.isPlaying is true from Play until the clip's length has passed, unless it loops; a MovieTexture
+// plays likewise for its duration.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -103,13 +104,36 @@ namespace UnityEngine
         }
     }
 
-    public sealed class MovieTexture : Texture { }
+    /// <summary>A movie plays from Play for its duration, unless it loops; Pause keeps its place, and Play on a playing movie goes on.</summary>
+    public sealed class MovieTexture : Texture
+    {
+        public float duration = 1f;
+        public bool loop;
+        [NonSerialized] float startTime;
+        [NonSerialized] float pausedAt = -1f;
+        [NonSerialized] bool playing;
+
+        public bool isPlaying { get { return playing && (loop || Time.time - startTime < duration); } }
+
+        public void Play()
+        {
+            if (isPlaying) return;
+            startTime = Time.time - Mathf.Max(pausedAt, 0f);
+            pausedAt = -1f;
+            playing = true;
+        }
+
+        public void Pause() { if (isPlaying) { pausedAt = Time.time - startTime; playing = false; } }
+        public void Stop() { playing = false; pausedAt = -1f; }
+    }
 
     public class Renderer : Component
     {
         public bool enabled = true;
         public Material sharedMaterial;
         [NonSerialized] bool ownMaterial;
+        Material[] moreMaterials = new Material[0];
+        [NonSerialized] bool ownMoreMaterials;
 
         public Material material
         {
@@ -121,7 +145,16 @@ namespace UnityEngine
             set { sharedMaterial = value; ownMaterial = true; }
         }
 
-        public Material[] materials { get { return new[] { material }; } set { material = value.FirstOrDefault(); } }
+        /// <summary>The first material and those after it, each the renderer's own copy once read, as in Unity.</summary>
+        public Material[] materials
+        {
+            get
+            {
+                if (!ownMoreMaterials) { moreMaterials = moreMaterials.Select(m => m != null ? new Material(m) : null).ToArray(); ownMoreMaterials = true; }
+                return new[] { material }.Concat(moreMaterials).ToArray();
+            }
+            set { material = value.FirstOrDefault(); moreMaterials = value.Skip(1).ToArray(); ownMoreMaterials = true; }
+        }
 
         public Bounds bounds
         {
