@@ -14,9 +14,25 @@ public static partial class Scene
         {
             h.hovercraftStats = h.gameObject.AddComponent<HovercraftStats>();
             h.hovercraftStats.hovercraft = h;
-            h.hovercraftCollider = Child(h.transform, "HovercraftCollider").AddComponent<BoxCollider>();
-            h.hovercraftCollider.gameObject.tag = "Hovercraft";
-            h.shadowPrefab = Prefab<HovercraftShadow>("Shadow");
+            var collider = Child(h.transform, "HovercraftCollider").AddComponent<BoxCollider>();
+            collider.size = new Vector3(6, 4, 4);
+            collider.gameObject.tag = "Hovercraft";
+            // The kinematic body lets the track items' triggers see the craft.
+            var body = collider.gameObject.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            body.useGravity = false;
+            h.hovercraftCollider = collider;
+            h.shadowPrefab = Prefab<HovercraftShadow>("Shadow", shadow =>
+            {
+                shadow.shadowPlane = Painted(shadow.transform, "ShadowPlane");
+                shadow.frontPosition = Anchor(shadow.transform, "Front", new Vector3(0, 0, 3));
+                shadow.backPosition = Anchor(shadow.transform, "Back", new Vector3(0, 0, -3));
+            });
+            // The race camera looks on from behind the craft (the track runs along +x); the bonus camera from higher up.
+            h.raceCameraPosition = Anchor(h.transform, "RaceCameraPosition", new Vector3(-25, 12, 0));
+            h.raceCameraLookAt = Anchor(h.transform, "RaceCameraLookAt", new Vector3(15, 3, 0));
+            h.cameraAnchor = Anchor(h.transform, "CameraAnchor", new Vector3(-20, 6, 0));
+            h.cameraAnchorBonus = Anchor(h.transform, "CameraAnchorBonus", new Vector3(15, 0, 0));
         });
         m.allHovercraftModelPrefabs = Enumerable.Range(0, 4).Select(w => Board((GameController.Worlds)w)).ToArray();
         m.allModulePrefabs = Enum.GetValues(typeof(GameController.Worlds)).Cast<GameController.Worlds>().Select(w => new ModulePrefabs
@@ -57,7 +73,11 @@ public static partial class Scene
             h.sounds = Sounds(h.transform, Enum.GetNames(typeof(HovercraftModel.Sounds)));
             h.LeftRumbleStripPlane = Painted(h.transform, "LeftRumbleStripPlane");
             h.RightRumbleStripPlane = Painted(h.transform, "RightRumbleStripPlane");
-            h.epicExplosionAssetsPrefab = Prefab<EpicExplosionAssets>("EpicExplosionAssets");
+            h.epicExplosionAssetsPrefab = Prefab<EpicExplosionAssets>("EpicExplosionAssets", ExplosionAssets);
+            h.blueStudPool = Enumerable.Range(0, 5).Select(i => Make<Stud>("BlueStud" + i, h.transform, Stud).gameObject).ToArray();
+            foreach (var stud in h.blueStudPool) stud.SetActive(false);
+            h.doubleStudFly = Make<DoubleStudFly>("DoubleStudFly", h.transform, d => Painted(d.transform, "Quad"));
+            h.doubleStudFly.gameObject.SetActive(false);
             h.FireSparclesSmokePrefab = Prefab<FireSparkSmokeController>("FireSparclesSmoke", f =>
                 f.ParticlsSystems = new[] { "Fire", "Smoke", "Sparks" }.Select(n => Painted(f.transform, n).AddComponent<ParticleSystem>()).ToArray()).gameObject;
             h.ModuleExplosionPrefab = Prefab<ModuleExplosionController>("ModuleExplosion", e =>
@@ -69,6 +89,27 @@ public static partial class Scene
                 e.ParticlesColorTwo = new Color[4];
             }).gameObject;
         });
+    }
+
+    static GameObject Anchor(Transform parent, string name, Vector3 localPosition)
+    {
+        var anchor = Child(parent, name);
+        anchor.transform.localPosition = localPosition;
+        return anchor;
+    }
+
+    /// <summary>The crash that ends a race: the explosion model with its long and short clips, the craft's and the cameraman's places, and the smoke.</summary>
+    static void ExplosionAssets(EpicExplosionAssets e)
+    {
+        e.explosionClip = new AnimationClip { name = "EpicExplosion", length = 10 };
+        e.explosionClipShort = new AnimationClip { name = "EpicExplosionShort", length = 6 };
+        e.explosionModel = Painted(e.transform, "ExplosionModel");
+        e.explosionModel.AddComponent<Animation>().clips = new[] { e.explosionClip, e.explosionClipShort };
+        e.hovercraftParent = Painted(e.explosionModel.transform, "HovercraftParent");
+        e.cameraParent = Painted(e.explosionModel.transform, "CameraParent");
+        e.cameraParent.transform.localPosition = new Vector3(-30, 5, 10);
+        e.smoke = Painted(e.hovercraftParent.transform, "Smoke").AddComponent<ParticleSystem>();
+        Painted(e.transform, "Cameraman");
     }
 
     /// <summary>CharacterManager's racers, index world + 4 · gender.</summary>
@@ -103,6 +144,10 @@ public static partial class Scene
             c.gameObject.AddComponent<HighlightingSystem.Highlighter>();
             c.headRenderer = Painted(c.transform, "Head").GetComponent<Renderer>();
             c.headMaterials = Enum.GetNames(typeof(MimicInput.Mimics)).Select(m => new Material(Shader.Find("Diffuse")) { name = m }).ToArray();
+            // The parts that the in-store pick outlines: each draws its material, then the outline (materials[1]).
+            c.outlineObjects = Enumerable.Range(0, 4).Select(part => Painted(c.transform, "Outline" + part)).ToArray();
+            foreach (var part in c.outlineObjects)
+                part.renderer.materials = new[] { part.renderer.sharedMaterial, new Material(Shader.Find("Outline")) { name = "Outline" } };
         })).ToArray();
     }
 
