@@ -8,7 +8,9 @@ public class ShowScreenshot : MyMonoBehaviour {
 		// forces y to 1. Example: 1920x1080 with z 1 gives x 1.778.
 		float orgZScale = base.gameObject.transform.localScale.z;
 		float orgXScale = base.gameObject.transform.localScale.x;
-		Texture2D t = Singleton<Screenshot>.Instance.ReturnScreenshot(false); 
+		// The photo is read back from SavedScreen.png, so the player home shows the last race's photo
+		// also when it is reached from the menus.
+		Texture2D t = Singleton<Screenshot>.Instance.ReturnScreenshot(true); 
 		base.gameObject.renderer.material.mainTexture = t;
 		float screenRatio = (float)Screen.height / (float)Screen.width;
 		float scaleFactor = (orgXScale * screenRatio) / orgZScale;

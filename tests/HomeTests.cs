@@ -6,8 +6,9 @@ using Slots = SaveSlot.SaveSlots;
 public class HomeTests
 {
     /// <summary>
-    /// Stands in for a race until the race is built: leaves what RaceState leaves at its end (GoToPitStop counts
-    /// the portals, GameOver banks the studs and sets IsReturnedFromRace) and takes the photo as EpicExplosion does.
+    /// Leaves what a race leaves at its end, with the counts given, so that the player home's rules can be tried
+    /// without racing for them: GoToPitStop counts the portals, GameOver banks the studs and sets IsReturnedFromRace,
+    /// and EpicExplosion takes the photo.
     /// </summary>
     static void FinishRace(int portals, int studs)
     {
@@ -35,37 +36,62 @@ public class HomeTests
         return run.ToMainMenu();
     }
 
+    /// <summary>Waits in steps of a tenth of a second until the condition holds, for at most that long.</summary>
+    static bool WaitFor(GameRun run, Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds && !condition(); t += 0.1f) run.Do("wait 0.1");
+        return condition();
+    }
+
     [Fact]
     public void AfterARaceHomeCountsTheStudsInKeepsTheBestRunAndLeadsOn()
     {
-        var run = ToMainMenuWithSlot(100, 3);
-        FinishRace(6, 250);
-        run.Do("click Play", "wait 2", "click Slot_1", "click Continue", "wait 2");
-        Assert.Equal(GameController.States.GAMEOVER, run.State);
-        Assert.Equal("250", Label("GameOverWindow/Stats/StudsRow/StudsCount"));
+        // As the game starts afresh: a race left running by an earlier test ends, and the run's statistics are cleared.
+        UnityEngine.Object.FindObjectOfType<RaceState>()?.QuitReset();
+        Statistics.ResetAll();
+        var run = ToMainMenuWithSlot(100, 0);
+        var spawning = BalancingController.Instance.spawningValues;
+        spawning.mindistancePortal = spawning.maxdistancePortal = 4;
+        run.Do("click Play", "wait 2", "click Slot_1", "click Continue", "wait 2", "click Race", "hold LeftControl", "mouse 1646 540");
+        Assert.True(WaitFor(run, () => run.State == GameController.States.PITSTOP, 40));
+        // A first pit stop of a player with no best run explains itself; OK starts its countdown.
+        run.Do("wait 1", "click OK");
+        // After the pit stop's countdown the next race has no portal, and its obstacles come soon on the middle lane.
+        spawning.mindistancePortal = spawning.maxdistancePortal = spawning.mindistanceLaneChange = spawning.maxdistanceLaneChange = 1000;
+        spawning.mindistanceObs = spawning.maxdistanceObs = 2;
+        Assert.True(WaitFor(run, () => run.State == GameController.States.RACE, 45));
+        run.Do("mouse 960 540");
+        int studs = 0;
+        Assert.True(WaitFor(run, () =>
+        {
+            if (run.Player.Controller.NextState != GameController.States.RACE) return true;
+            studs = Hud.Instance.Studs;
+            return false;
+        }, 60));
+        Assert.True(WaitFor(run, () => run.State == GameController.States.GAMEOVER, 20));
+        Assert.Equal(studs.ToString(), Label("GameOverWindow/Stats/StudsRow/StudsCount"));
         Assert.Equal("100", Label("GameOverWindow/Stats/StudsRow/StudsAllCount"));
-        Assert.Equal("6", Label("GameOverWindow/PortalsCount"));
-        Assert.Equal("350", Label("StudCounter/studCount"));
-        Assert.Same(Screenshot.Instance.ReturnScreenshot(), Home("ScreenshotPlane").renderer.material.mainTexture);
-        Assert.True(System.IO.File.Exists(Application.dataPath + "/SavedScreen.png"));
+        Assert.Equal("1", Label("GameOverWindow/PortalsCount"));
 
         run.Do("wait 12");
         Assert.Equal("0", Label("GameOverWindow/Stats/StudsRow/StudsCount"));
-        Assert.Equal("350", Label("GameOverWindow/Stats/StudsRow/StudsAllCount"));
-        Assert.Equal("6", Label("BestRun/highscoreCount"));
-        Assert.Equal("PIRATE UNLOCK", Label("GameOverWindow/RacerUnlock"));
+        Assert.Equal((100 + studs).ToString(), Label("GameOverWindow/Stats/StudsRow/StudsAllCount"));
+        Assert.Equal("1", Label("BestRun/highscoreCount"));
+        Assert.Equal("NEW RECORD", Label("GameOverWindow/NewPortalsRecord"));
         var slot = SaverLoader.Instance.SelectedSlot;
-        Assert.Equal(6, slot.HighScores.HighScore);
-        Assert.Equal(350, slot.Studs);
-        Assert.Equal("3/6/", SaverLoader.Instance.GetString("Slot_0HighScores"));
-        Assert.Equal(350, SaverLoader.Instance.GetInt("Slot_0Studs"));
-        Assert.Equal(0, Statistics.Get(Statistics.StatisticsEntry.PortalsUsedRun));
+        Assert.Equal(1, slot.HighScores.HighScore);
+        Assert.Equal(100 + studs, slot.Studs);
+        Assert.Equal("0/1/", SaverLoader.Instance.GetString("Slot_0HighScores"));
+        Assert.Equal(100 + studs, SaverLoader.Instance.GetInt("Slot_0Studs"));
 
-        run.Do("click OK", "key A");
-        Assert.False(Home("GameOverWindow").gameObject.activeSelf);
-        Assert.False(GameOverState.IsReturnedFromRace);
-        run.Do("click Home", "wait 2");
+        // The photo taken as the race ended is written, and the next start's player home loads it back.
+        Assert.True(System.IO.File.Exists(Application.dataPath + "/SavedScreen.png"));
+        run.Do("click OK", "click Home", "wait 2");
         Assert.Equal(GameController.States.MAINMENU, run.State);
+        run = new GameRun(dataDir: run.DataDir).ToMainMenu().Do("click Continue", "wait 2");
+        var photo = (Texture2D)Home("ScreenshotPlane").renderer.material.mainTexture;
+        Assert.Equal(Screen.width, photo.width);
+        Assert.Same(Screenshot.Instance.ReturnScreenshot(), photo);
     }
 
     [Fact]

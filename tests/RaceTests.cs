@@ -123,8 +123,7 @@ public class RaceTests
         Assert.True(WaitFor(() => run.State == GameController.States.RACE, 10));
         Assert.True(WaitFor(() => run.Player.Controller.NextState == GameController.States.WORMHOLE, 30));
         Assert.Equal(GameController.States.PITSTOP, WormholeState.stateToGoTo);
-        // PITSTOP's scene comes with the pit stop; until then the switch to it is begun and not finished.
-        Assert.True(WaitFor(() => run.Player.Controller.NextState == GameController.States.PITSTOP, 10));
+        Assert.True(WaitFor(() => run.State == GameController.States.PITSTOP, 10));
     }
 
     [Fact]
