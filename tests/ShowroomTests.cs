@@ -4,7 +4,7 @@ using Xunit;
 public class ShowroomTests
 {
     /// <summary>A new player in slot 1 with these studs and these boards bought reaches the showroom.</summary>
-    static GameRun ShowroomWith(int studs, params int[] boughtBoards)
+    internal static GameRun ShowroomWith(int studs, params int[] boughtBoards)
     {
         var run = new GameRun().Do("wait 1");
         SaverLoader.Instance.SelectSlot(SaveSlot.SaveSlots.Slot_1);

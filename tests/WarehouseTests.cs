@@ -7,12 +7,7 @@ public class WarehouseTests
     /// <summary>A new player in slot 1 with these studs and these boards bought reaches the warehouse with the Earth board.</summary>
     static GameRun WarehouseWith(int studs, params int[] boughtBoards)
     {
-        var run = new GameRun().Do("wait 1");
-        SaverLoader.Instance.SelectSlot(SaveSlot.SaveSlots.Slot_1);
-        foreach (var world in boughtBoards) ModuleManager.Instance.allHovercraftStatus.worlds[world] = true;
-        SaverLoader.Instance.SelectedSlot.Studs = studs;
-        SaverLoader.Instance.SelectedSlot.Save();
-        return run.ToMainMenu().Do("click NewPlayer", "wait 2", "click Continue", "wait 2", "click Continue", "wait 3");
+        return ShowroomTests.ShowroomWith(studs, boughtBoards).Do("click Continue", "wait 3");
     }
 
     static Module Fitted(Positions position) { return Hovercraft.Instance.Modules[(int)position]; }
