@@ -33,6 +33,13 @@ public sealed class GameRun
         return Do("wait 12", "click Next", "wait 1", "click Next", "wait 1", "click Next", "wait 2");
     }
 
+    /// <summary>Waits in steps of a tenth of a second until the condition holds, for at most that long.</summary>
+    public bool WaitFor(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds && !condition(); t += 0.1f) Do("wait 0.1");
+        return condition();
+    }
+
     public GameRun Do(params string[] commands)
     {
         foreach (var command in commands) Player.Execute(command);

@@ -36,39 +36,30 @@ public class HomeTests
         return run.ToMainMenu();
     }
 
-    /// <summary>Waits in steps of a tenth of a second until the condition holds, for at most that long.</summary>
-    static bool WaitFor(GameRun run, Func<bool> condition, float seconds)
-    {
-        for (float t = 0; t < seconds && !condition(); t += 0.1f) run.Do("wait 0.1");
-        return condition();
-    }
-
     [Fact]
     public void AfterARaceHomeCountsTheStudsInKeepsTheBestRunAndLeadsOn()
     {
-        // As the game starts afresh: a race left running by an earlier test ends, and the run's statistics are cleared.
-        UnityEngine.Object.FindObjectOfType<RaceState>()?.QuitReset();
-        Statistics.ResetAll();
+        RaceTests.FreshStart();
         var run = ToMainMenuWithSlot(100, 0);
         var spawning = BalancingController.Instance.spawningValues;
         spawning.mindistancePortal = spawning.maxdistancePortal = 4;
         run.Do("click Play", "wait 2", "click Slot_1", "click Continue", "wait 2", "click Race", "hold LeftControl", "mouse 1646 540");
-        Assert.True(WaitFor(run, () => run.State == GameController.States.PITSTOP, 40));
+        Assert.True(run.WaitFor(() => run.State == GameController.States.PITSTOP, 40));
         // A first pit stop of a player with no best run explains itself; OK starts its countdown.
         run.Do("wait 1", "click OK");
         // After the pit stop's countdown the next race has no portal, and its obstacles come soon on the middle lane.
         spawning.mindistancePortal = spawning.maxdistancePortal = spawning.mindistanceLaneChange = spawning.maxdistanceLaneChange = 1000;
         spawning.mindistanceObs = spawning.maxdistanceObs = 2;
-        Assert.True(WaitFor(run, () => run.State == GameController.States.RACE, 45));
+        Assert.True(run.WaitFor(() => run.State == GameController.States.RACE, 45));
         run.Do("mouse 960 540");
         int studs = 0;
-        Assert.True(WaitFor(run, () =>
+        Assert.True(run.WaitFor(() =>
         {
             if (run.Player.Controller.NextState != GameController.States.RACE) return true;
             studs = Hud.Instance.Studs;
             return false;
         }, 60));
-        Assert.True(WaitFor(run, () => run.State == GameController.States.GAMEOVER, 20));
+        Assert.True(run.WaitFor(() => run.State == GameController.States.GAMEOVER, 20));
         Assert.Equal(studs.ToString(), Label("GameOverWindow/Stats/StudsRow/StudsCount"));
         Assert.Equal("100", Label("GameOverWindow/Stats/StudsRow/StudsAllCount"));
         Assert.Equal("1", Label("GameOverWindow/PortalsCount"));

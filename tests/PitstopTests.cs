@@ -19,22 +19,13 @@ public class PitstopTests
     /// </summary>
     GameRun PitStop()
     {
-        // As the game starts afresh: a race left running by an earlier test ends, and the run's statistics are cleared.
-        Object.FindObjectOfType<RaceState>()?.QuitReset();
-        Statistics.ResetAll();
+        RaceTests.FreshStart();
         run = new GameRun().Do("wait 1");
         MenuTests.Save(SaveSlot.SaveSlots.Slot_1, 100, 3);
         BalancingController.Instance.spawningValues.mindistancePortal = BalancingController.Instance.spawningValues.maxdistancePortal = 4;
         run.ToMainMenu().Do("click Play", "wait 2", "click Slot_1", "click Continue", "wait 2", "click Race", "hold LeftControl", "mouse 1646 540");
-        Assert.True(WaitFor(() => run.State == GameController.States.PITSTOP, 40));
+        Assert.True(run.WaitFor(() => run.State == GameController.States.PITSTOP, 40));
         return run.Do("wait 3");
-    }
-
-    /// <summary>Waits in steps of a tenth of a second until the condition holds, for at most that long.</summary>
-    bool WaitFor(System.Func<bool> condition, float seconds)
-    {
-        for (float t = 0; t < seconds && !condition(); t += 0.1f) run.Do("wait 0.1");
-        return condition();
     }
 
     /// <summary>Grabs the part under the hand, carries it to the point given and lets it go.</summary>
@@ -71,7 +62,7 @@ public class PitstopTests
     {
         PitStop().Do("wait 25");
         Assert.Equal(GameController.States.PITSTOP, run.State);
-        Assert.True(WaitFor(() => run.State == GameController.States.RACE, 15));
+        Assert.True(run.WaitFor(() => run.State == GameController.States.RACE, 15));
         Assert.Equal(2, Hovercraft.Instance.getModulesLeft());
         Assert.NotEqual(GameController.Worlds.Robot, RaceState.Level);
     }
@@ -82,7 +73,7 @@ public class PitstopTests
         PitStop();
         foreach (var tray in new[] { UpperLeft, LowerLeft, UpperRight, LowerRight }) Carry(tray, Craft);
         Assert.Equal(6, Hovercraft.Instance.getModulesLeft());
-        Assert.True(WaitFor(() => run.State == GameController.States.RACE, 10));
+        Assert.True(run.WaitFor(() => run.State == GameController.States.RACE, 10));
         Assert.Equal(6, Hovercraft.Instance.getModulesLeft());
     }
 
@@ -94,7 +85,7 @@ public class PitstopTests
         run.Do("click Resume", "wait 1");
         Assert.Null(GameObject.Find("PauseMenu"));
         run.Do("click Pause", "click QuitRace");
-        Assert.True(WaitFor(() => run.State == GameController.States.GAMEOVER, 10));
+        Assert.True(run.WaitFor(() => run.State == GameController.States.GAMEOVER, 10));
         Assert.Equal(0f, Statistics.Get(Statistics.StatisticsEntry.PortalsUsedRun));
         Assert.Equal(GameController.Worlds.All, RaceState.Level);
     }

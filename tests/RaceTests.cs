@@ -35,17 +35,10 @@ public class RaceTests
     /// As the game starts afresh: a race that an earlier test left running ends as quitting it does (the next
     /// starts at the home world), and the process-wide statistics are cleared.
     /// </summary>
-    static void FreshStart()
+    internal static void FreshStart()
     {
         UnityEngine.Object.FindObjectOfType<RaceState>()?.QuitReset();
         Statistics.ResetAll();
-    }
-
-    /// <summary>Waits in steps of a tenth of a second until the condition holds, for at most that long.</summary>
-    bool WaitFor(Func<bool> condition, float seconds)
-    {
-        for (float t = 0; t < seconds && !condition(); t += 0.1f) run.Do("wait 0.1");
-        return condition();
     }
 
     [Fact]
@@ -56,7 +49,7 @@ public class RaceTests
         UnityEngine.Random.seed = 11;
         run.ToMainMenu().Do("click NewPlayer", "wait 2", "click Continue", "wait 2", "click Continue", "wait 3",
             "click ScrollSprite_01", "click FRONT_LEFT", "click Start", "hold LeftControl", MiddleLane);
-        Assert.True(WaitFor(() => run.State == GameController.States.RACE, 10));
+        Assert.True(run.WaitFor(() => run.State == GameController.States.RACE, 10));
         // A first-time player's head tutorial holds the race until the head has leant each way.
         run.Do("wait 0.5");
         Assert.Equal(0, GameTime.TimeFactor);
@@ -72,7 +65,7 @@ public class RaceTests
     {
         // Only a barrier stands on the left lane; the spawned obstacles keep to the middle one.
         Race().Do(LeftLane);
-        Assert.True(WaitFor(() => !Hovercraft.Instance.HovercraftStats.shieldActive, 60));
+        Assert.True(run.WaitFor(() => !Hovercraft.Instance.HovercraftStats.shieldActive, 60));
         Assert.Equal(1, Statistics.Get(Statistics.StatisticsEntry.ObstaclesHit));
     }
 
@@ -83,7 +76,7 @@ public class RaceTests
         int banked = SaverLoader.Instance.SelectedSlot.Studs, studs = 0;
         // Studs on the left lane first, then the obstacles on the middle one.
         run.Do(LeftLane, "wait 10", MiddleLane);
-        Assert.True(WaitFor(() =>
+        Assert.True(run.WaitFor(() =>
         {
             if (run.Player.Controller.NextState != GameController.States.RACE) return true;
             studs = Hud.Instance.Studs;
@@ -95,7 +88,7 @@ public class RaceTests
         // The explosion, its countdown and the photo come first; then the wormhole, on a black screen, leads home.
         Assert.Equal(GameController.States.WORMHOLE, run.Player.Controller.NextState);
         Assert.Equal(GameController.States.GAMEOVER, WormholeState.stateToGoTo);
-        Assert.True(WaitFor(() => run.State == GameController.States.GAMEOVER, 20));
+        Assert.True(run.WaitFor(() => run.State == GameController.States.GAMEOVER, 20));
         Assert.True(File.Exists(Path.Combine(Application.dataPath, "SavedScreen.png")));
     }
 
@@ -103,7 +96,7 @@ public class RaceTests
     public void ARampStartsTheBonusFlightThatEndsAfterTheWingTime()
     {
         Race(v => v.mindistanceRamp = v.maxdistanceRamp = 4);
-        Assert.True(WaitFor(() => Racing.currentRaceType == RaceTypes.RACE_BONUS, 30));
+        Assert.True(run.WaitFor(() => Racing.currentRaceType == RaceTypes.RACE_BONUS, 30));
         float wingTime = Hovercraft.Instance.HovercraftStats.CurrentConfigMaxWingValue();
         run.Do("wait " + (wingTime - 0.5f));
         Assert.Equal(RaceTypes.RACE_BONUS, Racing.currentRaceType);
@@ -120,10 +113,10 @@ public class RaceTests
         MenuTests.Save(SaveSlot.SaveSlots.Slot_1, 100, 3);
         BalancingController.Instance.spawningValues.mindistancePortal = BalancingController.Instance.spawningValues.maxdistancePortal = 4;
         run.ToMainMenu().Do("click Play", "wait 2", "click Slot_1", "click Continue", "wait 2", "click Race", "hold LeftControl", RightLane);
-        Assert.True(WaitFor(() => run.State == GameController.States.RACE, 10));
-        Assert.True(WaitFor(() => run.Player.Controller.NextState == GameController.States.WORMHOLE, 30));
+        Assert.True(run.WaitFor(() => run.State == GameController.States.RACE, 10));
+        Assert.True(run.WaitFor(() => run.Player.Controller.NextState == GameController.States.WORMHOLE, 30));
         Assert.Equal(GameController.States.PITSTOP, WormholeState.stateToGoTo);
-        Assert.True(WaitFor(() => run.State == GameController.States.PITSTOP, 10));
+        Assert.True(run.WaitFor(() => run.State == GameController.States.PITSTOP, 10));
     }
 
     [Fact]
@@ -148,7 +141,7 @@ public class RaceTests
         Assert.Equal(GameController.States.WORMHOLE, run.Player.Controller.NextState);
         Assert.Equal(GameController.States.GAMEOVER, WormholeState.stateToGoTo);
         Assert.Equal(banked, SaverLoader.Instance.SelectedSlot.Studs);
-        Assert.True(WaitFor(() => run.State == GameController.States.GAMEOVER, 10));
+        Assert.True(run.WaitFor(() => run.State == GameController.States.GAMEOVER, 10));
     }
 
     [Fact]
