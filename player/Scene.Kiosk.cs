@@ -30,7 +30,7 @@ public static partial class Scene
         s.statePrefabs = Prefab<StageInStoreStateObjects>("StageInStoreObjects", StageInStoreObjects);
         s.renderSettingPrefab = Prefab<RenderSettingsController>("RenderSettings");
         s.soundsPrefab = Sounds(null, "backgroundMusic");
-        s.startButton = new[] { "start_normal", "start_hover", "start_pressed" }.Select(n => new Texture2D(4, 4) { name = n }).ToArray();
+        s.startButton = Textures("start_normal", "start_hover", "start_pressed");
         s.FontStyle = new GUIStyle { alignment = TextAnchor.LowerCenter, fontSize = 48 };
     }
 

@@ -25,8 +25,8 @@ public static partial class Scene
         var panel = Child(o.transform, "Panel").transform;
         var labels = new[] { "Name", "Studs", "HighScore", "LastPlayed", "UnlockProgress" }.Select(n => Make<UILabel>(n, panel)).ToArray();
         var bars = new[] { "Booster", "Shield", "Wing" }.Select(n => Make<UIProgressBar>(n + "Bar", panel)).ToArray();
-        var buttonTextures = new[] { "slot_normal", "slot_selected", "slot_hover" }.Select(n => new Texture2D(4, 4) { name = n }).ToArray();
-        var minifigs = Enumerable.Range(0, 16).Select(i => new Texture2D(4, 4) { name = "minifig_" + i }).ToArray();
+        var buttonTextures = Textures("slot_normal", "slot_selected", "slot_hover");
+        var minifigs = Textures(Enumerable.Range(0, 16).Select(i => "minifig_" + i).ToArray());
         o.slots = Enumerable.Range(0, 4).Select(i => Make<NewLoadSlot>("Slot_" + (i + 1), o.transform, slot =>
         {
             slot.slot = (SaveSlot.SaveSlots)i;

@@ -77,7 +77,7 @@ public static partial class Scene
         return Prefab<TutorialNgui>(name, t =>
         {
             t.myCondionKey = condition;
-            t.myTextures = Enumerable.Range(0, 4).Select(i => new Texture2D(4, 4) { name = name + i }).ToArray();
+            t.myTextures = Textures(Enumerable.Range(0, 4).Select(i => name + i).ToArray());
         });
     }
 

@@ -37,7 +37,7 @@ public static partial class Scene
             b.Wing = bars[2];
         });
         popup.gameObject.SetActive(false);
-        var buttonTextures = new[] { "board_normal", "board_selected", "board_hover" }.Select(n => new Texture2D(4, 4) { name = n }).ToArray();
+        var buttonTextures = Textures("board_normal", "board_selected", "board_hover");
         o.selectChassis = Enum.GetNames(typeof(GameController.Worlds)).Take(4).Select((world, i) => Make<SelectHoverboard>("Board_" + world, o.transform, b =>
         {
             b.tag = "Button";

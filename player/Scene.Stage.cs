@@ -29,7 +29,7 @@ public static partial class Scene
         });
         var portalNumber = Make<UILabel>("PortalNumber", information.transform);
         information.gameObject.SetActive(false);
-        var buttonTextures = new[] { "team_normal", "team_selected", "team_hover" }.Select(n => new Texture2D(4, 4) { name = n }).ToArray();
+        var buttonTextures = Textures("team_normal", "team_selected", "team_hover");
         o.slots = Enum.GetNames(typeof(GameController.Worlds)).Take(4).Select((world, i) => Make<SelectCharacter>("Team_" + world, o.transform, c =>
         {
             c.tag = "Button";

@@ -301,5 +301,8 @@ public static partial class Scene
 
     static AudioClip Clip(string name) { return AudioClip.Create(name, 44100, 1, 44100, false, false); }
 
+    /// <summary>Blank textures with the given names; the code uses their names as sprite names.</summary>
+    static Texture2D[] Textures(params string[] names) { return names.Select(n => new Texture2D(4, 4) { name = n }).ToArray(); }
+
     static GUIStyle Style() { return new GUIStyle { normal = { background = new Texture2D(4, 4) } }; }
 }
