@@ -53,13 +53,8 @@ public static partial class Scene
         t.pauseGUI = t.pause.gameObject;
         t.headLost = Make<UISprite>("HeadLost", t.transform).gameObject;
         t.headLost.SetActive(false);
-        t.headTrackingHelp = Make<CameraHelpOperator>("CameraHelp", t.transform, c =>
-        {
-            c.OperatorCamera = Make<Camera>("OperatorCamera", c.transform, cam => cam.enabled = false);
-            Make<UISprite>("Outline", c.transform);
-            c.countDownEnabled = true;
-        });
-        t.headTrackingHelp.gameObject.SetActive(false);
+        t.headTrackingHelp = CameraHelp(t.transform, true, "CameraHelp");
+        t.headTrackingHelp.OperatorCamera.enabled = false;
         t.settings = Make<SettingsMenuButtonController>("SettingsController", t.transform);
         t.tutorialHeadprefab = Tutorial("TutorialHead", 1);
         t.tutorialHandPrefab = Tutorial("TutorialHand", 2);

@@ -157,9 +157,9 @@ public static partial class Scene
     }
 
     /// <summary>The camera help: the operator camera and the prompts that guide the player's head into place.</summary>
-    static CameraHelpOperator CameraHelp(Transform parent, bool countDown)
+    static CameraHelpOperator CameraHelp(Transform parent, bool countDown, string name = "CameraHelpOperator")
     {
-        var help = Make<CameraHelpOperator>("CameraHelpOperator", parent, c =>
+        var help = Make<CameraHelpOperator>(name, parent, c =>
         {
             c.countDownEnabled = countDown;
             c.drawImages = c.gameObject.AddComponent<DrawImages>();
