@@ -26,9 +26,10 @@ public class HomeTests
 
     static string Label(string path) { return Home(path).GetComponent<UILabel>().text; }
 
-    /// <summary>A saved slot continued from the main menu, as a player with a save starts.</summary>
+    /// <summary>A saved slot continued from the main menu, as a player with a save starts afresh.</summary>
     static GameRun ToMainMenuWithSlot(int studs, int portals)
     {
+        RaceTests.FreshStart();
         var run = new GameRun().Do("wait 1");
         MenuTests.Save(Slots.Slot_2, 10, 1);
         MenuTests.Save(Slots.Slot_1, studs, portals);
@@ -39,7 +40,6 @@ public class HomeTests
     [Fact]
     public void AfterARaceHomeCountsTheStudsInKeepsTheBestRunAndLeadsOn()
     {
-        RaceTests.FreshStart();
         var run = ToMainMenuWithSlot(100, 0);
         var spawning = BalancingController.Instance.spawningValues;
         spawning.mindistancePortal = spawning.maxdistancePortal = 4;
