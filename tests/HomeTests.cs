@@ -64,8 +64,8 @@ public class HomeTests
         Assert.Equal("100", Label("GameOverWindow/Stats/StudsRow/StudsAllCount"));
         Assert.Equal("1", Label("GameOverWindow/PortalsCount"));
 
-        run.Do("wait 12");
-        Assert.Equal("0", Label("GameOverWindow/Stats/StudsRow/StudsCount"));
+        // The countdown starts after the record's 6 s and takes longer the more studs there are.
+        Assert.True(run.WaitFor(() => Label("GameOverWindow/Stats/StudsRow/StudsCount") == "0", 20));
         Assert.Equal((100 + studs).ToString(), Label("GameOverWindow/Stats/StudsRow/StudsAllCount"));
         Assert.Equal("1", Label("BestRun/highscoreCount"));
         Assert.Equal("NEW RECORD", Label("GameOverWindow/NewPortalsRecord"));
