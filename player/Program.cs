@@ -18,6 +18,7 @@ public static class Program
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
             if (!player.Execute(line)) break;
+        player.Execute("quit");
         return 0;
     }
 }
@@ -80,7 +81,8 @@ public class Player
         {
             switch (words[0])
             {
-                case "quit": return false;
+                // As closing the game's window does: OnApplicationQuit to every script, then the loop ends.
+                case "quit": Application.Quit(); break;
                 case "state": output.WriteLine("state " + Controller.CurrentState); break;
                 case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
                 case "key": Engine.PressKey(Key(words[1])); Frame(); Engine.ReleaseKey(Key(words[1])); Frame(); break;

@@ -25,8 +25,8 @@ public static partial class Scene
             h.shadowPrefab = Prefab<HovercraftShadow>("Shadow", shadow =>
             {
                 shadow.shadowPlane = Painted(shadow.transform, "ShadowPlane");
-                shadow.frontPosition = Anchor(shadow.transform, "Front", new Vector3(0, 0, 3));
-                shadow.backPosition = Anchor(shadow.transform, "Back", new Vector3(0, 0, -3));
+                shadow.frontPosition = Anchor(shadow.transform, "FrontPosition", new Vector3(0, 0, 3));
+                shadow.backPosition = Anchor(shadow.transform, "BackPosition", new Vector3(0, 0, -3));
             });
             // The race camera looks on from behind the craft (the track runs along +x); the bonus camera from higher up.
             h.raceCameraPosition = Anchor(h.transform, "RaceCameraPosition", new Vector3(-25, 12, 0));

@@ -86,15 +86,7 @@ public static partial class Scene
         Button(p.settings.transform, "SettingsClose", p, "SettingsButtonOnClose");
         p.soundCheck.transform.parent = p.settings.transform;
         p.settings.SetActive(false);
-        var help = p.help.GetComponent<HelpMenuButtonsController>();
-        help.helpMenu = p.help;
-        foreach (var (page, menu) in new[] { ("CameraHelp", help.cameraHelpMenu), ("GameHelp", help.gameHelpMenu), ("SteeringHelp", help.steeringHelpMenu) })
-        {
-            Button(help.transform, page, help, page + "OnClick");
-            Button(menu.transform, page + "Done", help, page + "_Done");
-            menu.SetActive(false);
-        }
-        Button(help.transform, "OnlineHelp", help, "OnlineHelp");
+        HelpPages(p.help.GetComponent<HelpMenuButtonsController>(), p.help);
         Button(p.help.transform, "HelpClose", p, "HelpButtonOnClose");
         p.help.SetActive(false);
         p.gameObject.SetActive(false);

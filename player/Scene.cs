@@ -174,6 +174,7 @@ public static partial class Scene
         k.killSwitchText = new[] { "CanUpdate", "HaveToUpdate", "Killed", "NoCamera" }.Select(n => Child(root.transform, n)).ToArray();
         Button(k.killSwitchText[0].transform, "OK", k, "OKButtonOnClick");
         Button(k.killSwitchText[0].transform, "Update", k, "updateLink");
+        Button(k.killSwitchText[1].transform, "OK", k, "OKButtonOnClick");
         Button(k.killSwitchText[1].transform, "Update", k, "updateLink");
         Button(k.killSwitchText[2].transform, "OK", k, "OKButtonOnClick");
         Button(k.killSwitchText[3].transform, "OK", k, "OKButtonOnClick");
@@ -187,9 +188,10 @@ public static partial class Scene
         var show = Make<NGUISlideshow>("IntroClip", null, s =>
         {
             s.transitionDuration = 0.5f;
-            s.offset = 1920f;
+            // Next moves the current slide out to the left (offset) while the next comes in from the right.
+            s.offset = -1920f;
             s.slides = Enumerable.Range(0, 3).Select(i => Make<UISprite>("Slide" + i, s.transform).transform).ToArray();
-            for (int i = 1; i < s.slides.Length; i++) s.slides[i].localPosition = Vector3.right * s.offset;
+            for (int i = 1; i < s.slides.Length; i++) s.slides[i].localPosition = Vector3.right * -s.offset;
             IntroLabels(s);
             s.next = Button(s.transform, "Next", s, "Next").gameObject.AddComponent<UISprite>();
             s.back = Button(s.transform, "Back", s, "Previous").gameObject;
@@ -214,10 +216,27 @@ public static partial class Scene
         LanguageButtons(buttons.settingModal.transform);
         buttons.soundCheck.transform.parent = buttons.settingModal.transform;
         buttons.settingModal.SetActive(false);
-        var help = Make<HelpMenuButtonsController>("HelpMenu", buttons.helpModal.transform);
-        foreach (var name in new[] { "OnlineHelp", "CloseOnClick" }) Button(help.transform, name, help, name);
+        var help = HelpPages(Make<HelpMenuButtonsController>("HelpMenu", buttons.helpModal.transform), buttons.helpModal);
+        Button(help.transform, "CloseOnClick", help, "CloseOnClick");
         Button(buttons.helpModal.transform, "HelpClose", buttons, "HelpButtonOnClose");
         buttons.helpModal.SetActive(false);
+    }
+
+    /// <summary>
+    /// A help menu in its modal, helpMenu, which CloseOnClick hides: a button per page, a Done button in each page,
+    /// the pages hidden at start, and online help.
+    /// </summary>
+    static HelpMenuButtonsController HelpPages(HelpMenuButtonsController help, GameObject helpMenu)
+    {
+        help.helpMenu = helpMenu;
+        foreach (var (page, menu) in new[] { ("CameraHelp", help.cameraHelpMenu), ("GameHelp", help.gameHelpMenu), ("SteeringHelp", help.steeringHelpMenu) })
+        {
+            Button(help.transform, page, help, page + "OnClick");
+            Button(menu.transform, page + "Done", help, page + "_Done");
+            menu.SetActive(false);
+        }
+        Button(help.transform, "OnlineHelp", help, "OnlineHelp");
+        return help;
     }
 
     static void Head(MainMenuAnimationController head)

@@ -20,6 +20,7 @@ public class KillSwitchTests
     [InlineData("stub", true, false, null, null, false)]            // all good
     [InlineData("0 1 1.5", true, false, "CanUpdate", "OK", false)]  // optional update: OK goes on
     [InlineData("0 2 2", true, false, "HaveToUpdate", "Update", true)]
+    [InlineData("0 2 2", true, false, "HaveToUpdate", "OK", true)]
     [InlineData("1 1 1", true, false, "Killed", "OK", true)]
     [InlineData("1 1 1", true, true, "Killed", "OK", true)]         // no reply: the cached copy applies
     [InlineData("stub", false, false, "NoCamera", "OK", true)]

@@ -118,6 +118,20 @@ public class MenuTests
     }
 
     [Fact]
+    public void HelpPagesOpenAndCloseInTheHelpModalAndAreReported()
+    {
+        var run = new GameRun().ToMainMenu().Do("click Help", "click CameraHelp");
+        Assert.NotNull(GameObject.Find("cameraHelpMenu"));
+        Assert.Contains("[Screen] | Mainmenu / Help / CameraHelp [", run.Output.ToString());
+        run.Do("click CameraHelpDone");
+        Assert.Null(GameObject.Find("cameraHelpMenu"));
+        run.Do("click GameHelp", "click CloseOnClick");
+        Assert.Null(GameObject.Find("HelpMenu"));
+        run.Do("click Help");
+        Assert.Null(GameObject.Find("gameHelpMenu"));
+    }
+
+    [Fact]
     public void SoundSwitchExitAndTheIntroSkipOnlyWithASave()
     {
         var first = new GameRun().Do("wait 12", "key Space", "wait 2");

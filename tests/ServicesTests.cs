@@ -9,9 +9,9 @@ public class ServicesTests
     static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
 
     [Fact]
-    public void StateChangesAndMenuVisitsAreReportedAndExitReportsTheStop()
+    public void StateChangesAndMenuVisitsAreReportedAndQuittingReportsTheStop()
     {
-        var run = new GameRun().ToMainMenu().Do("click Settings", "click SettingsClose", "click ExitGame");
+        var run = new GameRun().ToMainMenu().Do("click Settings", "click SettingsClose", "quit");
         var install = PlayerPrefs.GetString("UA-00000000-1_HovercraftRacing");
         var hit = "GA event: " + install + " | " + install.Substring(0, 8) + "..." + install.Substring(install.Length - 3) + "_01 [";
         var output = run.Output.ToString();

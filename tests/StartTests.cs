@@ -1,8 +1,11 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class StartTests
 {
+    static float Slide(int index) { return GameObject.Find("Slide" + index).transform.localPosition.x; }
+
     [Fact]
     public void BootPassesSplashKillSwitchAndIntroToMainMenu()
     {
@@ -10,6 +13,11 @@ public class StartTests
         Assert.Equal(GameController.States.STARTUP, run.State);
         run.Do("wait 5");
         Assert.Equal(GameController.States.INTROVIDEO, run.State);
+        // Next moves the slide out to the left and the next one in from the right; Back the other way.
+        run.Do("click Next", "wait 1");
+        Assert.Equal(new[] { -1920f, 0f }, new[] { Slide(0), Slide(1) });
+        run.Do("click Back", "wait 1");
+        Assert.Equal(new[] { 0f, 1920f }, new[] { Slide(0), Slide(1) });
         run.Do("click Next", "wait 1", "click Next", "wait 1");
         Assert.Equal(GameController.States.INTROVIDEO, run.State);
         run.Do("click Next", "wait 2");

@@ -61,9 +61,11 @@ public class WarehouseTests
     }
 
     [Fact]
-    public void ANewPlayerGoingHomeConfirmsFirstAndLosesTheSlot()
+    public void ANewPlayerGoesBackToTheShowroomAndGoingHomeConfirmsFirstAndLosesTheSlot()
     {
-        var run = WarehouseWith(300).Do("click Home", "click No", "wait 1");
+        var run = WarehouseWith(300).Do("click Back", "wait 3");
+        Assert.Equal(GameController.States.SHOWROOM, run.State);
+        run.Do("click Continue", "wait 3", "click Home", "click No", "wait 1");
         Assert.Equal(GameController.States.WAREHOUSE, run.State);
         run.Do("click Home", "click Yes", "wait 2");
         Assert.Equal(GameController.States.MAINMENU, run.State);
