@@ -39,6 +39,7 @@ public static partial class Scene
         camera.transform.position = new Vector3(0f, 0f, -10f);
         var block = ui3D.gameObject.AddComponent<InteractionBlock>();
         Make<EnvironmentLoader>("Environment", o.transform);
+        Make<UILabel_localization>("Title", o.transform, l => l.stringKey = LocalizationController.StringKeys.PITSTOP);
         Make<CursorControl>("Cursor", o.transform, c => c.uiCamera = camera);
         // The part is mounted when it is let go over this collider (src/PitstopPartButton.cs:83); the craft turns
         // to the orientation of the slot to fill, one per ModulePositions value.

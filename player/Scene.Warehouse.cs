@@ -40,6 +40,7 @@ public static partial class Scene
                 r.gameObject.AddComponent<UISprite>();
                 r.gameObject.AddComponent<BoxCollider>();
             });
+        Make<UILabel_localization>("Title", o.transform, l => l.stringKey = LocalizationController.StringKeys.MODSHOP);
         var studs = Make<Studs>("Studs", o.transform, s => s.studCount = Make<UILabel>("StudCount", s.transform));
         var start = Make<StartButton>("Start", o.transform, b =>
         {

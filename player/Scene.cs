@@ -23,7 +23,8 @@ public static partial class Scene
             c.developmentState = developmentState;
             c.statePrefabs = States();
             c.localizationControllerPrefab = Prefab<LocalizationController>("LocalizationController", Localization);
-            Make<LanguageSwitcher>("LanguageSwitcher", c.transform);
+            // The developer hotkeys are in the scene only when it is built in Test mode.
+            if (mode == GameController.ReleaseMode.Test) Make<LanguageSwitcher>("LanguageSwitcher", c.transform);
             Make<HUDFps>("HUDFps", c.transform, f => f.style = new GUIStyle { fontSize = 24 });
             c.balancingControllerPrefab = Prefab<BalancingController>("BalancingController", Balancing);
             c.analyticsPrefab = Prefab<Analytics>("Analytics", a =>
@@ -50,6 +51,7 @@ public static partial class Scene
                     Child(cam.transform, "StudTarget").transform.localPosition = new Vector3(0, -2, 5);
                 });
                 g.cameraPrefab.gameObject.AddComponent<MainCameraScreenshot>();
+                g.cameraPrefab.gameObject.AddComponent<AspectRatioCamController>().AdjustAspectRatio = true;
                 g.cameraDummy = Make<SmoothedGameObject>("CameraDummy", g.transform);
                 g.standardCullingMask = -1;
             });

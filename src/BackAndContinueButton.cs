@@ -28,9 +28,11 @@ public class BackAndContinueButton : MyMonoBehaviour
 		if (this.gameObject.tag == "ContinueButton")
 		{
 			SoundManager.Instance.PlayStandardAudio(SoundManager.StandardSounds.FORWARD);
-			// Continue does nothing unless the chosen racer's world or hoverboard is unlocked.
+			// Continue does nothing unless the shown team and the chosen racer's world, or the hoverboard, are
+			// unlocked.
 			if (GameController.Instance.CurrentState == GameController.States.STAGE 
-				&& CharacterManager.Instance.unlockTable.worlds[SelectCharacter.selectedWorldIndex] == true)
+				&& CharacterManager.Instance.unlockTable.worlds[SelectCharacter.selectedWorldIndex] == true
+				&& CharacterManager.Instance.unlockTable.worlds[SelectCharacter.selectedCharacterIndex % 4] == true)
 			{
 				StartCoroutine(GoToNextState());
 			}

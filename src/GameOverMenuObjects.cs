@@ -69,8 +69,8 @@ public class GameOverMenuObjects : MyMonoBehaviour
     foreach(NewBackToState nbs in slots)
       nbs.UpdateMe();
 
-    // In Test mode, pressing A replays the new-record animation without a finished race.
-    if(Input.GetKeyDown(KeyCode.A) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.Test)
+    // Pressing A replays the new-record animation without a finished race.
+    if(Input.GetKeyDown(KeyCode.A))
       GameOverWindow.ForceAnimation();
 
     if(characterHolder != null)

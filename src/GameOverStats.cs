@@ -37,6 +37,7 @@ public class GameOverStats : MyMonoBehaviour
     gameoverState = Singleton<GameController>.Instance.states[(int)GameController.States.GAMEOVER] as GameOverState;
     studsCount.text = gameoverState.studsRun.ToString();
     portalsCount.text = gameoverState.portalsRun.ToString();
+    modalHighScore.StartMe();
 
     characterUnlocked = Singleton<CharacterManager>.Instance.NewCharacterUnlocked();
     if(characterUnlocked)

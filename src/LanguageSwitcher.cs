@@ -65,9 +65,8 @@ public class LanguageSwitcher : MonoBehaviour
             SwitchLanguage("Dutch");
         }
 
-        // Checked separately, so Tab works in the same frame as a language key. Unlocking everything is
-        // a developer key, so only Test mode has it.
-        if (Input.GetKeyDown(KeyCode.Tab) && GameController.Instance.Mode == GameController.ReleaseMode.Test)
+        // Checked separately, so Tab works in the same frame as a language key.
+        if (Input.GetKeyDown(KeyCode.Tab))
         {
             Unlock();
         }

@@ -15,8 +15,9 @@ public sealed class GameRun
     public readonly string DataDir;
 
     public GameRun(GameController.ReleaseMode mode = GameController.ReleaseMode.Live, GameController.States developmentState = GameController.States.OFF,
-        string configServer = "http://127.0.0.1:9", bool camera = true, string dataDir = null)
+        string configServer = "http://127.0.0.1:9", bool camera = true, string dataDir = null, string screen = "1920x1080")
     {
+        Environment.SetEnvironmentVariable("SCREEN_SIZE", screen);
         DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
         Environment.SetEnvironmentVariable("WWW_URL_MAP", "http://racing-config.example=" + configServer);

@@ -46,7 +46,13 @@ public class HomeTests
         run.Do("click Play", "wait 2", "click Slot_1", "click Continue", "wait 2", "click Race", "hold LeftControl", "mouse 1646 540");
         Assert.True(run.WaitFor(() => run.State == GameController.States.PITSTOP, 40));
         // A first pit stop of a player with no best run explains itself; OK starts its countdown.
-        run.Do("wait 1", "click OK");
+        run.Do("wait 1", "click OK", "wait 2");
+        // OK switched its collider off: a second click is not heard, and the countdown goes on.
+        var countdown = GameObject.Find("CountdownTimer").GetComponent<CountdownTimer>().timerLabel;
+        var left = countdown.text;
+        run.Do("click OK");
+        Assert.Contains("error: the click on OK is blocked", run.Output.ToString());
+        Assert.Equal(left, countdown.text);
         // After the pit stop's countdown the next race has no portal, and its obstacles come soon on the middle lane.
         spawning.mindistancePortal = spawning.maxdistancePortal = spawning.mindistanceLaneChange = spawning.maxdistanceLaneChange = 1000;
         spawning.mindistanceObs = spawning.maxdistanceObs = 2;
@@ -63,6 +69,7 @@ public class HomeTests
         Assert.Equal(studs.ToString(), Label("GameOverWindow/Stats/StudsRow/StudsCount"));
         Assert.Equal("100", Label("GameOverWindow/Stats/StudsRow/StudsAllCount"));
         Assert.Equal("1", Label("GameOverWindow/PortalsCount"));
+        Assert.Equal("1", Label("GameOverWindow/ModalBestRun/highscoreCount"));
 
         // The countdown starts after the record's 6 s and takes longer the more studs there are.
         Assert.True(run.WaitFor(() => Label("GameOverWindow/Stats/StudsRow/StudsCount") == "0", 20));

@@ -1,4 +1,6 @@
+using System;
 using System.Globalization;
+using System.Linq;
 using I2.Loc;
 using UnityEngine;
 using Xunit;
@@ -23,7 +25,7 @@ public class ServicesTests
     [Fact]
     public void TheLanguageKeysAndButtonsSwitchTheTermsAndTheShownTexts()
     {
-        var run = new GameRun().Do("wait 1");
+        var run = new GameRun(GameController.ReleaseMode.Test).Do("wait 1");
         MenuTests.Save(SaveSlot.SaveSlots.Slot_1, 50, 3);
         run.ToMainMenu().Do("key U", "click Play", "wait 2");
         Assert.Equal("NOPPEN", ScriptLocalization.Get("STUD COUNT"));
@@ -35,11 +37,12 @@ public class ServicesTests
     [Fact]
     public void TheIntroLabelsMoveForJapanese()
     {
-        var run = new GameRun().Do("wait 1", "key E", "wait 12");
+        var run = new GameRun(GameController.ReleaseMode.Test).Do("wait 1", "key E", "wait 12");
         Assert.Equal(GameController.States.INTROVIDEO, run.State);
         Assert.Equal(-304f, GameObject.Find("Label9").transform.localPosition.y);
     }
 
+    /// <summary>The pit stop's title is a fixed label in the legacy strings' language.</summary>
     [Theory]
     [InlineData("it-IT", Language.ITALIAN, "PIT STOP")]
     [InlineData("en-GB", Language.ENGLISH_UK, "PIT STOP")]
@@ -49,9 +52,22 @@ public class ServicesTests
     {
         var before = CultureInfo.CurrentCulture;
         CultureInfo.CurrentCulture = new CultureInfo(culture);
-        try { new GameRun(); }
+        GameRun run;
+        try { run = new GameRun(GameController.ReleaseMode.Test, GameController.States.PITSTOP); }
         finally { CultureInfo.CurrentCulture = before; }
         Assert.Equal(language, LocalizationController.Instance.language);
-        Assert.Equal(pitStop, LocalizationController.Instance.getLocalizedString((int)LocalizationController.StringKeys.PITSTOP));
+        run.Do("wait 1");
+        Assert.Equal(pitStop, GameObject.Find("PitstopObjects").transform.Find("Title").GetComponent<UILabel>().text);
+    }
+
+    /// <summary>The game camera keeps 16:9: bars above and below on a narrower screen, at the sides on a wider one.</summary>
+    [Theory]
+    [InlineData("1024x768", 0f, 0.125f, 1f, 0.75f)]
+    [InlineData("2560x1080", 0.125f, 0f, 0.75f, 1f)]
+    public void TheGameCameraIsLetterboxedOrPillarboxedToSixteenByNine(string screen, float x, float y, float width, float height)
+    {
+        new GameRun(screen: screen).Do("wait 1");
+        var rect = GameCamera.Instance.MyCamera.rect;
+        Assert.Equal(new[] { x, y, width, height }, new[] { rect.x, rect.y, rect.width, rect.height }.Select(v => (float)Math.Round(v, 3)));
     }
 }

@@ -31,7 +31,11 @@ public class StageTests
         Assert.Equal("5", GameObject.Find("PortalNumber").GetComponent<UILabel>().text);
         run.Do("click Continue", "wait 2");
         Assert.Equal(GameController.States.STAGE, run.State);
-        run.Do("click Close", "click Continue", "wait 2");
+        // A racer clicked on the locked team's panel is of that team, and stays chosen after Close.
+        run.Do("click Racer_1", "click Close", "click Continue", "wait 2");
+        Assert.Equal(GameController.States.STAGE, run.State);
+        Assert.False(Character.hasInstance);
+        run.Do("click Racer_1", "click Continue", "wait 2");
         Assert.Equal(GameController.Worlds.Earth, SaverLoader.Instance.SelectedSlot.Character.homeworld);
 
         run = NewPlayerWithBestRun(5).Do("click Team_Pirate", "click Racer_0", "click Continue", "wait 2");

@@ -8,8 +8,9 @@ public class TestModeTests
     {
         var live = new GameRun().ToMainMenu();
         MenuTests.Save(SaveSlot.SaveSlots.Slot_1, 10, 1);
-        live.Do("hold C", "hold L", "key R", "key O", "wait 1");
+        live.Do("hold C", "hold L", "key R", "key O", "key U", "wait 1");
         Assert.False(Engine.QuitRequested);
+        Assert.Equal("English (United States)", I2.Loc.LocalizationManager.CurrentLanguage);
         Assert.True(PlayerPrefs.HasKey("Slot_0Status"));
         Assert.False(GameTime.Paused);
 

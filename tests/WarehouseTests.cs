@@ -76,7 +76,8 @@ public class WarehouseTests
     [Fact]
     public void ConnectorAndPartPickedInEitherOrderOrDraggedReplaceTheModule()
     {
-        var run = WarehouseWith(0).Do("drag ScrollSprite_02 " + Fitted(Positions.FRONT_RIGHT).name);
+        // A fitted module's collider is off (the pit stop turns it on), so a drop over it lands on its connector.
+        var run = WarehouseWith(0).Do("drag ScrollSprite_02 FRONT_RIGHT");
         Assert.Equal(ModuleManager.ModuleType.Wing, Fitted(Positions.FRONT_RIGHT).Type);
         run.Do("click FRONT_LEFT", "click ScrollSprite_00");
         Assert.Equal(ModuleManager.ModuleType.Booster, Fitted(Positions.FRONT_LEFT).Type);

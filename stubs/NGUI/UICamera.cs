@@ -133,14 +133,16 @@ public class UICamera : MonoBehaviour
     }
 
     /// <summary>
-    /// Whether a pointer event can reach go: it must be active, and if any UICamera in the scene
-    /// sees its layer (camera cullingMask), one of those must be enabled. This is how
-    /// InteractionBlock and WarehouseHovercraft.DisableUI block input by disabling UICameras.
-    /// An object on a layer that no UICamera sees is reachable.
+    /// Whether a pointer event can reach go: it must be active, its collider, if it has one, enabled
+    /// (NGUI's raycast misses a disabled one), and if any UICamera in the scene sees its layer
+    /// (camera cullingMask), one of those must be enabled. This is how InteractionBlock and
+    /// WarehouseHovercraft.DisableUI block input by disabling UICameras. An object on a layer that
+    /// no UICamera sees is reachable.
     /// </summary>
     private static bool Reaches(GameObject go)
     {
-        if (go == null || !go.activeInHierarchy)
+        Collider collider = go == null ? null : go.GetComponent<Collider>();
+        if (go == null || !go.activeInHierarchy || collider != null && !collider.enabled)
         {
             return false;
         }

@@ -96,6 +96,7 @@ namespace UnityEngine
             building = 0;
             Time.Reset();
             Input.Reset();
+            Screen.Reset();
             PlayerPrefs.Reload();
             Application.loadedLevel = 0;
             Camera.current = null;

@@ -85,8 +85,17 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get { return 1920; } }
-        public static int height { get { return 1080; } }
+        /// <summary>The screen's size, WIDTHxHEIGHT in SCREEN_SIZE (default 1920x1080), read at Engine.Reset.</summary>
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
+
+        internal static void Reset()
+        {
+            var size = (Environment.GetEnvironmentVariable("SCREEN_SIZE") ?? "1920x1080").Split('x');
+            width = int.Parse(size[0]);
+            height = int.Parse(size[1]);
+        }
+
         public static bool fullScreen = true;
         public static bool showCursor = true;
         public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
