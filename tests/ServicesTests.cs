@@ -57,7 +57,7 @@ public class ServicesTests
         finally { CultureInfo.CurrentCulture = before; }
         Assert.Equal(language, LocalizationController.Instance.language);
         run.Do("wait 1");
-        Assert.Equal(pitStop, GameObject.Find("PitstopObjects").transform.Find("Title").GetComponent<UILabel>().text);
+        Assert.Equal(pitStop, Label("Title"));
     }
 
     /// <summary>The game camera keeps 16:9: bars above and below on a narrower screen, at the sides on a wider one.</summary>

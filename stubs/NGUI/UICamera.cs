@@ -141,8 +141,7 @@ public class UICamera : MonoBehaviour
     /// </summary>
     private static bool Reaches(GameObject go)
     {
-        Collider collider = go == null ? null : go.GetComponent<Collider>();
-        if (go == null || !go.activeInHierarchy || collider != null && !collider.enabled)
+        if (go == null || !go.activeInHierarchy || go.GetComponent<Collider>() is Collider collider && !collider.enabled)
         {
             return false;
         }
