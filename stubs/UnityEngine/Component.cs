@@ -52,7 +52,6 @@ namespace UnityEngine
                 if (go != null && awoken && go.activeInHierarchy) Engine.Call(this, value ? "OnEnable" : "OnDisable");
             }
         }
-
     }
 
     public class YieldInstruction { }
@@ -111,7 +110,6 @@ namespace UnityEngine
             foreach (var c in Engine.coroutines.Where(c => c.owner == this && c.routine == routine)) c.done = true;
         }
 
-
         public void StopAllCoroutines()
         {
             foreach (var c in Engine.coroutines.Where(c => c.owner == this)) c.done = true;
@@ -123,8 +121,5 @@ namespace UnityEngine
         {
             Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, time = Time.time + time, repeat = repeatRate });
         }
-
-
-
     }
 }

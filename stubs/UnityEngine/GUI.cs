@@ -31,7 +31,6 @@ namespace UnityEngine
             var text = content == null ? "" : content.text ?? "";
             return new Vector2(text.Length * size * 0.5f, size * 1.2f);
         }
-
     }
 
     public class GUIContent

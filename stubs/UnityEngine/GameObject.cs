@@ -100,7 +100,6 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (isAsset || !activeInHierarchy) return;
@@ -134,7 +133,6 @@ namespace UnityEngine
             }
             return null;
         }
-
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {

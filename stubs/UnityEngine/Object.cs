@@ -20,9 +20,6 @@ namespace UnityEngine
 
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-
-
-
         static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
 
         public static bool operator ==(Object a, Object b)
@@ -54,7 +51,6 @@ namespace UnityEngine
         }
 
         public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-
 
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 

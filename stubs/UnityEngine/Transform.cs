@@ -21,7 +21,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (newParent == parentTransform) return;
@@ -90,7 +89,6 @@ namespace UnityEngine
             return parentTransform == null ? local : parentTransform.TransformPoint(local);
         }
 
-
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             var inParent = parentTransform == null ? p : parentTransform.InverseTransformPoint(p);
@@ -121,7 +119,6 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRotation = localRotation * q;
             else rotation = q * rotation;
         }
-
 
         public void Rotate(Vector3 axis, float angle, Space relativeTo)
         {
