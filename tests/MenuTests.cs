@@ -24,7 +24,7 @@ public class MenuTests
         saved.Save();
     }
 
-    static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
+    internal static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
 
     [Fact]
     public void ASlotSavedInOneRunIsShownInTheNextAndContinuedToThePlayerHome()

@@ -4,12 +4,11 @@ using System.Linq;
 using I2.Loc;
 using UnityEngine;
 using Xunit;
+using static MenuTests;
 using Language = LocalizationController.SupportedLanguages;
 
 public class ServicesTests
 {
-    static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
-
     [Fact]
     public void StateChangesAndMenuVisitsAreReportedAndQuittingReportsTheStop()
     {

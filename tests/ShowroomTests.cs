@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static MenuTests;
 
 public class ShowroomTests
 {
@@ -13,8 +14,6 @@ public class ShowroomTests
         SaverLoader.Instance.SelectedSlot.Save();
         return run.ToMainMenu().Do("click NewPlayer", "wait 2", "click Continue", "wait 2");
     }
-
-    static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
 
     [Fact]
     public void ChooseABoardAndContinueToTheWarehouse()
