@@ -502,9 +502,9 @@ public class HovercraftModel : MyMonoBehaviour
             Singleton<Hovercraft>.Instance.HovercraftStats.UpdateValues();
         }
 
-        // This needs InitModuleExplosions to have built its controllers, which does not happen
-        // when ModuleExplosionPrefab is unset.
-        ControllerOfModuleExplosions[(int)position].SetExplosionPartsColors(module.world);
+        // InitModuleExplosions builds the controllers only when ModuleExplosionPrefab is set.
+        if (ModuleExplosionPrefab != null)
+            ControllerOfModuleExplosions[(int)position].SetExplosionPartsColors(module.world);
 
         // Only level 1 Pirate wings on the three right-side slots are turned 180 degrees about Z.
         if (homeworld != GameController.Worlds.Pirate)

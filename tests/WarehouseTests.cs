@@ -117,4 +117,17 @@ public class WarehouseTests
         run.Do("click RotateRight", "wait 3");
         Assert.Equal(90f, GameObject.Find("WarehouseHovercraft").transform.eulerAngles.y, 1);
     }
+
+    [Fact]
+    public void ABoardWithoutModuleExplosionsStillTurnsOverTheLevelOnePirateWing()
+    {
+        new GameRun().Do("wait 1");
+        var board = (HovercraftModel)Object.Instantiate(ModuleManager.Instance.allHovercraftModelPrefabs[(int)GameController.Worlds.Pirate]);
+        board.ModuleExplosionPrefab = null;
+        board.StartMe();
+        // A level-1 Pirate wing on a right slot of a Pirate board is the last step: turned over.
+        var wing = ModuleManager.Instance.GetModule(new ModuleConfiguration(GameController.Worlds.Pirate, ModuleManager.ModuleType.Wing, ModuleManager.Levels.LEVEL_1));
+        board.AddModule(Positions.FRONT_RIGHT, wing);
+        Assert.Equal(180f, wing.transform.localEulerAngles.z, 1);
+    }
 }
