@@ -34,6 +34,7 @@ public class GrabStateMachine : StateMachineBase
 	void OnEnable() {
 		// grabObjects must hold at least five entries in this order: DropItem, DragItem,
 		// TutorialText, UICamera3D, SelectedItem.
+		tutorialGameObjectList.Clear();
 		tutorialGameObjectList.Add("DropItem",grabObjects[0]);
 		tutorialGameObjectList.Add("DragItem", grabObjects[1]);
 		tutorialGameObjectList.Add("TutorialText", grabObjects[2]);

@@ -19,6 +19,10 @@ public class FirstInstructionsTests
         // Dropped beside the target, the item goes back and waits to be grabbed again.
         run.Do("wait 3", "mouse 480 540", "wait 0.5", "hold Mouse0", "wait 0.5", "mouse 960 200", "release Mouse0", "wait 1");
         Assert.Equal("Grab the item and drop it on the target", Text());
+        // The grab step, switched off and on again, still hears the hand.
+        var grab = Object.FindObjectOfType<GrabStateMachine>();
+        grab.enabled = false;
+        grab.enabled = true;
         run.Do("mouse 480 540", "wait 2", "hold Mouse0", "wait 0.5", "mouse 1440 540", "wait 0.5", "release Mouse0", "wait 1");
         Assert.Equal("Good job!", Text());
         run.Do("wait 3.2", "mouse 1600 800", "wait 0.3", "mouse 320 800", "wait 0.3");
