@@ -201,6 +201,7 @@ public class ScrollSpriteManager : MyMonoBehaviour {
                 }
             }
         }
+        numOfScrollSprites = indexCounter;
 
         // Destroys the reference modules not picked once the slots ran out.
         for (int i = 0; i < modulesSortedByLevel.Length; i++)
@@ -350,7 +351,7 @@ public class ScrollSpriteManager : MyMonoBehaviour {
 
     public void OnScrollSpriteDestroyed()
     {
-        // Counts down from the number requested, not from how many sprites were actually made.
+        // Counts down from how many sprites were actually made.
         numOfScrollSprites--;
 
         // Starts the race only at the pit stop, and only when getModulesLeft is not 6.
