@@ -138,9 +138,11 @@ public class AssemblyStateMachine : StateMachineBase{
     private IEnumerator Grabbed_EnterState()
     {
 
-         // Scale and position are captured before the shrink below so Released can restore them.
+         // Scale, position and layer are captured before the shrink and the layer changes below so
+         // Released and the installed module can restore them.
          grabbedItemInitialScale = currGrabbedItem.transform.localScale;
          grabbedItemInitialPosition = currGrabbedItem.transform.position;
+         grabbedItemInitialLayer = currGrabbedItem.layer;
 
         // Lifts the hovercraft 6 units over 2 seconds while dragging; Released tweens it back to
         // HoverCraftParent.
