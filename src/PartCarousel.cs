@@ -172,7 +172,7 @@ public class PartCarousel : MyMonoBehaviour {
 		// Setting the timer to the limit makes the first UpdateMe start the rotation tween at
 		// once.
 		carouselTimer = carouselTimerLimit;
-		initialCarouselPosition = gameObject.transform.position;
+		initialCarouselPosition = gameObject.transform.localPosition;
 	}
 	
 	private void updateCarousel(GameController.Worlds moduleWorld) {
