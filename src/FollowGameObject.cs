@@ -18,7 +18,7 @@ public class FollowGameObject : MyMonoBehaviour
 
 	private bool isGamePaused;
 
-	private Vector3 smoothVelocity = Vector3.one;
+	private Vector3 smoothVelocity = Vector3.zero;
 
 	private float smoothTime = 0.5f;
 
