@@ -203,21 +203,23 @@ public class GameOverState : GameState
             loadedChar = CharacterManager.Instance.GetCharacter(SaverLoader.Instance.AllSlots[(int)NewLoadSlot.selectedslot].Character.homeworld, SaverLoader.Instance.AllSlots[(int)NewLoadSlot.selectedslot].Character.gender);
         }
 
-        // Uses loadedBoard without a null check, so a slot that has a character but no hovercraft
-        // reaches this with loadedBoard null.
+        // A slot that has a character but no hovercraft has no board to place it on.
         if (loadedChar != null)
         {
             loadedChar.StartMe();
 
-            //Get the origin of the character (transform.position/rotation = character root)
-            loadedChar.transform.position = loadedBoard.GetComponent<HovercraftModel>().characterAnchor.transform.position;
-            loadedChar.transform.rotation = loadedBoard.GetComponent<HovercraftModel>().characterAnchor.transform.rotation;
-            //Correct the scale
-            loadedChar.transform.localScale = new Vector3(0.12f , 0.12f, 0.12f);
+            if (loadedBoard != null)
+            {
+                //Get the origin of the character (transform.position/rotation = character root)
+                loadedChar.transform.position = loadedBoard.GetComponent<HovercraftModel>().characterAnchor.transform.position;
+                loadedChar.transform.rotation = loadedBoard.GetComponent<HovercraftModel>().characterAnchor.transform.rotation;
+                //Correct the scale
+                loadedChar.transform.localScale = new Vector3(0.12f , 0.12f, 0.12f);
 
-            // Parenting after placement keeps the world position at the anchor and lets the
-            // character turn with the spinning board.
-            loadedChar.transform.parent = loadedBoard.transform;
+                // Parenting after placement keeps the world position at the anchor and lets the
+                // character turn with the spinning board.
+                loadedChar.transform.parent = loadedBoard.transform;
+            }
         }
 
         Character.Instance.ActivateFaceLight(false);

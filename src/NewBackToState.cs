@@ -141,7 +141,8 @@ public class NewBackToState : MyMonoBehaviour
         {
           hovercraftModel = Singleton<ModuleManager>.Instance.GetHovercraftModel(Singleton<SaverLoader>.Instance.SelectedSlot.Hovercraft);
         }else{
-          hovercraftModel = Singleton<ModuleManager>.Instance.GetHovercraftModel(Singleton<SaverLoader>.Instance.SelectedSlot.Hovercraft.homeworld);
+          // No hovercraft selected: a new board of the character's world.
+          hovercraftModel = Singleton<ModuleManager>.Instance.GetHovercraftModel(Singleton<SaverLoader>.Instance.SelectedSlot.Character.homeworld);
         }
         
         Singleton<ModuleManager>.Instance.GetHovercraftInstance();

@@ -134,6 +134,19 @@ public class HomeTests
         Assert.Equal(GameController.States.RACE, WormholeState.stateToGoTo);
     }
 
+    [Fact]
+    public void ARacerWithoutABoardComesHomeAndTheWarehouseGivesItABoardOfItsWorld()
+    {
+        var run = ToMainMenuWithSlot(0, 3);
+        SaverLoader.Instance.AllSlots[0].Hovercraft = null;
+        run.Do("click Continue", "wait 2");
+        Assert.Equal(GameController.States.GAMEOVER, run.State);
+        run.Do("click Warehouse", "wait 3");
+        Assert.Equal(GameController.States.WAREHOUSE, run.State);
+        Assert.Equal(GameController.Worlds.Robot, Hovercraft.Instance.Configuration.homeworld);
+        Assert.DoesNotContain("Exception", run.Output.ToString());
+    }
+
     static bool SurveyShown(GameRun run, string slot = null)
     {
         run.Do("click Home", "wait 2");
