@@ -15,6 +15,7 @@ public static partial class Scene
             v.Loop = true;
         });
         s.LegoFigurePrfab = Engine.Prefab(() => Painted(null, "LegoFigure"));
+        s.GoToState = GameController.States.STAGEINSTORE;
     }
 
     /// <summary>The video clip: a 30-second movie on a GUITexture, with its sound.</summary>

@@ -102,6 +102,7 @@ public class DemoVideoState : GameState
         isGoingToNextState = false;
         shownPrompt = moveCloser;
         readyToJump = false;
+        holdPositionDuration = 0f;
     }
     public override void StopMeImplementation()
     {
@@ -236,6 +237,6 @@ public class DemoVideoState : GameState
         yield return new WaitForSeconds(ShowImageDuration);
         showLoadingPrompt = false;
         yield return new WaitForSeconds(0.1f);
-        GameController.Instance.GoToState(GameController.States.STAGEINSTORE);
+        GameController.Instance.GoToState(GoToState);
     }
 }

@@ -41,6 +41,12 @@ public class KioskTests
         Assert.Equal(GameController.States.DEMOVIDEO, run.State);
         run.Do("hold LeftControl", "wait 5");
         Assert.Equal(GameController.States.STAGEINSTORE, run.State);
+
+        // The state that a detected player leads to is the state's setting.
+        run = Video();
+        ((DemoVideoState)GameController.Instance.states[(int)GameController.States.DEMOVIDEO]).GoToState = GameController.States.MAINMENU;
+        run.Do("mouse 400 300", "wait 5");
+        Assert.Equal(GameController.States.MAINMENU, run.State);
     }
 
     [Fact]
