@@ -167,15 +167,16 @@ public class LoadingState : GameState {
         }
 
         for (int i = 0; i < 4; i++) {
-            if (loadedCharacters[i] == null && !Singleton<SaverLoader>.Instance.AllSlots[i].IsEmpty && Singleton<SaverLoader>.Instance.AllSlots[i].Character != null)
+            // The pilot is placed on its slot's board, so a slot whose board did not load gets none.
+            if (loadedCharacters[i] == null && loadedmodels[i] != null && !Singleton<SaverLoader>.Instance.AllSlots[i].IsEmpty && Singleton<SaverLoader>.Instance.AllSlots[i].Character != null)
             {
                 // The pilot is chosen by the saved homeworld and gender.
                 Character loaded = Singleton<CharacterManager>.Instance.GetCharacter(Singleton<SaverLoader>.Instance.AllSlots[i].Character.homeworld, Singleton<SaverLoader>.Instance.AllSlots[i].Character.gender);
 
-                //We need to start the character to initialize it
-                loaded.StartMe();
                 if (loaded != null)
                 {
+                    //We need to start the character to initialize it
+                    loaded.StartMe();
                     loadedCharacters[i] = loaded.gameObject;
                     loaded.transform.parent = stateObjects.modelHolder.transform;
                     loadedCharacters[i].transform.localScale = new Vector3(0.08f, 0.08f, 0.08f);

@@ -248,10 +248,9 @@ public class NewLoadSlot : MyMonoBehaviour
 
 			}
 			GameObject newSelectedCharacter = GameObject.Find("State_Loading(Clone)").GetComponent<LoadingState>().loadedCharacters[(int)slot];
-			if (newSelectedCharacter != null)
+			if (newSelectedCharacter != null && newSelected != null)
 			{
-				// This reads newSelected even when only the character exists. The character is
-				// placed on the board's anchor.
+				// The character is placed on the board's anchor.
 				newSelectedCharacter.transform.position = newSelected.GetComponent<HovercraftModel>().characterAnchor.transform.position;
 			}
 			// Must come after the old slot is restyled above, because those lines index by

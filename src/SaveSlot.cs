@@ -160,11 +160,13 @@ public class SaveSlot : MyMonoBehaviour {
 			
             Studs = 0;
             HighScores = new HighScores();
+            Character = null;
+            Hovercraft = null;
+            AllModulesStatus = AllHovercraftsStatus = AllCharacterStatus = AllWorldStatus = SurveyStatus = string.Empty;
 
             UnlockProgress = 0;
 
-            if (HovercraftConfigurations == null)
-                HovercraftConfigurations = new HovercraftConfiguration[4];
+            HovercraftConfigurations = new HovercraftConfiguration[4];
 
 		}
 		else

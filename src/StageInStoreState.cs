@@ -67,12 +67,10 @@ public class StageInStoreState : GameState
 			{
 				Debug.Log((GameController.Worlds)i);
 				StageCharacter sc = Singleton<CharacterManager>.Instance.GetStageCharacter((GameController.Worlds)i, GameController.Gender.Male);
-				// StartMe is called before the null check, so a null result throws here rather
-				// than being skipped.
-				sc.StartMe();
 
 				if (sc != null)
 				{
+					sc.StartMe();
 					stageCharacter[i] = sc;
 					loadedmodels[i] = sc.gameObject;
 					sc.transform.parent = stateObjects.modelHolders[i].transform;

@@ -43,12 +43,11 @@ public class StageState : GameState
 		{
 			if (loadedmodels[i] == null)
 			{
-				StageCharacter sc = Singleton<CharacterManager>.Instance.GetStageCharacter((GameController.Worlds)i, GameController.Gender.Male);
-				// StartMe runs before the null check, so a null character throws here.
-				sc.StartMe();
+				StageCharacter sc = Singleton<CharacterManager>.Instance.GetStageCharacter((GameController.Worlds)(i % 4), (GameController.Gender)(i / 4));
 
 				if (sc != null)
 				{
+					sc.StartMe();
 					loadedmodels[i] = sc.gameObject;
 					// i / 4 puts entries 0-3 under holder 0 and 4-7 under holder 1 at first.
 					sc.transform.parent = stateObjects.modelHolders[i / 4].transform;
