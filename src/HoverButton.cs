@@ -48,6 +48,9 @@ public class HoverButton : MonoBehaviour
 	{
 		CursorControl.OnCursorEnter -= OnCursorHoverEnter;
 		CursorControl.OnCursorExit -= OnCursorHoverExit;
+		// A button disabled while hovered goes back to its rest scale, which the next enable takes.
+		iTween.Stop(base.gameObject);
+		base.gameObject.transform.localScale = origScale;
 	}
 
 	private void OnCursorHoverEnter(GameObject hitObject)
@@ -58,7 +61,7 @@ public class HoverButton : MonoBehaviour
 			hoverStartTime = Time.realtimeSinceStartup;
 			isNewHover = true;
 			isHovering = true;
-			iTween.ScaleTo(base.gameObject, iTween.Hash("scale", hoverScaleFactor * origScale, "time", hoverScaleDuration, "loopType", iTween.EaseType.easeOutQuad));
+			iTween.ScaleTo(base.gameObject, iTween.Hash("scale", hoverScaleFactor * origScale, "time", hoverScaleDuration, "easetype", iTween.EaseType.easeOutQuad));
 		}
 	}
 
@@ -68,7 +71,7 @@ public class HoverButton : MonoBehaviour
 		{
 			isHovering = false;
 			iTween.Stop(base.gameObject);
-			iTween.ScaleTo(base.gameObject, iTween.Hash("scale", origScale, "time", hoverScaleDuration, "loopType", iTween.EaseType.easeOutQuad));
+			iTween.ScaleTo(base.gameObject, iTween.Hash("scale", origScale, "time", hoverScaleDuration, "easetype", iTween.EaseType.easeOutQuad));
 		}
 	}
 

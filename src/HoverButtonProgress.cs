@@ -94,6 +94,8 @@ public class HoverButtonProgress : MonoBehaviour
 			3,
 			2
 		};
+		// The previous progress's mesh is released before the new one takes its place.
+		Object.Destroy(hoverProgress.GetComponent<MeshFilter>().mesh);
 		Mesh mesh = new Mesh();
 		hoverProgress.GetComponent<MeshFilter>().mesh = mesh;
 		mesh.vertices = vertices;

@@ -28,8 +28,11 @@ public class LoadingIndicator : MonoBehaviour {
 		{
 			targetForLoadingCompleteMessage = gameObject;
 		}
-		
+	}
 
+	private void OnEnable()
+	{
+		// Each enable subscribes again what OnDisable removed.
 		StartCoroutine(SubscribeToOnCursorHitEvent());
 	}
 
@@ -96,7 +99,7 @@ public class LoadingIndicator : MonoBehaviour {
 	
 	private IEnumerator SubscribeToOnCursorHitEvent()
 	{
-		// Subscribes two seconds after Start, so cursor events in that window are ignored.
+		// Subscribes two seconds after each enable, so cursor events in that window are ignored.
 		yield return new WaitForSeconds(2.0f);
 		CursorControl.OnCursorEnter += OnCursorEnter;
 		CursorControl.OnCursorExit += OnCursorExit;

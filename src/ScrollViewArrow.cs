@@ -69,6 +69,7 @@ public class ScrollViewArrow : MyMonoBehaviour {
 
 	void OnPress(bool isPressed){
 
+		isArrowPressed = isPressed;
 		if(isPressed){
 
 			uiSprite.spriteName = uiSpriteNormalName + " Pressed";

@@ -29,6 +29,8 @@ public class TweenWidgetAlpha : MonoBehaviour
 
     public void Restart()
     {
+        // A fade or loop still running stops first, so only one tween drives the alpha.
+        base.StopAllCoroutines();
         base.StartCoroutine(this.Tween(this.start, this.end));
     }
 
