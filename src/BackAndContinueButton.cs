@@ -168,7 +168,7 @@ public class BackAndContinueButton : MyMonoBehaviour
 		
 		}
 		// Placed far off for one frame while it finishes setting up, then moved to the origin.
-		Hovercraft.Instance.GoToPosition(new Vector3(1000,0,0),new Quaternion(0,0,0,0));
+		Hovercraft.Instance.GoToPosition(new Vector3(1000,0,0),Quaternion.identity);
 		
 		// wait untill hovercraft is fully instantiated
 		yield return new WaitForEndOfFrame();

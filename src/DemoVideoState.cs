@@ -76,7 +76,7 @@ public class DemoVideoState : GameState
 
         GameCamera.Instance.LookAtGameObject = null;
         GameCamera.Instance.PositionImmediate = Vector3.zero;
-        GameCamera.Instance.RotationImmediate = new Quaternion(0, 0, 0, 0);
+        GameCamera.Instance.RotationImmediate = Quaternion.identity;
 
         mainCam = Camera.main;
         // A small near plane lets the figure placed at 0.025 show; DestroyMeImplementation sets it

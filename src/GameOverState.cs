@@ -160,7 +160,7 @@ public class GameOverState : GameState
             Vector3 alterPos = GameCamera.Instance.MyCamera.transform.position;
             alterPos.z -= 10000;
             alterPos.x += 10000;
-            Hovercraft.Instance.GoToPosition(alterPos, new Quaternion());
+            Hovercraft.Instance.GoToPosition(alterPos, Quaternion.identity);
         }
 
         if (IsReturnedFromRace)

@@ -267,7 +267,7 @@ public class GameOverStats : MyMonoBehaviour
     yield return new WaitForSeconds(0.3f);
     TweenAlpha.Begin(newPortalsRecord.gameObject, 0.3f, 1);
 
-    Vector3 pScale = modalHighScore.highscoreCount.transform.localScale;
+    Vector3 pScale = portalsCount.transform.localScale;
 
     // The colour and scale are taken now so the two loops below can restore them.
     Color pCol = portalsCount.color;

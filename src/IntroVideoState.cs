@@ -74,8 +74,7 @@ public class IntroVideoState : GameState
 		GameCamera.Instance.LookAtGameObject = null;
 		
 		GameCamera.Instance.PositionImmediate = Vector3.zero;
-		// All-zero quaternion components, not Quaternion.identity.
-		GameCamera.Instance.RotationImmediate = new Quaternion(0, 0, 0, 0);
+		GameCamera.Instance.RotationImmediate = Quaternion.identity;
 
 		mainCam = Camera.main;
 		// A very near clip plane while the video plays; DestroyMeImplementation sets it back to

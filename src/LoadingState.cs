@@ -200,7 +200,7 @@ public class LoadingState : GameState {
             Vector3 pos = Singleton<GameCamera>.Instance.MyCamera.transform.position;
             pos.z -= 10000;
             pos.x += 10000;
-            Quaternion rot = new Quaternion();
+            Quaternion rot = Quaternion.identity;
             Singleton<Hovercraft>.Instance.GoToPosition(pos, rot);
         }
     }

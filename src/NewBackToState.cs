@@ -106,7 +106,7 @@ public class NewBackToState : MyMonoBehaviour
         Singleton<ModuleManager>.Instance.GetHovercraftInstance();
         Singleton<Hovercraft>.Instance.HoverCraftModelObj = hovercraftModel;
         // Moves the new hovercraft aside before its StartMe runs on the next frame.
-        Singleton<Hovercraft>.Instance.GoToPosition(new Vector3(1000, 0, 0), default(Quaternion));
+        Singleton<Hovercraft>.Instance.GoToPosition(new Vector3(1000, 0, 0), Quaternion.identity);
         yield return new WaitForEndOfFrame();
         Singleton<Hovercraft>.Instance.StartMe();
       }
@@ -147,7 +147,7 @@ public class NewBackToState : MyMonoBehaviour
         
         Singleton<ModuleManager>.Instance.GetHovercraftInstance();
         Singleton<Hovercraft>.Instance.HoverCraftModelObj = hovercraftModel;
-        Singleton<Hovercraft>.Instance.GoToPosition(new Vector3(1000, 0, 0), default(Quaternion));
+        Singleton<Hovercraft>.Instance.GoToPosition(new Vector3(1000, 0, 0), Quaternion.identity);
         yield return new WaitForEndOfFrame();
         Singleton<Hovercraft>.Instance.StartMe();
       }
