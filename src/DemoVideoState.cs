@@ -76,7 +76,7 @@ public class DemoVideoState : GameState
 
         GameCamera.Instance.LookAtGameObject = null;
         GameCamera.Instance.PositionImmediate = Vector3.zero;
-        GameCamera.Instance.RotationImmediate = new Quaternion(0, 0, 0, 0);
+        GameCamera.Instance.RotationImmediate = Quaternion.identity;
 
         mainCam = Camera.main;
         // A small near plane lets the figure placed at 0.025 show; DestroyMeImplementation sets it
@@ -102,6 +102,7 @@ public class DemoVideoState : GameState
         isGoingToNextState = false;
         shownPrompt = moveCloser;
         readyToJump = false;
+        holdPositionDuration = 0f;
     }
     public override void StopMeImplementation()
     {
@@ -236,6 +237,6 @@ public class DemoVideoState : GameState
         yield return new WaitForSeconds(ShowImageDuration);
         showLoadingPrompt = false;
         yield return new WaitForSeconds(0.1f);
-        GameController.Instance.GoToState(GameController.States.STAGEINSTORE);
+        GameController.Instance.GoToState(GoToState);
     }
 }
