@@ -22,9 +22,9 @@ public class MyUtilities : MonoBehaviour {
                 }
                 oldMousePosition = Input.mousePosition;
             }
-        }
-        else {
-            oldMousePosition = Vector2.zero;
+            else {
+                oldMousePosition = Vector2.zero;
+            }
         }
 		if (haveInput () > 0f) {
 			lastGUIPosition = MyUtilities.getTouchPositionGUI ();

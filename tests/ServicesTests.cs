@@ -59,6 +59,18 @@ public class ServicesTests
         Assert.Equal(pitStop, Label("Title"));
     }
 
+    /// <summary>A drag's movement counts from the press: a new press far from where the last one ended moves nothing.</summary>
+    [Fact]
+    public void TheMouseDeltaStartsAtZeroOnEachPress()
+    {
+        var run = new GameRun().Do("wait 1");
+        new GameObject("Utilities").AddComponent<MyUtilities>();
+        run.Do("mouse 100 100", "hold Mouse0", "mouse 150 100");
+        Assert.Equal(new Vector2(50, 0), MyUtilities.getDeltaPosition());
+        run.Do("release Mouse0", "mouse 500 500", "hold Mouse0");
+        Assert.Equal(Vector2.zero, MyUtilities.getDeltaPosition());
+    }
+
     /// <summary>The game camera keeps 16:9: bars above and below on a narrower screen, at the sides on a wider one.</summary>
     [Theory]
     [InlineData("1024x768", 0f, 0.125f, 1f, 0.75f)]
