@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -31,7 +32,7 @@ public class ObjectManager : MonoBehaviour
 		{
 			// Reaches any script with a matching method, not only MyMonoBehaviours. Objects
 			// without such a method are skipped.
-			myMonoBehaviorGameObject.SendMessage("InitializeMe", SendMessageOptions.DontRequireReceiver);
+			Call(myMonoBehaviorGameObject, "InitializeMe");
 		}
 	}
 
@@ -52,7 +53,7 @@ public class ObjectManager : MonoBehaviour
 	{
 		foreach (GameObject myMonoBehaviorGameObject in myMonoBehaviorGameObjects)
 		{
-			myMonoBehaviorGameObject.SendMessage("Run", SendMessageOptions.DontRequireReceiver);
+			Call(myMonoBehaviorGameObject, "Run");
 		}
 	}
 
@@ -115,6 +116,22 @@ public class ObjectManager : MonoBehaviour
 		foreach (GameObject myMonoBehaviorGameObject in myMonoBehaviorGameObjects)
 		{
 			myMonoBehaviorGameObject.SendMessage("DestroyMe", SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	/// <summary>
+	/// Calls the method, public or not and without arguments, on every script of the object, as
+	/// SendMessage does, but also while the object is inactive, where SendMessage sends nothing.
+	/// </summary>
+	static void Call(GameObject target, string methodName)
+	{
+		foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
+		{
+			MethodInfo method = script.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
+			if (method != null)
+			{
+				method.Invoke(script, null);
+			}
 		}
 	}
 }

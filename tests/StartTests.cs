@@ -25,4 +25,30 @@ public class StartTests
         var states = run.Output.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("state "));
         Assert.Equal(new[] { "state STARTUP", "state KILLSWITCHSTATE", "state INTROVIDEO", "state MAINMENU" }, states);
     }
+
+    class Initialized : MyMonoBehaviour
+    {
+        public bool initialized;
+        void InitializeMe() { initialized = true; }
+        public override void StartMe() { }
+        public override void UpdateMe() { }
+        public override void RenderMe(float sizefactor) { }
+    }
+
+    /// <summary>A screen's object that is hidden at first and shown on Run is initialized with the others.</summary>
+    [Fact]
+    public void AnObjectManagerInitializesAndRunsItsHiddenObjectsToo()
+    {
+        new GameRun().Do("wait 1");
+        var manager = new GameObject("Objects").AddComponent<ObjectManager>();
+        var hidden = new GameObject("Hidden");
+        hidden.transform.parent = manager.transform;
+        hidden.SetActive(false);
+        var initialized = hidden.AddComponent<Initialized>();
+        hidden.AddComponent<CustomGameObject>().enableOnRun = true;
+        manager.InitializeMe();
+        manager.Run();
+        Assert.True(hidden.activeSelf);
+        Assert.True(initialized.initialized);
+    }
 }
