@@ -36,8 +36,9 @@ public class Screenshot : Singleton<Screenshot> {
 	/// render target. Every capture overwrites the same file.
 	/// </summary>
 	public void MakeScreenshot() {
+        if (m_Texture != null) Destroy(m_Texture);
         m_Texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
-        m_Texture.ReadPixels(new Rect(-1, 0, Screen.width, Screen.height), 0, 0, false);
+        m_Texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);
         m_Texture.anisoLevel = 9;
         m_Texture.Apply();
 		SaveScreenshot();
@@ -52,6 +53,7 @@ public class Screenshot : Singleton<Screenshot> {
 	/// screen.
 	/// </summary>
 	private Texture2D ReturnLastScreenshot() {
+		if (m_Texture != null) Destroy(m_Texture);
 		m_Texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         if(File.Exists(Application.dataPath + PathSlash + "SavedScreen.png")) {
             byte[] fileData = File.ReadAllBytes(Application.dataPath + PathSlash + "SavedScreen.png");

@@ -59,6 +59,17 @@ public class ServicesTests
         Assert.Equal(pitStop, Label("Title"));
     }
 
+    /// <summary>The photo that the game camera takes reads the screen from its corner and is written to the data folder.</summary>
+    [Fact]
+    public void TheScreenshotReadsTheWholeScreenAndIsSaved()
+    {
+        var run = new GameRun().Do("wait 1");
+        GameCamera.Instance.MakeScreenshot();
+        run.Do("wait 0.1");
+        Assert.True(System.IO.File.Exists(Application.dataPath + "/SavedScreen.png"));
+        Assert.DoesNotContain("Error:", run.Output.ToString());
+    }
+
     /// <summary>A drag's movement counts from the press: a new press far from where the last one ended moves nothing.</summary>
     [Fact]
     public void TheMouseDeltaStartsAtZeroOnEachPress()

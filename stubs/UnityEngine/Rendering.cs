@@ -65,11 +65,14 @@ namespace UnityEngine
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
         public void Apply() { }
 
-        /// <summary>Reads the screen into the texture: nothing is drawn, so the screen reads back black.</summary>
+        /// <summary>Reads the screen into the texture: nothing is drawn, so the screen reads back black. A rect
+        /// reaching outside the screen is reported, as Unity does.</summary>
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { ReadPixels(source, destX, destY); }
 
         public void ReadPixels(Rect source, int destX, int destY)
         {
+            if (source.xMin < 0 || source.yMin < 0 || source.xMax > Screen.width || source.yMax > Screen.height)
+                Debug.LogError("Trying to read pixels out of bounds");
             for (int y = 0; y < (int)source.height; y++)
                 for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, Color.black);
         }
