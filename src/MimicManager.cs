@@ -97,7 +97,7 @@ public class MimicManager : Singleton<MimicManager> {
 		LeftMouthPoint = 33,
 		RightMouthPoint = 39,
 		MiddleBottomUpperLipMouthPoint = 47,
-		MiddleTopLowerLipMouthPoint = 51,
+		MiddleTopLowerLipMouthPoint = 72,
 	};
 
     public override void StartMe()
@@ -110,7 +110,7 @@ public class MimicManager : Singleton<MimicManager> {
 
     /// <summary>
     /// The mouth counts as open when the inner lip gap reaches mouthOpenedDistanceThreshold. Lists
-    /// shorter than 52 entries throw here.
+    /// shorter than 73 entries throw here.
     /// </summary>
     bool IsMouthOpened()
     {   
