@@ -121,8 +121,8 @@ public class RenderSettingsController : MonoBehaviour {
 	}
 
 	public void SetValues() {
-        // Saves the current values first, so Reset can restore them. Calling this twice overwrites
-        // the saved values with the applied ones.
+        // Saves the current values first, so ResetValues can restore them. Calling this twice
+        // overwrites the saved values with the applied ones.
         fog_old = RenderSettings.fog;
         fogColor_old = RenderSettings.fogColor;
         fogMode_old = RenderSettings.fogMode;
@@ -158,7 +158,7 @@ public class RenderSettingsController : MonoBehaviour {
 	/// <summary>
 	/// Reset all the values of the RenderSettings to the original ones
 	/// </summary>
-	public void Reset() {
+	public void ResetValues() {
 
 		RenderSettings.fog = fog_old;
 		RenderSettings.fogColor = fogColor_old;

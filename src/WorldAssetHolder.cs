@@ -59,7 +59,7 @@ public class WorldAssetHolder : MonoBehaviour {
 		// Render settings are reset before destruction; cameraScripts is destroyed only when
 		// renderSettings is set.
 		if(renderSettings != null) {
-			renderSettings.Reset();
+			renderSettings.ResetValues();
 			
 			Destroy(renderSettings.gameObject);
 
