@@ -50,7 +50,7 @@ public class RealSenseDebugger: Singleton<RealSenseDebugger> {
     /// </summary>
     private float updateFPS;
     /// <summary>
-    /// Both start at 0, so the minimum stays at 0 unless a frame rate below zero is ever seen.
+    /// Both start at 0; a minimum of 0 means none yet, so the first update sets it.
     /// </summary>
     private float minUpdateFPS;
     private float maxUpdateFPS;
@@ -115,7 +115,7 @@ public class RealSenseDebugger: Singleton<RealSenseDebugger> {
         updateFPS = 1 / Time.deltaTime;
         // Time.deltaTime is in seconds, so 1/deltaTime is frames per second. For example, 0.02 s
         // gives 50.
-        minUpdateFPS = updateFPS < minUpdateFPS ? updateFPS : minUpdateFPS;
+        minUpdateFPS = updateFPS < minUpdateFPS || minUpdateFPS == 0 ? updateFPS : minUpdateFPS;
         maxUpdateFPS = updateFPS > maxUpdateFPS ? updateFPS : maxUpdateFPS;
 
 
@@ -152,13 +152,14 @@ public class RealSenseDebugger: Singleton<RealSenseDebugger> {
 				{
                 
 					// A new 1x1 texture is created on every OnGUI call, which Unity can call
-					// several times per frame.
+					// several times per frame, so each is freed at the end of its call.
 					Texture2D solid_black = new Texture2D (1, 1);
 					solid_black.SetPixel (0, 0, Color.black);
 					solid_black.Apply ();
 					GUIStyle MimicString = new GUIStyle ();
 					MimicString.normal.background = solid_black;
 					MimicString.normal.textColor = Color.blue;
+					Destroy(solid_black);
 				}
 			}
 
@@ -175,6 +176,7 @@ public class RealSenseDebugger: Singleton<RealSenseDebugger> {
 					
 					// Only x follows the head; the marker stays at half screen height.
 					GUI.Box(new Rect(faceVectorPosition.x * Screen.width, Screen.height/2, 30, 30), "head", faceStyle);
+					Destroy(solid_red);
 				}
 			}
 			
@@ -227,6 +229,9 @@ public class RealSenseDebugger: Singleton<RealSenseDebugger> {
 					GUIStyle mimicString = new GUIStyle ();
 					mimicString.normal.background = solid_black;
 					mimicString.normal.textColor = Color.blue;
+					Destroy(solid_mouse);
+					Destroy(wristColor);
+					Destroy(solid_black);
 				}
 			}
 

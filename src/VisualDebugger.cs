@@ -86,6 +86,8 @@ public class VisualDebugger : MonoBehaviour {
              
             
 			GUI.Box(new Rect(screenCoords.x, screenCoords.y, 3, 3), GUIContent.none, style );
+			// The texture is made anew on each call, so it is freed once drawn.
+			Destroy(style.normal.background);
 
             // A duration of 0 draws the box exactly once and then removes the component.
             if (numberOfSeconds == 0)
