@@ -18,10 +18,10 @@ public class HeadInput : MyMonoBehaviour
     private Vector3[] lastPositions;
 	public bool isTracking;
     /// <summary>
-    /// Grace counter; UpdateMe resets it to 3 on every good frame, so this initial 5 only matters
-    /// before the first detection.
+    /// Grace counter; UpdateMe resets it to 3 on every good frame. It starts at 0, so before the
+    /// first detection no head is reported.
     /// </summary>
-    private int framesLost = 5;
+    private int framesLost = 0;
     /// <summary>
     /// -1 means no face is selected; every getter below checks it before indexing headPositions.
     /// </summary>
