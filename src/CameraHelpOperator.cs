@@ -37,6 +37,7 @@ public class CameraHelpOperator : MyMonoBehaviour
 	public bool headFound = false;
 	private bool arrows = false;
 	private bool arrowAnimRunning = false;
+	private Vector3 rightStart, leftStart; //arrow positions before a slide, put back if it is cut short
 	public float left, top, width, height;
 	public UISprite leftArrow;
 	public UISprite rightArrow;
@@ -377,10 +378,10 @@ public class CameraHelpOperator : MyMonoBehaviour
 	
 	IEnumerator ArrowAnim()
 	{
-		Vector3 rightStart = rightArrow.transform.position;
+		rightStart = rightArrow.transform.position;
 		Vector3 rightEnd = rightStart - Vector3.right*0.1f;
 		
-		Vector3 leftStart = leftArrow.transform.position;
+		leftStart = leftArrow.transform.position;
 		// Subtracting Vector3.left moves the left arrow to the right, so both arrows slide towards
 		// the centre by 0.1.
 		Vector3 leftEnd = leftArrow.transform.position - Vector3.left*0.1f;
@@ -472,6 +473,12 @@ public class CameraHelpOperator : MyMonoBehaviour
 		
 		IsOperating = false;
 
+		// Hiding the helper stops a running slide, so the arrows go back to where it started.
+		if(arrowAnimRunning)
+		{
+			rightArrow.transform.position = rightStart;
+			leftArrow.transform.position = leftStart;
+		}
 		arrows = false;
 		arrowAnimRunning = false;
 		drawImages.enabled = false;
