@@ -25,13 +25,13 @@ public class EnvCrowd : MyMonoBehaviour
 			// destroyed.
 			if( (characterCounter == 0) ){
 				int prefabIndex = UnityEngine.Random.Range(0, animatorPrefabs.Length);
-				((EnvItem)gam).envItemPrefab = animatorPrefabs[prefabIndex];
 
 				if(gam != null){
+					((EnvItem)gam).envItemPrefab = animatorPrefabs[prefabIndex];
 					gam.StartMe();
 				}
 
-			} else {
+			} else if(gam != null){
 				Destroy( gam.gameObject );
 				gam = null;
 			}

@@ -199,7 +199,8 @@ public class GameCamera : Singleton<GameCamera> {
 
     void Shake() {
         shakeVector = Random.onUnitSphere * shakeIntensity;
-        shakeIntensity -= shakeDecay;
+        // The decay stops at zero, so the shake fades out and never grows again.
+        shakeIntensity = Mathf.Max(0f, shakeIntensity - shakeDecay);
     }
 
     public void MakeScreenshot() {

@@ -62,8 +62,8 @@ public class RaceTrackPosition : SmoothedGameObject {
 		}
 		
 		// A loop, not a single if, so a large frame step of, say, 2.3 moves two points ahead and
-		// leaves 0.3.
-		while(currentRelativePosition >= 1){
+		// leaves 0.3. It stops at the end of the chain, which the check below then reports.
+		while(currentRelativePosition >= 1 && (personalSpeed > 0f ? currentPoint.NextPoint : currentPoint.LastPoint) != null){
 			if(personalSpeed > 0f) {
 				currentPoint = currentPoint.NextPoint;
 			}

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using RaceTypes = RaceState.RaceTypes;
@@ -89,17 +92,33 @@ public class RaceTests
         // The explosion, its countdown and the photo come first; then the wormhole, on a black screen, leads home.
         Assert.Equal(GameController.States.WORMHOLE, run.Player.Controller.NextState);
         Assert.Equal(GameController.States.GAMEOVER, WormholeState.stateToGoTo);
+        // The obstacles' move sounds stop for the explosion.
+        run.Do("wait 1");
+        Assert.Equal(RaceTypes.ENDING_EPIC_EXPLOSION, Racing.currentRaceType);
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Obstacle>(), o => o.obstacleMove.isPlaying);
         Assert.True(run.WaitFor(() => run.State == GameController.States.GAMEOVER, 20));
         Assert.True(File.Exists(Path.Combine(Application.dataPath, "SavedScreen.png")));
     }
 
     [Fact]
-    public void ARampStartsTheBonusFlightThatEndsAfterTheWingTime()
+    public void ARampStartsTheBonusFlightWhoseCoinsScoreOnceAndThatEndsAfterTheWingTime()
     {
         Race(v => v.mindistanceRamp = v.maxdistanceRamp = 4);
         Assert.True(run.WaitFor(() => Racing.currentRaceType == RaceTypes.RACE_BONUS, 30));
         float wingTime = Hovercraft.Instance.HovercraftStats.CurrentConfigMaxWingValue();
-        run.Do("wait " + (wingTime - 0.5f));
+        // The hand held toward the nearest coin's side takes it, and stays there while it flies off: each coin
+        // scores once, in the frame that takes it.
+        int taken = 0, scoringFrames = 0;
+        for (int frame = 0; frame < (wingTime - 0.5f) * 30; frame++)
+        {
+            var open = UnityEngine.Object.FindObjectsOfType<BonusStud>().Where(c => !c.isCollected).ToArray();
+            var next = open.OrderBy(c => Vector3.Distance(c.transform.position, Hovercraft.Instance.transform.position)).FirstOrDefault();
+            int studs = Hud.Instance.Studs;
+            run.Do(next?.StudPosition == BonusStud.StudPositions.UPPERRIGHT ? RightLane : LeftLane);
+            taken += open.Count(c => c.isCollected);
+            if (Hud.Instance.Studs > studs) scoringFrames++;
+        }
+        Assert.InRange(scoringFrames, 1, taken);
         Assert.Equal(RaceTypes.RACE_BONUS, Racing.currentRaceType);
         run.Do("wait 1");
         Assert.Equal(RaceTypes.RACE_GROUND, Racing.currentRaceType);
@@ -162,5 +181,91 @@ public class RaceTests
         run.Do("hold LeftControl", MiddleLane, "wait 4");
         Assert.Null(GameObject.Find("CameraHelp"));
         Assert.Equal(1, GameTime.TimeFactor);
+    }
+
+    [Fact]
+    public void ACameraShakeFadesOutFromTheIntensityItStartsWith()
+    {
+        Race();
+        var camera = GameCamera.Instance;
+        camera.startShakeSequence();
+        // Frame by frame through the shake's 0.2 s: the camera never strays more than the 0.04 it starts with.
+        for (int frame = 0; frame < 6; frame++)
+        {
+            run.Do("wait 0.03");
+            Assert.True(Vector3.Distance(camera.MyCamera.transform.position, camera.cameraDummy.SmoothedObject.transform.position) <= 0.0401f);
+        }
+    }
+
+    [Fact]
+    public void ATrackerThatPassesTheLastPointsInOneFrameStopsAtTheEndOfItsChain()
+    {
+        Race();
+        var part = new GameObject("Part").AddComponent<RaceTrackPart>();
+        var points = new RaceTrackPoint[3];
+        for (int i = 0; i < points.Length; i++)
+        {
+            points[i] = new GameObject("Point" + i).AddComponent<RaceTrackPoint>();
+            points[i].Parentpart = part;
+            points[i].transform.position = new Vector3(0, 0, 10 * i);
+            if (i > 0) { points[i - 1].NextPoint = points[i]; points[i].LastPoint = points[i - 1]; }
+        }
+        var tracker = new GameObject("Tracker").AddComponent<RaceTrackPosition>();
+        tracker.StartMe(points[0], 0.5f);
+        bool reachedEnd = false;
+        tracker.ReachedEndOfPathFkt = () => reachedEnd = true;
+        // A long frame at race speed: three points in one step.
+        tracker.PersonalSpeed = 3f / (GameTime.DeltaTime * RaceTrack.Instance.raceTrackPath.Speed);
+        tracker.UpdateMe();
+        Assert.True(reachedEnd);
+        Assert.Same(points[2], tracker.currentPoint);
+    }
+
+    [Fact]
+    public void AnArrowWhoseTipLiesBeyondTheTracksEdgeIsLaidOnTheTrack()
+    {
+        run = new GameRun();
+        const float Y = 1000;
+        var path = new GameObject[7];
+        for (int i = 0; i < path.Length; i++)
+        {
+            path[i] = new GameObject("PathPoint" + i);
+            path[i].transform.position = new Vector3(10 * i, Y, 0);
+        }
+        // The track along the path is 4 wide; the arrow's tip reaches 7 to its side, over nothing.
+        var track = new GameObject("Track") { tag = "Track" };
+        track.transform.position = new Vector3(30, Y, 0);
+        track.AddComponent<BoxCollider>().size = new Vector3(100, 0.5f, 4);
+        var arrow = new GameObject("Arrow").transform;
+        var tip = new GameObject("Tip").transform;
+        tip.SetParent(arrow, false);
+        tip.localPosition = new Vector3(7, 0, 7);
+        // Placed off the test's thread, so that a placement that never ends fails the test instead of hanging it.
+        var placing = Task.Run(() => ArrowPlacement.ReplaceArrows(path, new List<Transform> { arrow }, Quaternion.identity, Vector3.up, Vector3.up));
+        Assert.True(placing.Wait(TimeSpan.FromSeconds(10)));
+        Assert.InRange(arrow.position.y, Y - 0.5f, Y + 0.5f);
+    }
+
+    [Fact]
+    public void ACrowdWithEmptySlotsStartsItsOtherCharacters()
+    {
+        run = new GameRun();
+        int divider = EnvCrowd.numberOfCharactersDivider;
+        try
+        {
+            // Every second slot is kept: the first two, one kept and one thinned out, were left empty.
+            EnvCrowd.numberOfCharactersDivider = 2;
+            EnvCrowd.characterCounter = 0;
+            var crowd = new GameObject("Crowd").AddComponent<EnvCrowd>();
+            var walker = new GameObject("Walker").AddComponent<EnvCharacterWalking>();
+            crowd.sceneObjects = new MyMonoBehaviour[] { null, null, walker };
+            crowd.animatorPrefabs = new[] { new GameObject("Character") };
+            crowd.StartMe();
+            Assert.NotNull(walker.transform.Find("Character(Clone)"));
+        }
+        finally
+        {
+            EnvCrowd.numberOfCharactersDivider = divider;
+        }
     }
 }
