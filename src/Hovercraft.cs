@@ -443,15 +443,18 @@ public class Hovercraft : Singleton<Hovercraft>, ICurveAdaptable
         //rotate some degree in either direction based on rotationspeed per frame, until rotationToDo is depleted
         if(rotationToDo.y>0)
         {
-            // Turns a fixed rotationspeed per frame. With 5, a 180 degree spin takes 36 frames.
-            rotationObject.gameObject.transform.Rotate(new Vector3(0,rotationspeed,0),Space.Self);
-            rotationToDo.y -= rotationspeed;
+            // Turns rotationspeed per frame, and only what is left in the last step. With 5, a
+            // 180 degree spin takes 36 frames.
+            float step = Mathf.Min(rotationspeed, rotationToDo.y);
+            rotationObject.gameObject.transform.Rotate(new Vector3(0,step,0),Space.Self);
+            rotationToDo.y -= step;
         }
 
         if(rotationToDo.y<0)
         {
-            rotationObject.gameObject.transform.Rotate(new Vector3(0,-rotationspeed,0),Space.Self);
-            rotationToDo.y += rotationspeed;
+            float step = Mathf.Min(rotationspeed, -rotationToDo.y);
+            rotationObject.gameObject.transform.Rotate(new Vector3(0,-step,0),Space.Self);
+            rotationToDo.y += step;
         }
 
         // do height adaption

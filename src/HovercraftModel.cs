@@ -434,12 +434,14 @@ public class HovercraftModel : MyMonoBehaviour
     public void FlyBlueStudEffect()
     {
         int i = 0;
-        // Takes the first inactive pooled stud. If every stud is active, the index runs past the
-        // end of the array.
-        while (blueStudPool[i].activeSelf)
+        // Takes the first inactive pooled stud. If every stud is still flying, this hit flies and
+        // credits none.
+        while (i < blueStudPool.Length && blueStudPool[i].activeSelf)
         {
             i++;
         }
+        if (i == blueStudPool.Length)
+            return;
         this.blueStudPool[i].SetActive(true);
         this.blueStudPool[i].transform.position = transform.position;
         // The stud's own collect routine runs as a coroutine on this model, so it stops if this

@@ -726,7 +726,8 @@ public class RaceState : GameState
     {
         float speed = 15f;
         studFlareBlinking = true;
-        while (flareSize.x < 8)
+        // A lerp only nears its target, so the loops end within a hundredth of it.
+        while (flareSize.x < 7.99f)
         {
             flareSize = Vector3.Lerp(flareSize, new Vector3(8, 8, 8), Time.deltaTime * speed);
             yield return null;
@@ -735,7 +736,7 @@ public class RaceState : GameState
         {
             yield return new WaitForSeconds(time);
         }
-        while (flareSize.x > 4)
+        while (flareSize.x > 4.01f)
         {
             flareSize = Vector3.Lerp(flareSize, new Vector3(4, 4, 4), Time.deltaTime * speed);
             yield return null;

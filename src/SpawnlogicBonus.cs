@@ -24,10 +24,9 @@ public class SpawnlogicBonus {
 	
 	private static System.Collections.ArrayList furtherpath = new System.Collections.ArrayList();
 	/// <summary>
-	/// Random.Range(0,2) gives only 0 or 1, so this is always false and the first row starts at
-	/// position 1.
+	/// Random.Range(0,2) gives 0 or 1, so the first row starts on either side.
 	/// </summary>
-	private static bool sideOne = Random.Range(0,2)>1 ? true : false;
+	private static bool sideOne = Random.Range(0,2)>0 ? true : false;
 	
 	private static bool lastRowBlue = false;
 
