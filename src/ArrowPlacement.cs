@@ -51,8 +51,8 @@ public static class ArrowPlacement
                         t.transform.Translate(new Vector3(0f, 0.1f, 0f));
                     }
                     // Each child must also see ground below, so wide arrows are not left hanging
-                    // over an edge. A child with nothing above it either lies beyond the edge,
-                    // where raising it never brings ground below it.
+                    // over an edge. A child with nothing above it lies beyond the edge, where
+                    // raising it never brings ground below it, so it is not raised.
                     foreach(Transform child in t){
                         while(!Physics.Raycast(child.transform.position, -t.up, out hit, 20) && Physics.Raycast(child.transform.position, t.up, out hit, 20)){
                             t.transform.Translate(new Vector3(0f, 0.1f, 0f));
