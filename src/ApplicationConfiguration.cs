@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class ApplicationConfiguration
@@ -20,8 +21,8 @@ public class ApplicationConfiguration
         if (configurationString != null)
         {
             var tokens = configurationString.Split('/');
-            CurrentVersion = float.Parse(tokens[0]);
-            MinimumVersion = float.Parse(tokens[1]);
+            CurrentVersion = float.Parse(tokens[0], CultureInfo.InvariantCulture);
+            MinimumVersion = float.Parse(tokens[1], CultureInfo.InvariantCulture);
             KillSwitch = Boolean.Parse(tokens[2]);
         }
         else
@@ -52,7 +53,7 @@ public class ApplicationConfiguration
 
     public override string ToString()
     {
-        return CurrentVersion + "/" + MinimumVersion + "/" + KillSwitch;
+        return CurrentVersion.ToString(CultureInfo.InvariantCulture) + "/" + MinimumVersion.ToString(CultureInfo.InvariantCulture) + "/" + KillSwitch;
     }
 
     /// <summary>
@@ -65,8 +66,8 @@ public class ApplicationConfiguration
         {
             var valueData = SimpleJSON.JSONNode.Parse(valueString);
             Debug.Log("Data: " + valueData.ToString());
-            this.MinimumVersion = float.Parse(valueData["configuration"]["minimumversion"]);
-            this.CurrentVersion = float.Parse(valueData["configuration"]["customvalues"]["currentversion"]);
+            this.MinimumVersion = float.Parse(valueData["configuration"]["minimumversion"], CultureInfo.InvariantCulture);
+            this.CurrentVersion = float.Parse(valueData["configuration"]["customvalues"]["currentversion"], CultureInfo.InvariantCulture);
 
             if ((int.Parse(valueData["configuration"]["killswitch"])) == 1) {
                 KillSwitch = true;

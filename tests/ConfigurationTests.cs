@@ -1,3 +1,4 @@
+using System.Globalization;
 using Xunit;
 
 public class ConfigurationTests
@@ -5,20 +6,31 @@ public class ConfigurationTests
     [Fact]
     public void ReadsVersionsAndKillSwitchFromTheServersJsonAndFromTheSavedCopy()
     {
-        var configuration = new ApplicationConfiguration();
-        configuration.SetValuesFromJsonString("{\"configuration\":{\"minimumversion\":\"1.5\",\"killswitch\":\"1\",\"customvalues\":{\"currentversion\":\"2.25\"}}}");
-        Assert.Equal(1.5f, configuration.MinimumVersion);
-        Assert.Equal(2.25f, configuration.CurrentVersion);
-        Assert.True(configuration.KillSwitch);
+        // On a machine whose numbers take a decimal comma and group with dots, the dotted versions read the same.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            var configuration = new ApplicationConfiguration();
+            configuration.SetValuesFromJsonString("{\"configuration\":{\"minimumversion\":\"1.5\",\"killswitch\":\"1\",\"customvalues\":{\"currentversion\":\"2.25\"}}}");
+            Assert.Equal(1.5f, configuration.MinimumVersion);
+            Assert.Equal(2.25f, configuration.CurrentVersion);
+            Assert.True(configuration.KillSwitch);
 
-        // What NetworkController saves after a fetch is what an offline start reads back.
-        var saved = new ApplicationConfiguration(configuration.ToString());
-        Assert.Equal(1.5f, saved.MinimumVersion);
-        Assert.Equal(2.25f, saved.CurrentVersion);
-        Assert.True(saved.KillSwitch);
+            // What NetworkController saves after a fetch is what an offline start reads back, on any machine.
+            var saved = configuration.ToString();
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            Assert.Equal(1.5f, new ApplicationConfiguration(saved).MinimumVersion);
+            Assert.Equal(2.25f, new ApplicationConfiguration(saved).CurrentVersion);
+            Assert.True(new ApplicationConfiguration(saved).KillSwitch);
 
-        var live = new ApplicationConfiguration();
-        live.SetValuesFromJsonString("{\"configuration\":{\"minimumversion\":\"1.0\",\"killswitch\":\"0\",\"customvalues\":{\"currentversion\":\"1.0\"}}}");
-        Assert.False(live.KillSwitch);
+            var live = new ApplicationConfiguration();
+            live.SetValuesFromJsonString("{\"configuration\":{\"minimumversion\":\"1.0\",\"killswitch\":\"0\",\"customvalues\":{\"currentversion\":\"1.0\"}}}");
+            Assert.False(live.KillSwitch);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }
