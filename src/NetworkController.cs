@@ -37,6 +37,8 @@ public class NetworkController : Singleton<NetworkController>
             } else {
 				Debug.Log(www.error);
 			}
+			// Each retry makes a new request, so the finished one is released.
+			www.Dispose();
         }
 		
 	}
