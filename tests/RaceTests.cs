@@ -184,6 +184,20 @@ public class RaceTests
     }
 
     [Fact]
+    public void TheBoostersEndSoundPlaysOnceAsItBlinksOut()
+    {
+        Race();
+        Hovercraft.Instance.HovercraftStats.HitBoosterField();
+        Assert.Equal(RaceTypes.RACE_BOOSTER, Racing.currentRaceType);
+        var endSound = Hovercraft.Instance.hoverCraftModel.sounds.sources[(int)HovercraftModel.Sounds.TUNNEL_END];
+        Assert.True(run.WaitFor(() => endSound.isPlaying, 30));
+        // Started as the last window begins, it plays on through that window instead of starting over each frame.
+        run.Do("wait 0.2");
+        Assert.InRange(endSound.time, 0.15f, 0.3f);
+        Assert.True(run.WaitFor(() => Racing.currentRaceType == RaceTypes.RACE_GROUND, 5));
+    }
+
+    [Fact]
     public void ACameraShakeFadesOutFromTheIntensityItStartsWith()
     {
         Race();
