@@ -99,6 +99,9 @@ public class WarehouseTests
         Assert.Equal("COLLECT STUDS", Text("ModuleInformation"));
         run.Do("click Yes", "click ScrollSprite_07", "click FRONT_RIGHT");
         Assert.Equal(100, SaverLoader.Instance.SelectedSlot.Studs);
+        // The S key's 10000 studs are a developer key, not the shipped game's.
+        run.Do("key S");
+        Assert.Equal(100, SaverLoader.Instance.SelectedSlot.Studs);
         Assert.Equal(ModuleManager.Levels.LEVEL_1, Fitted(Positions.FRONT_RIGHT).level);
         Assert.False(ModuleManager.Instance.allModuleStatus[0].types[(int)ModuleManager.ModuleType.Shield].levels[2]);
 
