@@ -46,6 +46,8 @@ public static partial class Scene
             slot.DeleteButtonPopup.SetActive(false);
             Panel(slot, labels, bars);
         })).ToArray();
+        // Each slot's TextMesh, which the state fills with its portal count and studs.
+        o.slotTexts = o.slots.Select(slot => Make<TextMesh>("SlotText", slot.transform)).ToArray();
         Make<NewLoadSlot>("Continue", o.transform, c =>
         {
             c.gameObject.tag = "ContinueButton";

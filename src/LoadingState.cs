@@ -120,7 +120,7 @@ public class LoadingState : GameState {
             // -1 means no data. If either value is -1, the slot is labelled "NEW GAME".
             if (allSlots[i].highScore != -1 && allSlots[i].totalStuds != -1)
             {
-                string slotInfoText = (allSlots[i].highScore + "\n" + allSlots[i].totalStuds);
+                stateObjects.slotTexts[i].text = (allSlots[i].highScore + "\n" + allSlots[i].totalStuds);
             }
             else
             {

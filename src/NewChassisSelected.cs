@@ -98,7 +98,7 @@ public class NewChassisSelected : ButtonProgress {
 		Singleton<Hovercraft>.Instance.HoverCraftModelObj = model;
 		// The craft is parked at x = 1000 through the end-of-frame wait, and only then started and
 		// moved to the origin.
-		Singleton<Hovercraft>.Instance.GoToPosition(new Vector3(1000,0,0), new Quaternion());
+		Singleton<Hovercraft>.Instance.GoToPosition(new Vector3(1000,0,0), Quaternion.identity);
 		yield return new WaitForEndOfFrame();
 		Singleton<Hovercraft>.Instance.StartMe();
 		Singleton<Hovercraft>.Instance.GoToPosition(Vector3.zero, Quaternion.identity);

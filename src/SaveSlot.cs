@@ -162,7 +162,7 @@ public class SaveSlot : MyMonoBehaviour {
             HighScores = new HighScores();
             Character = null;
             Hovercraft = null;
-            AllModulesStatus = AllHovercraftsStatus = AllCharacterStatus = AllWorldStatus = SurveyStatus = string.Empty;
+            AllModulesStatus = AllHovercraftsStatus = AllCharacterStatus = AllWorldStatus = SurveyStatus = LastPlayedGameTime = string.Empty;
 
             UnlockProgress = 0;
 
