@@ -13,7 +13,10 @@ public class FirstInstructionsTests
         // LeftControl lets the mouse stand in for the tracked hand and head.
         var run = Start().Do("hold LeftControl", "wait 3.5");
         Assert.Equal("Hold your hand over the item", Text());
-        // The item listens 2 s after it shows, then loads for 3 s while the hand stays on it.
+        // The item listens 2 s after it shows, hidden and shown again too, then loads for 3 s while the hand stays on it.
+        var item = GameObject.Find("SelectItem");
+        item.SetActive(false);
+        item.SetActive(true);
         run.Do("mouse 960 540", "wait 5.5");
         Assert.Equal("Nice!", Text());
         // Dropped beside the target, the item goes back and waits to be grabbed again.
