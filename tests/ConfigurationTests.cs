@@ -18,11 +18,12 @@ public class ConfigurationTests
             Assert.True(configuration.KillSwitch);
 
             // What NetworkController saves after a fetch is what an offline start reads back, on any machine.
-            var saved = configuration.ToString();
+            var text = configuration.ToString();
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-            Assert.Equal(1.5f, new ApplicationConfiguration(saved).MinimumVersion);
-            Assert.Equal(2.25f, new ApplicationConfiguration(saved).CurrentVersion);
-            Assert.True(new ApplicationConfiguration(saved).KillSwitch);
+            var saved = new ApplicationConfiguration(text);
+            Assert.Equal(1.5f, saved.MinimumVersion);
+            Assert.Equal(2.25f, saved.CurrentVersion);
+            Assert.True(saved.KillSwitch);
 
             var live = new ApplicationConfiguration();
             live.SetValuesFromJsonString("{\"configuration\":{\"minimumversion\":\"1.0\",\"killswitch\":\"0\",\"customvalues\":{\"currentversion\":\"1.0\"}}}");
