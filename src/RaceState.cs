@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using HovermodelSounds = HovercraftModel.Sounds;
 
 public class RaceState : GameState
 {
@@ -90,8 +89,7 @@ public class RaceState : GameState
     {
         get
         {
-            bool isFirstPlayer = true;
-            return (Statistics.Get(Statistics.StatisticsEntry.TutorialOne) < 1) && LoadingState.FirstTimePlayer == isFirstPlayer;
+            return (Statistics.Get(Statistics.StatisticsEntry.TutorialOne) < 1) && LoadingState.FirstTimePlayer;
         }
     }
 
@@ -265,7 +263,7 @@ public class RaceState : GameState
     {
         // Steps to the next world and wraps at All, which marks the end of the enum. The cycle
         // stops once it comes back round to the start world, and from then on worlds are random.
-        currentCycleWorld = (GameController.Worlds)currentCycleWorld + 1;
+        currentCycleWorld = currentCycleWorld + 1;
         if(currentCycleWorld == GameController.Worlds.All)
         {
             currentCycleWorld = GameController.Worlds.Earth;
@@ -483,8 +481,8 @@ public class RaceState : GameState
 
                             // Engine pitch follows speed. For example speedToUse 2.8 gives pitch
                             // 2.
-                            hovercraft.hoverCraftModel.sounds.sources[(int)HovermodelSounds.HOVER].pitch = speedToUse / 1.4f;
-                            hovercraft.hoverCraftModel.sounds.sources[(int)HovermodelSounds.HOVER].volume = 0.2f;
+                            hovercraft.hoverCraftModel.sounds.sources[(int)HovercraftModel.Sounds.HOVER].pitch = speedToUse / 1.4f;
+                            hovercraft.hoverCraftModel.sounds.sources[(int)HovercraftModel.Sounds.HOVER].volume = 0.2f;
 
                             raceTrack.raceTrackPath.Speed = speedToUse;
                             if (inputController.isHeadTracking)
@@ -514,8 +512,8 @@ public class RaceState : GameState
                         speedToUse = 5.1f;
                         if (!GameTime.Paused)
                         {
-                            hovercraft.hoverCraftModel.sounds.sources[(int)HovermodelSounds.HOVER].pitch = speedToUse / 1.4f;
-                            hovercraft.hoverCraftModel.sounds.sources[(int)HovermodelSounds.HOVER].volume = 0.5f;
+                            hovercraft.hoverCraftModel.sounds.sources[(int)HovercraftModel.Sounds.HOVER].pitch = speedToUse / 1.4f;
+                            hovercraft.hoverCraftModel.sounds.sources[(int)HovercraftModel.Sounds.HOVER].volume = 0.5f;
 
                             raceTrack.raceTrackPath.Speed = speedToUse;
 
@@ -537,8 +535,8 @@ public class RaceState : GameState
                         gameCamera.LookAtGameObject = (hovercraft.SmoothHeightAfterBonus) ? hovercraft.raceCameraLookAt : hovercraft.cameraAnchorBonus;
                         if (!GameTime.Paused)
                         {
-                            hovercraft.hoverCraftModel.sounds.sources[(int)HovermodelSounds.HOVER].pitch = bonusLevelSpeed / 1.4f;
-                            hovercraft.hoverCraftModel.sounds.sources[(int)HovermodelSounds.HOVER].volume = 0.0f;
+                            hovercraft.hoverCraftModel.sounds.sources[(int)HovercraftModel.Sounds.HOVER].pitch = bonusLevelSpeed / 1.4f;
+                            hovercraft.hoverCraftModel.sounds.sources[(int)HovercraftModel.Sounds.HOVER].volume = 0.0f;
 
                             raceTrack.raceTrackPath.Speed = bonusLevelSpeed;
                             if (hovercraft.SmoothHeightAfterBonus)
@@ -874,7 +872,7 @@ public class RaceState : GameState
 
             hovercraft.bonusdebuffTime = -1.0f;
             gameCamera.IncreaseSpeedEffect();
-            hovercraft.hoverCraftModel.sounds.sources[(int)HovermodelSounds.TUNNEL].Play();
+            hovercraft.hoverCraftModel.sounds.sources[(int)HovercraftModel.Sounds.TUNNEL].Play();
 
             currentRaceType = RaceTypes.RACE_BOOSTER;
         }
@@ -995,7 +993,7 @@ public class RaceState : GameState
         displaySpeed = minSpeed;
         // Speed is set to 0 here, but the ground clamp raises calcSpeed back to minSpeed on the
         // first running update.
-        calcSpeed = (minSpeed - minSpeed);
+        calcSpeed = 0f;
 
         Singleton<BalancingController>.Instance.spawningValues.mindistanceObs = Singleton<BalancingController>.Instance.spawningValues.mindistanceObsStartGame;
         Singleton<BalancingController>.Instance.spawningValues.maxdistanceObs = Singleton<BalancingController>.Instance.spawningValues.maxdistanceObsStartGame;
@@ -1046,7 +1044,7 @@ public class RaceState : GameState
         studs = 0;
         studmultiplyer = 0;
         displaySpeed = minSpeed;
-        calcSpeed = (minSpeed - minSpeed);
+        calcSpeed = 0f;
     }
     private void RaceDebug()
     {
