@@ -46,7 +46,7 @@ public class Hud : Singleton<Hud> {
     private GUIStyle indicatorToUse;
 
     public override void StartMe() {
-        raceState = (RaceState) GameController.Instance.states[5];
+        raceState = (RaceState) GameController.Instance.states[(int)GameController.States.RACE];
 
         indicatorToUse = indicator;
     }

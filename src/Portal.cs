@@ -19,7 +19,7 @@ public class Portal : RaceTrackItem
     {
         Type = ItemType.PORTAL;
         pool = Singleton<RaceTrackItemPool>.Instance;
-        raceState = Singleton<GameController>.Instance.states[5] as RaceState;
+        raceState = Singleton<GameController>.Instance.states[(int)GameController.States.RACE] as RaceState;
     }
 
     public override void ActivateMe(){

@@ -475,8 +475,8 @@ public class SpawnlogicStd : MyMonoBehaviour
 
     public override void StartMe()
     {
-        // Assumes states slot 5 holds the RaceState; the cast throws otherwise.
-        racestate = (RaceState)Singleton<GameController>.Instance.states[5];
+        // Assumes the RACE slot holds the RaceState; the cast throws otherwise.
+        racestate = (RaceState)Singleton<GameController>.Instance.states[(int)GameController.States.RACE];
 
         currentPortalMin = Singleton<BalancingController>.Instance.spawningValues.mindistancePortal;
         currentPortalMax = Singleton<BalancingController>.Instance.spawningValues.maxdistancePortal;
