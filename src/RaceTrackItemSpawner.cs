@@ -221,103 +221,103 @@ public class RaceTrackItemSpawner : MyMonoBehaviour {
 	}
 	private	void SpawnObstacle(waypoint nextpoint){
 
-		RaceTrackItem nextCoin = itemPool.GetObstacle();
-			nextCoin.gameObject.transform.position = spawnPosition.gameObject.transform.position;
-			nextCoin.gameObject.transform.rotation = spawnPosition.gameObject.transform.rotation;
-			nextCoin.gameObject.transform.Translate(new Vector3(0,0,getRelativeLanePosition(nextpoint.obspos)));
+		Obstacle obstacle = itemPool.GetObstacle();
+			obstacle.gameObject.transform.position = spawnPosition.gameObject.transform.position;
+			obstacle.gameObject.transform.rotation = spawnPosition.gameObject.transform.rotation;
+			obstacle.gameObject.transform.Translate(new Vector3(0,0,getRelativeLanePosition(nextpoint.obspos)));
 
-        nextCoin.ParentPart = spawnPosition.CurrentRaceTrackPart;
-			nextCoin.transform.parent = items.transform;
-			((Obstacle)nextCoin).offsetposition = new Vector3(0,0,getRelativeLanePosition(nextpoint.obspos));
-			((Obstacle)nextCoin).startpoint = spawnPosition.currentPoint;
-			((Obstacle)nextCoin).myType = nextpoint.obsType;
+        obstacle.ParentPart = spawnPosition.CurrentRaceTrackPart;
+			obstacle.transform.parent = items.transform;
+			obstacle.offsetposition = new Vector3(0,0,getRelativeLanePosition(nextpoint.obspos));
+			obstacle.startpoint = spawnPosition.currentPoint;
+			obstacle.myType = nextpoint.obsType;
 		// A sideways obstacle gets its movement lanes from the waypoint's coin lane, the two lanes
 		// the coin is not on. Any other coin lane leaves the movement lanes unset.
 		if (nextpoint.obsType == Obstacle.ObstacleType.SIDEWAYS) {
 
 			switch(nextpoint.coinpos){
 			case RaceTrackItemSpawner.Lanes.O__:
-				((Obstacle)nextCoin).setSidewaysMovementLanes(Lanes._O_, Lanes.__O);
+				obstacle.setSidewaysMovementLanes(Lanes._O_, Lanes.__O);
 				break;
 			case RaceTrackItemSpawner.Lanes.__O:
-				((Obstacle)nextCoin).setSidewaysMovementLanes(Lanes._O_, Lanes.O__);
+				obstacle.setSidewaysMovementLanes(Lanes._O_, Lanes.O__);
 				break;
 			}
 			}
 
-		spawnPosition.CurrentRaceTrackPart.AddItem(nextCoin);
+		spawnPosition.CurrentRaceTrackPart.AddItem(obstacle);
 		// Appends the spawn time to the name, so a recycled obstacle's name grows each time it is
 		// used.
-		nextCoin.gameObject.name += Time.time;
-			nextCoin.ActivateMe();
+		obstacle.gameObject.name += Time.time;
+			obstacle.ActivateMe();
 	}
     private void SpawnRamp()
     {
-        Ramp nextCoin = itemPool.GetRamp();
-            nextCoin.gameObject.transform.position = spawnPosition.gameObject.transform.position;
-            nextCoin.gameObject.transform.rotation = spawnPosition.gameObject.transform.rotation;
-            nextCoin.gameObject.transform.Translate(new Vector3(0, 0, getRelativeLanePosition(Lanes._O_)));
+        Ramp ramp = itemPool.GetRamp();
+            ramp.gameObject.transform.position = spawnPosition.gameObject.transform.position;
+            ramp.gameObject.transform.rotation = spawnPosition.gameObject.transform.rotation;
+            ramp.gameObject.transform.Translate(new Vector3(0, 0, getRelativeLanePosition(Lanes._O_)));
 
-        nextCoin.ParentPart = spawnPosition.CurrentRaceTrackPart;
-            nextCoin.transform.parent = items.transform;
-        spawnPosition.CurrentRaceTrackPart.AddItem(nextCoin);
+        ramp.ParentPart = spawnPosition.CurrentRaceTrackPart;
+            ramp.transform.parent = items.transform;
+        spawnPosition.CurrentRaceTrackPart.AddItem(ramp);
 
         // Each ramp restarts the bonus phase at the full 30 seconds instead of adding to the time
         // left.
         bonusTimeToGo = bonusTimeToAdd;
         isBonusTime = true;
-        nextCoin.ActivateMe();
+        ramp.ActivateMe();
         // The four lane markers are temporary objects made only to pass positions to RotateArrows
         // and are destroyed right after, so nothing should keep references to them.
         GameObject[] gosToRotate = getGameObjectsOnLane(Lanes._O_);
-        nextCoin.RotateArrows(gosToRotate, spawnPosition.transform.up, spawnPosition.currentPoint.LastPoint.transform.up);
+        ramp.RotateArrows(gosToRotate, spawnPosition.transform.up, spawnPosition.currentPoint.LastPoint.transform.up);
         DestroyGameObjects(gosToRotate);
     }
 
     private void SpawnPortal()
     {
-        Portal nextCoin = itemPool.GetPortal();
+        Portal portal = itemPool.GetPortal();
 
-            nextCoin.gameObject.transform.position = spawnPosition.gameObject.transform.position;
-            nextCoin.gameObject.transform.rotation = spawnPosition.gameObject.transform.rotation;
-        nextCoin.gameObject.transform.Translate(new Vector3(0, 0, getRelativeLanePosition(Lanes.__O)));
+            portal.gameObject.transform.position = spawnPosition.gameObject.transform.position;
+            portal.gameObject.transform.rotation = spawnPosition.gameObject.transform.rotation;
+        portal.gameObject.transform.Translate(new Vector3(0, 0, getRelativeLanePosition(Lanes.__O)));
 
-        nextCoin.ParentPart = spawnPosition.CurrentRaceTrackPart;
-            nextCoin.transform.parent = items.transform;
+        portal.ParentPart = spawnPosition.CurrentRaceTrackPart;
+            portal.transform.parent = items.transform;
 
-        spawnPosition.CurrentRaceTrackPart.AddItem(nextCoin);
+        spawnPosition.CurrentRaceTrackPart.AddItem(portal);
 
-        nextCoin.ActivateMe();
+        portal.ActivateMe();
         GameObject[] gosToRotate = getGameObjectsOnLane(Lanes.__O);
-        nextCoin.RotateArrows(gosToRotate, spawnPosition.transform.up, spawnPosition.currentPoint.LastPoint.transform.up);
+        portal.RotateArrows(gosToRotate, spawnPosition.transform.up, spawnPosition.currentPoint.LastPoint.transform.up);
         DestroyGameObjects(gosToRotate);
     }
 
     private void spawnPowerup_DoubleStud()
     {
-        RaceTrackItem nextStud = itemPool.GetDoubleStud();
-        nextStud.gameObject.transform.position = spawnPosition.gameObject.transform.position;
-        nextStud.gameObject.transform.rotation = spawnPosition.gameObject.transform.rotation;
-        nextStud.gameObject.transform.Translate(new Vector3(0, 0, getRelativeLanePosition(Lanes._O_)));
+        RaceTrackItem powerUp = itemPool.GetDoubleStud();
+        powerUp.gameObject.transform.position = spawnPosition.gameObject.transform.position;
+        powerUp.gameObject.transform.rotation = spawnPosition.gameObject.transform.rotation;
+        powerUp.gameObject.transform.Translate(new Vector3(0, 0, getRelativeLanePosition(Lanes._O_)));
 
-        nextStud.ParentPart = spawnPosition.CurrentRaceTrackPart;
-        nextStud.transform.parent = items.transform;
-        spawnPosition.CurrentRaceTrackPart.AddItem(nextStud);
-        nextStud.ActivateMe();
+        powerUp.ParentPart = spawnPosition.CurrentRaceTrackPart;
+        powerUp.transform.parent = items.transform;
+        spawnPosition.CurrentRaceTrackPart.AddItem(powerUp);
+        powerUp.ActivateMe();
 
     }
 
     private void spawnDebuff_Rotate()
     {
-        RaceTrackItem nextStud = itemPool.GetRotate();
-        nextStud.gameObject.transform.position = spawnPosition.gameObject.transform.position;
-        nextStud.gameObject.transform.rotation = spawnPosition.gameObject.transform.rotation;
-        nextStud.gameObject.transform.Translate(new Vector3(0, 0, getRelativeLanePosition(Lanes._O_)));
+        RaceTrackItem debuff = itemPool.GetRotate();
+        debuff.gameObject.transform.position = spawnPosition.gameObject.transform.position;
+        debuff.gameObject.transform.rotation = spawnPosition.gameObject.transform.rotation;
+        debuff.gameObject.transform.Translate(new Vector3(0, 0, getRelativeLanePosition(Lanes._O_)));
 
-        nextStud.ParentPart = spawnPosition.CurrentRaceTrackPart;
-        nextStud.transform.parent = items.transform;
-        spawnPosition.CurrentRaceTrackPart.AddItem(nextStud);
-        nextStud.ActivateMe();
+        debuff.ParentPart = spawnPosition.CurrentRaceTrackPart;
+        debuff.transform.parent = items.transform;
+        spawnPosition.CurrentRaceTrackPart.AddItem(debuff);
+        debuff.ActivateMe();
     }
 
     private void SpawnBoosterField(Lanes nLane)
@@ -358,13 +358,12 @@ public class RaceTrackItemSpawner : MyMonoBehaviour {
         last.transform.position = spawnPosition.currentPoint.LastPoint.transform.position;
         last.transform.rotation = spawnPosition.currentPoint.LastPoint.transform.rotation;
         last.transform.Translate(new Vector3(0, 0, getRelativeLanePosition(lane)));
-        GameObject same = new GameObject();
-        same.transform.position = spawnPosition.currentPoint.LastPoint.LastPoint.transform.position;
-        same.transform.rotation = spawnPosition.currentPoint.LastPoint.transform.rotation;
-        same.transform.Translate(new Vector3(0, 0, getRelativeLanePosition(lane)));
+        GameObject beforeLast = new GameObject();
+        beforeLast.transform.position = spawnPosition.currentPoint.LastPoint.LastPoint.transform.position;
+        beforeLast.transform.rotation = spawnPosition.currentPoint.LastPoint.transform.rotation;
+        beforeLast.transform.Translate(new Vector3(0, 0, getRelativeLanePosition(lane)));
 
-        GameObject[] result = new GameObject[] {next, current, last, same };
-        return result;
+        return new GameObject[] {next, current, last, beforeLast };
     }
     private void DestroyGameObjects(GameObject[] gos)
     {
