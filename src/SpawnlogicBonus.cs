@@ -19,18 +19,18 @@ public struct Studinfo {
 public class SpawnlogicBonus {
 	
 	public SpawnlogicBonus(){
-		Increaasepath();
+		IncreasePath();
 	}
 	
 	private static System.Collections.ArrayList furtherpath = new System.Collections.ArrayList();
 	/// <summary>
 	/// Random.Range(0,2) gives 0 or 1, so the first row starts on either side.
 	/// </summary>
-	private static bool sideOne = Random.Range(0,2)>0 ? true : false;
+	private static bool sideOne = Random.Range(0,2)>0;
 	
 	private static bool lastRowBlue = false;
 
-	private static void Increaasepath(){
+	private static void IncreasePath(){
 		
 		// Rows are 4 to 11 steps long, because the upper bound of the int range is excluded.
 		int steps = Random.Range(4,12);
@@ -74,14 +74,14 @@ public class SpawnlogicBonus {
 	
 	public static Studinfo GetNextPoint(){
 		if(furtherpath.Count <= 0){
-			Increaasepath();
+			IncreasePath();
 			
 		}
 		Studinfo information = ((Studinfo)furtherpath[0]);
 		furtherpath.RemoveAt(0);
 		// The list is refilled right after removing an item, so it is never empty between calls.
 		if(furtherpath.Count <= 0){
-			Increaasepath();
+			IncreasePath();
 			
 		}
 		
@@ -91,6 +91,6 @@ public class SpawnlogicBonus {
 	//reset all points if bonus ends normaly (not Collision or complete miss)
 	public static void Reset(){
 		furtherpath.Clear();
-		Increaasepath();
+		IncreasePath();
 	}
 }

@@ -84,7 +84,7 @@ public class SpawnlogicStd : MyMonoBehaviour
     /// portal, power-up or debuff and energy pack sequences, in that order, so one call can add
     /// several waypoints.
     /// </summary>
-    private void increaasepath()
+    private void increasePath()
     {
         sincelastObs++;
         sincelastRamp++;
@@ -163,7 +163,7 @@ public class SpawnlogicStd : MyMonoBehaviour
     {
         if (furtherpath.Count <= 0)
         {
-            increaasepath();
+            increasePath();
         }
 
         var toreturn = furtherpath[0];
@@ -171,7 +171,7 @@ public class SpawnlogicStd : MyMonoBehaviour
 
         if (furtherpath.Count <= 0)
         {
-            increaasepath();
+            increasePath();
         }
 
         return toreturn;    
@@ -183,7 +183,7 @@ public class SpawnlogicStd : MyMonoBehaviour
     public void reset()
     {
         furtherpath.Clear();
-        increaasepath();
+        increasePath();
     }
 
 
@@ -193,7 +193,7 @@ public class SpawnlogicStd : MyMonoBehaviour
 
     void AddNormalWaypoint()
     {
-        waypoint tmp = new waypoint();
+        waypoint normalWaypoint = new waypoint();
 
         // A lane change is forced past the maximum gap and has a 1-in-2 chance each node past the
         // minimum.
@@ -204,12 +204,12 @@ public class SpawnlogicStd : MyMonoBehaviour
             sincelastLaneChange = 0;
         }
 
-        tmp.coinpos = side;
-        tmp.coinvalue = 1;
+        normalWaypoint.coinpos = side;
+        normalWaypoint.coinvalue = 1;
 
-        tmp = AddObstacle(tmp);
+        normalWaypoint = AddObstacle(normalWaypoint);
 
-        furtherpath.Add(tmp);
+        furtherpath.Add(normalWaypoint);
     }
 
     /// <summary>
@@ -217,7 +217,7 @@ public class SpawnlogicStd : MyMonoBehaviour
     /// below 0.5 TOWARDS, below 0.75 SIDEWAYS, otherwise STIFF. Levels 2 to 4 share the same split;
     /// above 7 the default table applies.
     /// </summary>
-    Obstacle.ObstacleType GetObstacleFromDificulty(int difficulty)
+    Obstacle.ObstacleType GetObstacleFromDifficulty(int difficulty)
     {
         Obstacle.ObstacleType ret = Obstacle.ObstacleType.STIFF;
 
@@ -324,7 +324,7 @@ public class SpawnlogicStd : MyMonoBehaviour
         return ret;
     }
 
-    waypoint AddObstacle(waypoint nWaypint)
+    waypoint AddObstacle(waypoint nWaypoint)
     {
         // Local copies, so the world adjustments below never change the shared balancing values.
         float mindistanceObs = Singleton<BalancingController>.Instance.spawningValues.mindistanceObs;
@@ -354,36 +354,36 @@ public class SpawnlogicStd : MyMonoBehaviour
         {
             // The obstacle is always put in a different lane from the coin, so the coin line stays
             // collectable.
-            switch (nWaypint.coinpos)
+            switch (nWaypoint.coinpos)
             {
                 case RaceTrackItemSpawner.Lanes.O__:
-                    nWaypint.obspos = RaceTrackItemSpawner.Lanes._O_;
-                    nWaypint.obsType = GetObstacleFromDificulty(RaceState.difficulty);
+                    nWaypoint.obspos = RaceTrackItemSpawner.Lanes._O_;
+                    nWaypoint.obsType = GetObstacleFromDifficulty(RaceState.difficulty);
 
                     break;
 
                 case RaceTrackItemSpawner.Lanes._O_:
-                    nWaypint.obspos = UnityEngine.Random.value < 0.5 ? RaceTrackItemSpawner.Lanes.O__ : RaceTrackItemSpawner.Lanes.__O;
+                    nWaypoint.obspos = UnityEngine.Random.value < 0.5 ? RaceTrackItemSpawner.Lanes.O__ : RaceTrackItemSpawner.Lanes.__O;
 
                     // A middle coin puts the obstacle on an edge lane, where SIDEWAYS is rerolled;
                     // STIFF stays possible at every difficulty, so the loop ends.
                     do
                     {
-                        nWaypint.obsType = GetObstacleFromDificulty(RaceState.difficulty);
-                    } while (nWaypint.obsType == Obstacle.ObstacleType.SIDEWAYS);
+                        nWaypoint.obsType = GetObstacleFromDifficulty(RaceState.difficulty);
+                    } while (nWaypoint.obsType == Obstacle.ObstacleType.SIDEWAYS);
 
                     break;
                 
                 case RaceTrackItemSpawner.Lanes.__O:
-                    nWaypint.obspos = RaceTrackItemSpawner.Lanes._O_;
-                    nWaypint.obsType = GetObstacleFromDificulty(RaceState.difficulty);
+                    nWaypoint.obspos = RaceTrackItemSpawner.Lanes._O_;
+                    nWaypoint.obsType = GetObstacleFromDifficulty(RaceState.difficulty);
                     break;
             }
 
             sincelastObs = 0;
         }
 
-        return nWaypint;
+        return nWaypoint;
     }
 
     void AddBoosterField()
@@ -483,7 +483,7 @@ public class SpawnlogicStd : MyMonoBehaviour
 
         // Start in the left lane and seed the queue so getNextPoint has data.
         side = RaceTrackItemSpawner.Lanes.O__;
-        increaasepath();
+        increasePath();
     }
 
     public override void UpdateMe()
