@@ -39,7 +39,7 @@ public class Hovercraft : Singleton<Hovercraft>, ICurveAdaptable
 
     // Velocities for Smoothing
     private Vector3 velocities = Vector3.zero;
-    private Vector3 translatVelocities = Vector3.zero;
+    private Vector3 rotationVelocities = Vector3.zero;
     private float heightVelocity;
     private float heightSmoothtime = 0.3f;
     public float steeringSmoothtime = 0.1f;
@@ -192,7 +192,7 @@ public class Hovercraft : Singleton<Hovercraft>, ICurveAdaptable
                     HoverCraftModelObj.ActivateBoosterShield(false);
                 // for moving around on the warehouse
                 transform.position = Vector3.SmoothDamp(transform.position, positionToGoTo, ref velocities, goToSmoothTime);
-                transform.eulerAngles = MyUtilities.SmoothDampVectorEuler(transform.eulerAngles, rotationToGoTo.eulerAngles, ref translatVelocities, goToSmoothTime);
+                transform.eulerAngles = MyUtilities.SmoothDampVectorEuler(transform.eulerAngles, rotationToGoTo.eulerAngles, ref rotationVelocities, goToSmoothTime);
                 // check if position is reached
                 if (Vector3.Distance(positionToGoTo, gameObject.transform.position) < 1f)
                 {
@@ -377,7 +377,7 @@ public class Hovercraft : Singleton<Hovercraft>, ICurveAdaptable
         }
     }
 
-    public void ResetHightSmoothtime()
+    public void ResetHeightSmoothtime()
     {
         heightSmoothtime = 0.3f;
     }
@@ -476,7 +476,7 @@ public class Hovercraft : Singleton<Hovercraft>, ICurveAdaptable
             // The character only leans if one is set.
             if (character != null)
             {
-                ((ICurveAdaptable)character).AdaptToCurve(crookedness);
+                character.AdaptToCurve(crookedness);
             }
         }
 
@@ -816,7 +816,7 @@ public class Hovercraft : Singleton<Hovercraft>, ICurveAdaptable
     {
         // Sideways speed of the steering object per second. A speed of 35 gives full lean, so 17.5
         // per second gives 0.5.
-        float steeringProb = -(this.lastPositionZ - steeringObject.transform.localPosition.z);
+        float steeringSpeed = -(this.lastPositionZ - steeringObject.transform.localPosition.z);
 
         // A zero delta time returns before lastPositionZ is stored, so the next frame measures
         // across both frames.
@@ -825,10 +825,10 @@ public class Hovercraft : Singleton<Hovercraft>, ICurveAdaptable
             return 0.0f;
         }
 
-        steeringProb /= GameTime.DeltaTime;
+        steeringSpeed /= GameTime.DeltaTime;
         this.lastPositionZ = steeringObject.transform.localPosition.z;
 
-        return Mathf.Clamp(1.0f / steeringmax * steeringProb, -1.0f, 1.0f);
+        return Mathf.Clamp(1.0f / steeringmax * steeringSpeed, -1.0f, 1.0f);
     }
 
     #endregion
@@ -970,13 +970,13 @@ public class Hovercraft : Singleton<Hovercraft>, ICurveAdaptable
         if (numberOfModules >= 1)
         {
             // Takes the first module offered for the homeworld, type and level.
-            Module wingBackLeft1 = Singleton<ModuleManager>.Instance.GetModules(Singleton<Hovercraft>.Instance.Homeworld, ModuleManager.ModuleType.Wing, level)[0];
-            Singleton<Hovercraft>.Instance.AddModule(ModulePositions.BACK_BOTTOM_LEFT, wingBackLeft1);
+            Module wingBackLeft = Singleton<ModuleManager>.Instance.GetModules(Singleton<Hovercraft>.Instance.Homeworld, ModuleManager.ModuleType.Wing, level)[0];
+            Singleton<Hovercraft>.Instance.AddModule(ModulePositions.BACK_BOTTOM_LEFT, wingBackLeft);
         }
         if (numberOfModules >= 2)
         {
-            Module wingBackLeft2 = Singleton<ModuleManager>.Instance.GetModules(Singleton<Hovercraft>.Instance.Homeworld, ModuleManager.ModuleType.Wing, level)[0];
-            Singleton<Hovercraft>.Instance.AddModule(ModulePositions.BACK_BOTTOM_RIGHT, wingBackLeft2);
+            Module wingBackRight = Singleton<ModuleManager>.Instance.GetModules(Singleton<Hovercraft>.Instance.Homeworld, ModuleManager.ModuleType.Wing, level)[0];
+            Singleton<Hovercraft>.Instance.AddModule(ModulePositions.BACK_BOTTOM_RIGHT, wingBackRight);
         }
         if (numberOfModules >= 3)
         {

@@ -848,7 +848,7 @@ public class RaceState : GameState
         {
             currentRaceType = RaceTypes.RACE_GROUND;
         }
-        hovercraft.ResetHightSmoothtime();
+        hovercraft.ResetHeightSmoothtime();
 
         gameCamera.LookAtGameObject = hovercraft.cameraAnchorBonus;
         gameCamera.ResetSmoothingTime();
