@@ -24,9 +24,9 @@ public class RaceTrackPart : MyMonoBehaviour {
 		
 		renderers = new List<Renderer>();
 		
-		foreach(MyMonoBehaviour scen in sceneObjects){
-			if(scen != null)
-				scen.StartMe();
+		foreach(MyMonoBehaviour sceneObject in sceneObjects){
+			if(sceneObject != null)
+				sceneObject.StartMe();
 		}
 		
 		foreach(GameObject model in models){

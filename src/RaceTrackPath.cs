@@ -105,10 +105,10 @@ public class RaceTrackPath : MyMonoBehaviour {
 	void RemovePart(){
 		
 		// Index 0 is always the oldest part, because parts are added only at the end of the list.
-		RaceTrackPart ret = currentParts[0];
-		ret.RemoveFromRaceTrack();
-		partsInStock.Add(ret);
-		currentParts.Remove(ret);
+		RaceTrackPart oldestPart = currentParts[0];
+		oldestPart.RemoveFromRaceTrack();
+		partsInStock.Add(oldestPart);
+		currentParts.Remove(oldestPart);
 	}
 	
 	void AddPart(bool forceImmediatly){
