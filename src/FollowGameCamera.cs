@@ -11,8 +11,8 @@ public class FollowGameCamera : MyMonoBehaviour
 	/// </summary>
 	public void Update()
 	{
-		base.transform.position = Singleton<GameCamera>.Instance.transform.position;
-		base.transform.rotation = Singleton<GameCamera>.Instance.transform.rotation;
+		transform.position = Singleton<GameCamera>.Instance.transform.position;
+		transform.rotation = Singleton<GameCamera>.Instance.transform.rotation;
 	}
 
 	public override void UpdateMe()

@@ -19,7 +19,7 @@ public class Hover : MonoBehaviour {
 		// Show the completion marker?
 		NGUITools.SetActive(completionMark, completion >= 1 );
 
-        Ray ray = UICamera.mainCamera.ScreenPointToRay((Vector3)Singleton<InputController>.Instance.MousePosition);
+        Ray ray = UICamera.mainCamera.ScreenPointToRay(Singleton<InputController>.Instance.MousePosition);
 
         // Follows the mouse one unit along the UI camera's ray.
         this.transform.position = ray.origin + distance * ray.direction;

@@ -311,7 +311,7 @@ public class Hud : Singleton<Hud> {
     #region NumberDrawing
 
     /// <summary>
-    /// gets the legnth of a RenderNumber call with the given number of maxdigits
+    /// gets the length of a RenderNumber call with the given number of maxdigits
     /// </summary>
     private float getRenderNumberLength(Rect firstDigitRect, float overlapping, int maxdigits) {
         // Each digit after the first overlaps the previous one. For seven 150-unit digits with an

@@ -6,6 +6,6 @@ public class MovePoint : MonoBehaviour
 	{
 		// Editor-only marker: a magenta wire sphere of radius 0.25.
 		Gizmos.color = Color.magenta;
-		Gizmos.DrawWireSphere(base.transform.position, 0.25f);
+		Gizmos.DrawWireSphere(transform.position, 0.25f);
 	}
 }

@@ -296,7 +296,7 @@ public class RaceTrackItemPool : Singleton<RaceTrackItemPool>  {
 	#endregion
 
 
-	#region RETURN TO POOK
+	#region RETURN TO POOL
 	
 	/// <summary>
 	/// Removes the obstacle from its track part and returns it to the pool.
