@@ -362,7 +362,7 @@ public class RaceState : GameState
                 }
                 #endregion
 
-                #region studustipcatorPos
+                #region studMultiplier
                 if (currentRaceType == RaceTypes.RACE_GROUND)
                 {
                     // Multiplier from the whole speed step, for example displaySpeed 5 gives 5 - 2
@@ -385,7 +385,7 @@ public class RaceState : GameState
 
                 hud.UpdateMe();
 
-                #region hovercrafStatics & tracking evaluation
+                #region hovercraftStatistics & tracking evaluation
                 if (prevTrackingStatus != inputController.isHeadTracking)
                 {
                     prevTrackingStatus = inputController.isHeadTracking;
