@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public static class TrainRendererExtensions {
+public static class TrailRendererExtensions {
 
   /// <summary>
   /// The coroutine runs on the given behaviour, so it stops early if that behaviour is disabled or
