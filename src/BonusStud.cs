@@ -85,8 +85,7 @@ public class BonusStud : RaceTrackItem
     {
         Type = ItemType.BONUS_STUD;
         hovercraft = Singleton<Hovercraft>.Instance;
-        // Index 5 of the controller's state list is assumed to be the RaceState.
-        racestate = Singleton<GameController>.Instance.states[5] as RaceState;
+        racestate = Singleton<GameController>.Instance.states[(int)GameController.States.RACE] as RaceState;
         pool = Singleton<RaceTrackItemPool>.Instance;
     }
 
@@ -155,7 +154,7 @@ public class BonusStud : RaceTrackItem
     }
 
     public void PickUp(){
-        ((RaceState) Singleton<GameController>.Instance.states[5]).GotCoin(myintvalue);
+        ((RaceState) Singleton<GameController>.Instance.states[(int)GameController.States.RACE]).GotCoin(myintvalue);
         if(this.myvalue == BonusStud.CoinValues.Blue)
             sounds[1].Play();
         else

@@ -29,7 +29,7 @@ public class BoosterField : RaceTrackItem
     {
         Type = ItemType.ENERGYPACK;
         pool = Singleton<RaceTrackItemPool>.Instance;
-        raceState = Singleton<GameController>.Instance.states[5] as RaceState;
+        raceState = Singleton<GameController>.Instance.states[(int)GameController.States.RACE] as RaceState;
         
         // The start tint is read only if the shader has _TintColor; otherwise it stays the default
         // colour.

@@ -98,7 +98,7 @@ public class Obstacle : RaceTrackItem, ICurveAdaptable
 
         trailRenderer = this.GetComponentsInChildren<TrailRenderer>();
 
-        raceState = Singleton<GameController>.Instance.states[5] as RaceState;
+        raceState = Singleton<GameController>.Instance.states[(int)GameController.States.RACE] as RaceState;
         pool = Singleton<RaceTrackItemPool>.Instance;
        
 
