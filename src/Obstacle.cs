@@ -47,7 +47,7 @@ public class Obstacle : RaceTrackItem, ICurveAdaptable
     public RaceTrackPoint startpoint;
     private RaceTrackItemSpawner.Lanes sidewaysMoveFrom;
     private RaceTrackItemSpawner.Lanes sidewaysMoveTo;
-    private float sidewaysMovsProgress;
+    private float sidewaysMoveProgress;
     public Vector3 offsetposition;
     public Vector3 impactpower;
     
@@ -129,7 +129,7 @@ public class Obstacle : RaceTrackItem, ICurveAdaptable
                 transform.rotation = myposition.SmoothedObject.transform.rotation;
             }
             Hover();
-            HoveSideways();
+            HoverSideways();
 
             steeringObject.transform.localPosition = offsetposition;
             
@@ -365,11 +365,11 @@ public class Obstacle : RaceTrackItem, ICurveAdaptable
     {
         // The bob is 0.5 high around a base height of 1.5, with a period of about 1.43 s at 0.7
         // Hz.
-        float salt = hoverAmplitude * Mathf.Sin(2f * Mathf.PI * frequency * (  Time.time - Time.deltaTime));
-       hoveringObject.transform.localPosition = new Vector3(0, salt + 1.5f, 0);
+        float hoverOffset = hoverAmplitude * Mathf.Sin(2f * Mathf.PI * frequency * (  Time.time - Time.deltaTime));
+       hoveringObject.transform.localPosition = new Vector3(0, hoverOffset + 1.5f, 0);
     }
 
-    private void HoveSideways()
+    private void HoverSideways()
     {
         if(GameTime.Paused)
             return;
@@ -383,22 +383,22 @@ public class Obstacle : RaceTrackItem, ICurveAdaptable
                 offsetposition = new Vector3(0,0, Mathf.Lerp(
                         RaceTrackItemSpawner.getRelativeLanePosition(sidewaysMoveFrom),
                         RaceTrackItemSpawner.getRelativeLanePosition(sidewaysMoveTo),
-                        sidewaysMovsProgress
+                        sidewaysMoveProgress
                     )
                 );
                
                 // Progress steps per frame, not per second, so the sideways speed depends on frame
                 // rate.
-                sidewaysMovsProgress += (sidewaysMoveSpeed + (RaceState.difficulty * Singleton<BalancingController>.Instance.gamePlayValues.obstacleMoveSpeedIncreasePerDifficulty/2)) / 10;
+                sidewaysMoveProgress += (sidewaysMoveSpeed + (RaceState.difficulty * Singleton<BalancingController>.Instance.gamePlayValues.obstacleMoveSpeedIncreasePerDifficulty/2)) / 10;
                 
                 // At the end of a sweep the lanes swap, so the obstacle goes back and forth.
-                if(sidewaysMovsProgress >= 1f)
+                if(sidewaysMoveProgress >= 1f)
                 {
                     RaceTrackItemSpawner.Lanes lane = sidewaysMoveFrom;
                     this.sidewaysMoveFrom = sidewaysMoveTo;
                     this.sidewaysMoveTo = lane;
 
-                    this.sidewaysMovsProgress = 0;
+                    this.sidewaysMoveProgress = 0;
                 }
             }
         }
@@ -430,10 +430,10 @@ public class Obstacle : RaceTrackItem, ICurveAdaptable
         return Mathf.Clamp(1f / this.maxCrookedness * angle,-1f,1f);
     }
 
-    public void ChangeParent(RaceTrackPart lastPart, RaceTrackPart newPar)
+    public void ChangeParent(RaceTrackPart lastPart, RaceTrackPart newPart)
     {
         lastPart.ItemRemoved(this);
-        newPar.AddItem(this);
+        newPart.AddItem(this);
     }
 
     public void AdaptToCurve(float crookedness)
