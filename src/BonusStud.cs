@@ -133,7 +133,7 @@ public class BonusStud : RaceTrackItem
         // Negative up turns the billboard around so it faces the camera.
         transform.LookAt(Camera.main.transform.position, -Vector3.up);
         if(isCollected){
-            animationFlyOf();
+            animationFlyOff();
         }
         StudRotator.transform.Rotate(new Vector3(0,GameTime.DeltaTime*360,0));
         if(racestate.currentRaceType == RaceState.RaceTypes.RACE_BONUS){
@@ -192,7 +192,7 @@ public class BonusStud : RaceTrackItem
         pool.ReturnBonusStud(this);
     }
 
-    public void animationFlyOf(){
+    public void animationFlyOff(){
         // The lerp factor scales with frame time, so the coin eases toward 10 units up in
         // camera-local space.
         Vector3 temp = Vector3.Lerp(this.transform.localPosition,Vector3.up * 10f,2.5f*Time.deltaTime);

@@ -10,7 +10,7 @@ public class DoubleStudFly : MonoBehaviour
 
     void Update() {
         if (collected) {
-            AnimationFlyOf();
+            AnimationFlyOff();
         }
     }
 
@@ -30,7 +30,7 @@ public class DoubleStudFly : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    public void AnimationFlyOf() {
+    public void AnimationFlyOff() {
         gameObject.transform.LookAt(Camera.main.transform, hovercraft.up);
         // Each frame closes 0.04 × Speed of the remaining distance. At Speed 10 that is 40%. From
         // Speed 25 up, Lerp clamps and the stud jumps straight to the target.

@@ -106,7 +106,7 @@ public class Stud : RaceTrackItem {
 
 	override public void UpdateMe(){
 		if(isCollected){
-			animationFlyOf();
+			animationFlyOff();
 
 		}
 		// The glow size follows the race state every frame, so all coins pulse together.
@@ -169,7 +169,7 @@ public class Stud : RaceTrackItem {
 			//Follow Cam
 			this.gameObject.transform.LookAt(Camera.main.transform, Vector3.up);
 			// Yielding any value waits one frame.
-			yield return new int();
+			yield return 0;
 		}
 	}
 	
@@ -191,7 +191,7 @@ public class Stud : RaceTrackItem {
 		pool.ReturnStud(this);
 	}
 	
-	public void animationFlyOf(){
+	public void animationFlyOff(){
 		Vector3 targetVector = Vector3.zero;
 
 		// In a booster race the coin flies up toward 10 units above the camera anchor; otherwise
