@@ -18,7 +18,7 @@ public class EnvCrowd : MyMonoBehaviour
 	public override void StartMe(){
 		for (int i = 0; i < sceneObjects.Length; i++) {
 			
-			MyMonoBehaviour gam = sceneObjects [i];
+			MyMonoBehaviour sceneObject = sceneObjects [i];
 
 			// Keeps one entry in numberOfCharactersDivider, e.g. 0, 3, 6 with 3 and a fresh static
 			// counter. Each kept entry gets a random prefab and is started; the others are
@@ -26,14 +26,14 @@ public class EnvCrowd : MyMonoBehaviour
 			if( (characterCounter == 0) ){
 				int prefabIndex = UnityEngine.Random.Range(0, animatorPrefabs.Length);
 
-				if(gam != null){
-					((EnvItem)gam).envItemPrefab = animatorPrefabs[prefabIndex];
-					gam.StartMe();
+				if(sceneObject != null){
+					((EnvItem)sceneObject).envItemPrefab = animatorPrefabs[prefabIndex];
+					sceneObject.StartMe();
 				}
 
-			} else if(gam != null){
-				Destroy( gam.gameObject );
-				gam = null;
+			} else if(sceneObject != null){
+				Destroy( sceneObject.gameObject );
+				sceneObject = null;
 			}
 			
 			characterCounter = (characterCounter + 1) % numberOfCharactersDivider;

@@ -105,10 +105,10 @@ public class LightControl : MyMonoBehaviour
 
     mainLights.Clear();
     prevLightsIntensity.Clear();
-    foreach(GameObject gameObject in GameObject.FindGameObjectsWithTag(MainLightTag))
+    foreach(GameObject lightObject in GameObject.FindGameObjectsWithTag(MainLightTag))
     {
       // Assumes every tagged object has a Light; a null here fails when its intensity is read.
-      Light light = gameObject.GetComponent<Light>();
+      Light light = lightObject.GetComponent<Light>();
       mainLights.Add(light);
       prevLightsIntensity.Add(light.intensity);
     }

@@ -8,7 +8,7 @@ public class RotateArrow : MyMonoBehaviour {
 		Right
 	};
 
-	public delegate void OnRotateDelegate (ArrowType left);
+	public delegate void OnRotateDelegate (ArrowType arrowType);
 	public static event OnRotateDelegate OnRotate;
 
 	public ArrowType arrowType;

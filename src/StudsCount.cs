@@ -7,7 +7,7 @@ public class StudsCount : MyMonoBehaviour {
 	
 	public override void StartMe() 
 	{
-		// In any development state other than NONE, the slot's studs are set to 1000 before being
+		// In any development state other than OFF, the slot's studs are set to 1000 before being
 		// shown.
 		if(Singleton<GameController>.Instance.developmentState!=GameController.States.OFF)
 		{
