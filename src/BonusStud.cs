@@ -85,8 +85,7 @@ public class BonusStud : RaceTrackItem
     {
         Type = ItemType.BONUS_STUD;
         hovercraft = Singleton<Hovercraft>.Instance;
-        // Index 5 of the controller's state list is assumed to be the RaceState.
-        racestate = Singleton<GameController>.Instance.states[5] as RaceState;
+        racestate = Singleton<GameController>.Instance.states[(int)GameController.States.RACE] as RaceState;
         pool = Singleton<RaceTrackItemPool>.Instance;
     }
 
@@ -134,7 +133,7 @@ public class BonusStud : RaceTrackItem
         // Negative up turns the billboard around so it faces the camera.
         transform.LookAt(Camera.main.transform.position, -Vector3.up);
         if(isCollected){
-            animationFlyOf();
+            animationFlyOff();
         }
         StudRotator.transform.Rotate(new Vector3(0,GameTime.DeltaTime*360,0));
         if(racestate.currentRaceType == RaceState.RaceTypes.RACE_BONUS){
@@ -155,7 +154,7 @@ public class BonusStud : RaceTrackItem
     }
 
     public void PickUp(){
-        ((RaceState) Singleton<GameController>.Instance.states[5]).GotCoin(myintvalue);
+        ((RaceState) Singleton<GameController>.Instance.states[(int)GameController.States.RACE]).GotCoin(myintvalue);
         if(this.myvalue == BonusStud.CoinValues.Blue)
             sounds[1].Play();
         else
@@ -193,7 +192,7 @@ public class BonusStud : RaceTrackItem
         pool.ReturnBonusStud(this);
     }
 
-    public void animationFlyOf(){
+    public void animationFlyOff(){
         // The lerp factor scales with frame time, so the coin eases toward 10 units up in
         // camera-local space.
         Vector3 temp = Vector3.Lerp(this.transform.localPosition,Vector3.up * 10f,2.5f*Time.deltaTime);
