@@ -7,13 +7,13 @@ using UnityEngine;
 /// </summary>
 public class Connector : MyMonoBehaviour
 {
-	public delegate void OnConnectorClickDelegate(Connector gameobject);
+	public delegate void OnConnectorClickDelegate(Connector connector);
 
 	public delegate void OnConnectorDragDelegate(Vector2 delta);
 
 	public delegate void OnConnectorDragEndDelegate();
 
-	public delegate void OnConnectorDropDelegate(Connector module, ScrollSprite scrollSprite);
+	public delegate void OnConnectorDropDelegate(Connector connector, ScrollSprite scrollSprite);
 
 	private const float defaultOutlineThickness = 0.05f;
 
@@ -63,7 +63,7 @@ public class Connector : MyMonoBehaviour
 	/// If a module is attached at this position, that module is outlined and the method returns.
 	/// Otherwise the connector itself gets a constant green highlight.
 	/// </summary>
-	public void ActivateOutline(float outlineThickness = 0.05f, Color outlineColor = default(Color))
+	public void ActivateOutline(float outlineThickness = defaultOutlineThickness, Color outlineColor = default(Color))
 	{
 		if (activateAttachedModule)
 		{
@@ -71,7 +71,7 @@ public class Connector : MyMonoBehaviour
 			Module module = Singleton<Hovercraft>.Instance.Modules[(int)modulePosition];
 			if (module != null)
 			{
-				module.ActivateOutline(0.05f);
+				module.ActivateOutline(defaultOutlineThickness);
 				return;
 			}
 		}
@@ -153,7 +153,7 @@ public class Connector : MyMonoBehaviour
 		{
 			Singleton<SoundManager>.Instance.PlayStandardAudio(SoundManager.StandardSounds.NEUTRAL);
 		}
-		ActivateOutline(0.05f);
+		ActivateOutline(defaultOutlineThickness);
 		// This also reaches the sender. OnConnectorClickFunction skips the sender, so its new
 		// outline stays.
 		Connector.OnConnectorClickEvent(this);
@@ -196,18 +196,18 @@ public class Connector : MyMonoBehaviour
 		// empty position does.
 		if (Singleton<GameController>.Instance.CurrentState == GameController.States.WAREHOUSE)
 		{
-			ScrollSprite component = draggedObject.GetComponent<ScrollSprite>();
-			if (component != null && component.isDragged)
+			ScrollSprite scrollSprite = draggedObject.GetComponent<ScrollSprite>();
+			if (scrollSprite != null && scrollSprite.isDragged)
 			{
-				ActivateOutline(0.05f);
+				ActivateOutline(defaultOutlineThickness);
 			}
 		}
 		else if (Singleton<GameController>.Instance.CurrentState == GameController.States.PITSTOP && Singleton<Hovercraft>.Instance.Modules[(int)modulePosition] == null)
 		{
-			ScrollSprite component2 = draggedObject.GetComponent<ScrollSprite>();
-			if (component2 != null && component2.isDragged)
+			ScrollSprite scrollSprite = draggedObject.GetComponent<ScrollSprite>();
+			if (scrollSprite != null && scrollSprite.isDragged)
 			{
-				ActivateOutline(0.05f);
+				ActivateOutline(defaultOutlineThickness);
 			}
 		}
 	}
@@ -215,8 +215,8 @@ public class Connector : MyMonoBehaviour
 	private void OnDragOut(GameObject draggedObject)
 	{
 		// Dragging out clears the outline for any ScrollSprite, dragged or not.
-		ScrollSprite component = draggedObject.GetComponent<ScrollSprite>();
-		if (component != null)
+		ScrollSprite scrollSprite = draggedObject.GetComponent<ScrollSprite>();
+		if (scrollSprite != null)
 		{
 			DeActivateOutline();
 		}
@@ -233,18 +233,18 @@ public class Connector : MyMonoBehaviour
 		// connector.
 		if (Singleton<GameController>.Instance.CurrentState == GameController.States.WAREHOUSE)
 		{
-			ScrollSprite component = droppedObject.GetComponent<ScrollSprite>();
-			if (component != null && component.isDragged)
+			ScrollSprite scrollSprite = droppedObject.GetComponent<ScrollSprite>();
+			if (scrollSprite != null && scrollSprite.isDragged)
 			{
-				Connector.OnConnectorDropEvent(this, component);
+				Connector.OnConnectorDropEvent(this, scrollSprite);
 			}
 		}
 		else if (Singleton<GameController>.Instance.CurrentState == GameController.States.PITSTOP && Singleton<Hovercraft>.Instance.Modules[(int)modulePosition] == null)
 		{
-			ScrollSprite component2 = droppedObject.GetComponent<ScrollSprite>();
-			if (component2 != null && component2.isDragged)
+			ScrollSprite scrollSprite = droppedObject.GetComponent<ScrollSprite>();
+			if (scrollSprite != null && scrollSprite.isDragged)
 			{
-				Connector.OnConnectorDropEvent(this, component2);
+				Connector.OnConnectorDropEvent(this, scrollSprite);
 			}
 		}
 	}
