@@ -62,7 +62,7 @@ public class HovercraftModel : MyMonoBehaviour
         }
     }
 
-    /// <returns>The Bosster-value of the current hovercraft (depending on the homeworld).</returns>
+    /// <returns>The Booster-value of the current hovercraft (depending on the homeworld).</returns>
     public float Booster
     {
         // Same per-homeworld lookup as Shield, falling back to 0 for an unlisted world.
@@ -202,13 +202,13 @@ public class HovercraftModel : MyMonoBehaviour
         //Sets the planes active no matter if the RumbleStripObj are set active or not.
         if (RightRumbleStripPlane != null)
         {
-            ((MeshRenderer)RightRumbleStripPlane.GetComponent<MeshRenderer>()).enabled = true;
+            RightRumbleStripPlane.GetComponent<MeshRenderer>().enabled = true;
         }
 
 
         if (LeftRumbleStripPlane != null)
         {
-            ((MeshRenderer)LeftRumbleStripPlane.GetComponent<MeshRenderer>()).enabled = true;
+            LeftRumbleStripPlane.GetComponent<MeshRenderer>().enabled = true;
             // sharedMaterial is shared, so the colour and scroll changes below reach the right
             // plane only if it uses the same material.
             rumbleStripMaterial = LeftRumbleStripPlane.renderer.sharedMaterial;
@@ -222,15 +222,15 @@ public class HovercraftModel : MyMonoBehaviour
 
 
         int index = 0;
-        foreach (var update in connectors)
+        foreach (var connectorObject in connectors)
         {
-            Connector part;
+            Connector connector;
             // The Connector is read from each connector's parent, not from the connector object
             // itself.
-            part = update.transform.parent.gameObject.GetComponent<Connector>();
+            connector = connectorObject.transform.parent.gameObject.GetComponent<Connector>();
             // A connector's array index becomes its ModulePositions value, so the inspector order
             // of connectors must follow that enum.
-            if (part != null) { part.modulePosition = (Hovercraft.ModulePositions)index; part.StartMe(); }
+            if (connector != null) { connector.modulePosition = (Hovercraft.ModulePositions)index; connector.StartMe(); }
             ++index;
         }
 
@@ -259,25 +259,25 @@ public class HovercraftModel : MyMonoBehaviour
 
             // The first source is treated as the looping craft sound; it is paused during a game
             // pause and resumed afterwards.
-            if (GameTime.Paused && sounds.sources[0].isPlaying)
+            if (GameTime.Paused && sounds.sources[(int)Sounds.HOVER].isPlaying)
             {
-                Singleton<SoundManager>.Instance.PauseAudio(sounds.sources[0]);
+                Singleton<SoundManager>.Instance.PauseAudio(sounds.sources[(int)Sounds.HOVER]);
             }
 
             // The enabled check keeps a source that was switched off on purpose from being
             // restarted.
-            if (!GameTime.Paused && sounds.sources[0].enabled && !sounds.sources[0].isPlaying)
+            if (!GameTime.Paused && sounds.sources[(int)Sounds.HOVER].enabled && !sounds.sources[(int)Sounds.HOVER].isPlaying)
             {
-                Singleton<SoundManager>.Instance.PlayAudio(sounds.sources[0]);
+                Singleton<SoundManager>.Instance.PlayAudio(sounds.sources[(int)Sounds.HOVER]);
             }
         }
         else
         {
             // Outside the RACE state the sound is only paused, never stopped, so it resumes from
             // the same point in the next race.
-            if (sounds.sources[0].isPlaying)
+            if (sounds.sources[(int)Sounds.HOVER].isPlaying)
             {
-                Singleton<SoundManager>.Instance.PauseAudio(sounds.sources[0]);
+                Singleton<SoundManager>.Instance.PauseAudio(sounds.sources[(int)Sounds.HOVER]);
             }
         }
 
@@ -289,7 +289,7 @@ public class HovercraftModel : MyMonoBehaviour
     public void PlayModuleExplosion(int moduleIndex)
     {
         // The explosion sound plays even when there is no explosion prefab.
-        Singleton<SoundManager>.Instance.PlayAudio(sounds.sources[2]);
+        Singleton<SoundManager>.Instance.PlayAudio(sounds.sources[(int)Sounds.EXPLOSION]);
 
         // With no prefab, ControllerOfModuleExplosions was never created, so the coroutine would
         // fail.
@@ -532,24 +532,24 @@ public class HovercraftModel : MyMonoBehaviour
     public bool LooseModule(bool activateLostFxOnHit)
     {
         int index = 0;
-        bool flag = false;
+        bool picked = false;
         // Keeps picking random slots until one fits: a shield while any shields remain, otherwise
         // any filled slot. With no modules at all this loop never ends.
-        while (!flag)
+        while (!picked)
         {
             index = UnityEngine.Random.Range(0, 6);
             if (ShieldsLeft() > 0)
             {
-                flag = modules[index] != null && modules[index].Type == ModuleManager.ModuleType.Shield;
+                picked = modules[index] != null && modules[index].Type == ModuleManager.ModuleType.Shield;
             }
             else
             {
-                flag = modules[index] != null;
+                picked = modules[index] != null;
             }
 
             // Smoke can start on the same slot more than once only if the loop picks it again
             // after success, which cannot happen since the loop exits.
-            if (flag && activateLostFxOnHit)
+            if (picked && activateLostFxOnHit)
             {
                 ActivateModuleLostFX(index, FireSparkSmokeController.FxSystem.Smoke, true);
             }
@@ -785,17 +785,17 @@ public class HovercraftModel : MyMonoBehaviour
     public int getModulePosition(Module module)
     {
         int index = 0;
-        bool flag = false;
-        foreach (Module module1 in modules)
+        bool found = false;
+        foreach (Module attached in modules)
         {
-            if (module1 == module)
+            if (attached == module)
             {
-                flag = true;
+                found = true;
                 break;
             }
             ++index;
         }
-        return flag ? index : -1;
+        return found ? index : -1;
     }
 
     /// <summary>
@@ -804,7 +804,7 @@ public class HovercraftModel : MyMonoBehaviour
     /// </summary>
     public float GetModuleSumValue(ModuleManager.ModuleType type)
     {
-        float num = 0.0f;
+        float sum = 0.0f;
         foreach (Module module in modules)
         {
             if (module != null && module.Type == type)
@@ -812,19 +812,19 @@ public class HovercraftModel : MyMonoBehaviour
                 switch (module.Type)
                 {
                     case ModuleManager.ModuleType.Shield:
-                        num += module.level != ModuleManager.Levels.LEVEL_1 ? (module.level != ModuleManager.Levels.LEVEL_2 ? Singleton<BalancingController>.Instance.moduleValues.level3ShieldValue : Singleton<BalancingController>.Instance.moduleValues.level2ShieldValue) : Singleton<BalancingController>.Instance.moduleValues.level1ShieldValue;
+                        sum += module.level != ModuleManager.Levels.LEVEL_1 ? (module.level != ModuleManager.Levels.LEVEL_2 ? Singleton<BalancingController>.Instance.moduleValues.level3ShieldValue : Singleton<BalancingController>.Instance.moduleValues.level2ShieldValue) : Singleton<BalancingController>.Instance.moduleValues.level1ShieldValue;
                         break;
                     case ModuleManager.ModuleType.Booster:
-                        num += module.level != ModuleManager.Levels.LEVEL_1 ? (module.level != ModuleManager.Levels.LEVEL_2 ? Singleton<BalancingController>.Instance.moduleValues.level3BoosterValue : Singleton<BalancingController>.Instance.moduleValues.level2BoosterValue) : Singleton<BalancingController>.Instance.moduleValues.level1BoosterValue;
+                        sum += module.level != ModuleManager.Levels.LEVEL_1 ? (module.level != ModuleManager.Levels.LEVEL_2 ? Singleton<BalancingController>.Instance.moduleValues.level3BoosterValue : Singleton<BalancingController>.Instance.moduleValues.level2BoosterValue) : Singleton<BalancingController>.Instance.moduleValues.level1BoosterValue;
                         break;
                     case ModuleManager.ModuleType.Wing:
-                        num += module.level != ModuleManager.Levels.LEVEL_1 ? (module.level != ModuleManager.Levels.LEVEL_2 ? Singleton<BalancingController>.Instance.moduleValues.level3WingValue : Singleton<BalancingController>.Instance.moduleValues.level2WingValue) : Singleton<BalancingController>.Instance.moduleValues.level1WingValue;
+                        sum += module.level != ModuleManager.Levels.LEVEL_1 ? (module.level != ModuleManager.Levels.LEVEL_2 ? Singleton<BalancingController>.Instance.moduleValues.level3WingValue : Singleton<BalancingController>.Instance.moduleValues.level2WingValue) : Singleton<BalancingController>.Instance.moduleValues.level1WingValue;
                         break;
                 }
 
             }
         }
-        return num;
+        return sum;
     }
 
     public void initializeModules(ModuleManager.Levels moduleLevel)
