@@ -180,9 +180,9 @@ public class HovercraftStats : MyMonoBehaviour
 		if(hovercraft.HoverCraftModelObj==null)
 			return;
 
-		// Index 5 of the controller's states is taken to be the RaceState; the cast throws if it
+		// The RACE entry of the controller's states is taken to be the RaceState; the cast throws if it
 		// is another type.
-		raceState = (RaceState)Singleton<GameController>.Instance.states[5];
+		raceState = (RaceState)Singleton<GameController>.Instance.states[(int)GameController.States.RACE];
 
 		// Totals must be computed before the current values are reset from them.
 		UpdateValues();
@@ -215,13 +215,13 @@ public class HovercraftStats : MyMonoBehaviour
 											/ (MaxPossibleShieldValue() - MinPossibleShieldValue());
 					// Example: max 10 s, min 4 s, possible power 20..80 gives factor 0.1; power 50
 					// recharges in 10 + 2 - 5 = 7 seconds.
-					float fluppi = Singleton<BalancingController>.Instance.gamePlayValues.maxShieldTime 
+					float rechargeTime = Singleton<BalancingController>.Instance.gamePlayValues.maxShieldTime 
 									+ moduleFactor * MinPossibleShieldValue()
 									- moduleFactor * shieldPower;
 					// Recharge is frozen while game time is stopped, though it advances by real
 					// Time.deltaTime.
 					if (GameTime.TimeFactor > 0) {
-							currentShieldValue += 100f / fluppi * Time.deltaTime;
+							currentShieldValue += 100f / rechargeTime * Time.deltaTime;
 					}
 
 					// The value may overshoot 100 on the last frame; it is not clamped.
@@ -298,8 +298,8 @@ public class HovercraftStats : MyMonoBehaviour
 					// The tunnel sound gives way to the booster-end sound once, as the last window
 					// begins.
 					if (blinkingTimes == 3) {
-						hovercraft.hoverCraftModel.sounds.sources [3].Stop ();
-						hovercraft.hoverCraftModel.sounds.sources [4].Play ();
+						hovercraft.hoverCraftModel.sounds.sources [(int)HovercraftModel.Sounds.TUNNEL].Stop ();
+						hovercraft.hoverCraftModel.sounds.sources [(int)HovercraftModel.Sounds.TUNNEL_END].Play ();
 						blinkingTimes ++;
 					}
 					if (visibilityTime <= 0) {
