@@ -56,11 +56,11 @@ public class HoverCraftStatDisplay : MyMonoBehaviour {
 	public float getHovercraftBaseModuleValue(ModuleManager.ModuleType moduleType) {
 		switch(moduleType) {
 			case ModuleManager.ModuleType.Shield:
-				return (float) hovercraft.Shield;
+				return hovercraft.Shield;
 			case ModuleManager.ModuleType.Booster:
-				return (float) hovercraft.Booster;
+				return hovercraft.Booster;
 			case ModuleManager.ModuleType.Wing:
-				return (float) hovercraft.Wing;
+				return hovercraft.Wing;
 		}
 		
 		// Returns -1 for any type other than shield, booster or wing.
