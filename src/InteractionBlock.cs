@@ -16,10 +16,10 @@ public class InteractionBlock : MonoBehaviour
 	/// </summary>
 	public void DisableEventsForDuration(float time)
 	{
-		UICamera component = GetComponent<UICamera>();
-		if (component != null)
+		UICamera cam = GetComponent<UICamera>();
+		if (cam != null)
 		{
-			component.enabled = false;
+			cam.enabled = false;
 		}
 		StartCoroutine(DisableEventsForDurationCoroutine(time));
 	}
