@@ -41,7 +41,7 @@ public class HovercraftConfiguration{
 		foreach(ModuleConfiguration module in modules){
 			if(module!=null){
 				// Module strings must not contain ';' or a newline, or the parser will split them.
-				saveString += string.Empty + module.ToString() + ";";
+				saveString += module.ToString() + ";";
 			} else {
 				saveString += "empty;";
 			}
