@@ -241,7 +241,7 @@ public class ModuleManager : Singleton<ModuleManager> {
 	public ModuleStatus GetModuleStatus(GameController.Worlds world, ModuleType type, Levels level){
 		if (allModuleStatus [(int)world].types [(int)type].levels [(int)level]) {
 			return ModuleStatus.BOUGHT;
-		}else if((int)level==0){
+		}else if(level==Levels.LEVEL_1){
 			allModuleStatus [(int)world].types [(int)type].levels [(int)level] = true;
 			return ModuleStatus.BOUGHT;
 		}else{
@@ -333,27 +333,25 @@ public class ModuleManager : Singleton<ModuleManager> {
 	}
 	
 	public int GetTotalNumberOfModules(){
-		int count = 0;
 		// Assumes every world and type has the same number of levels as the first; with 4 worlds x
 		// 3 types x 3 levels this is 36.
-		count = allModuleStatus.Length * allModuleStatus[0].types.Length * allModuleStatus [0].types [0].levels.Length;
-		return count;
+		return allModuleStatus.Length * allModuleStatus[0].types.Length * allModuleStatus [0].types [0].levels.Length;
 	}
 	
 	public int GetNumberOfUnlockedModules(Levels moduleLevel){
-		int count = 0, lcount=0;
+		int count = 0, levelIndex=0;
 		foreach(ModuleUnlockTable table in allModuleStatus){
 			foreach(ModuleTypeUnlockTable type in table.types){
-				lcount=0;
+				levelIndex=0;
 				foreach(bool level in type.levels){
 					if(level){
-						// lcount is the level index within a type, so passing LEVEL_2 counts only
+						// levelIndex restarts for each type, so passing LEVEL_2 counts only
 						// second-tier unlocks across all worlds and types.
-						if(lcount==(int)moduleLevel || moduleLevel==Levels.ALL){
+						if(levelIndex==(int)moduleLevel || moduleLevel==Levels.ALL){
 							count++;
 						}
 					}
-					lcount++;
+					levelIndex++;
 				}
 			}
 		}
