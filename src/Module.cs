@@ -218,8 +218,8 @@ public class Module : MyMonoBehaviour, ICurveAdaptable
 
 		// Renderers are hidden at once so the module vanishes under the explosion before the
 		// object is destroyed.
-		foreach (Renderer i in transform.GetComponentsInChildren(typeof(Renderer))) {
-			i.enabled = false;
+		foreach (Renderer rend in transform.GetComponentsInChildren(typeof(Renderer))) {
+			rend.enabled = false;
 		}
 
 		Singleton<Hovercraft>.Instance.HoverCraftModelObj.PlayModuleExplosion(moduleIndex);
