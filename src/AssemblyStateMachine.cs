@@ -408,10 +408,10 @@ public class AssemblyStateMachine : StateMachineBase{
              carouselObject.crate.GetComponent<WarehouseCrate>().StartGlow();
 
             assemblyGameObjectList["InstructionsText"].SetActive(false);
-            string tempModule = module.Type + "\n\n" + (int)module.level + "\n\n" + module.world;
+            string moduleStats = module.Type + "\n\n" + (int)module.level + "\n\n" + module.world;
             
 			assemblyGameObjectList["ModuleStatsText"].SetActive(true);
-            assemblyGameObjectList["StatsValue"].GetComponent<UILabel>().text = tempModule;
+            assemblyGameObjectList["StatsValue"].GetComponent<UILabel>().text = moduleStats;
             assemblyGameObjectList["ModuleIcon"].GetComponent<UISprite>().spriteName = module.Type.ToString();
         }
 		
