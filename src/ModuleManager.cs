@@ -126,38 +126,38 @@ public class ModuleManager : Singleton<ModuleManager> {
 	/// </summary>
 	public Module[] GetModules(GameController.Worlds nWorld, ModuleType nModuleType, Levels nLevel){
 		List<Module> modules = new List<Module>();
-		foreach(int count in System.Enum.GetValues(typeof(GameController.Worlds))){
+		foreach(int worldIndex in System.Enum.GetValues(typeof(GameController.Worlds))){
 			// With Worlds.All the loop also reaches the All value itself, so allModulePrefabs
 			// needs an entry at that index too.
-			if((nWorld == GameController.Worlds.All) || ((int)nWorld == count)){
+			if((nWorld == GameController.Worlds.All) || ((int)nWorld == worldIndex)){
 				switch(nModuleType){
 					case ModuleType.Booster:
 						if(nLevel==Levels.ALL){
-							foreach(Module mod in allModulePrefabs[count].boosters){
+							foreach(Module mod in allModulePrefabs[worldIndex].boosters){
 								modules.Add((Module)Instantiate(mod));
 							}
 						} else {
-							modules.Add((Module)Instantiate(allModulePrefabs[count].boosters[(int)nLevel]));
+							modules.Add((Module)Instantiate(allModulePrefabs[worldIndex].boosters[(int)nLevel]));
 						}
 					break;
 					
 					case ModuleType.Shield:
 						if(nLevel==Levels.ALL){
-							foreach(Module mod in allModulePrefabs[count].shields){
+							foreach(Module mod in allModulePrefabs[worldIndex].shields){
 								modules.Add((Module)Instantiate(mod));
 							}
 						} else {
-							modules.Add((Module)Instantiate(allModulePrefabs[count].shields[(int)nLevel]));
+							modules.Add((Module)Instantiate(allModulePrefabs[worldIndex].shields[(int)nLevel]));
 						}
 					break;
 					
 					case ModuleType.Wing:
 						if(nLevel==Levels.ALL){
-							foreach(Module mod in allModulePrefabs[count].wings){
+							foreach(Module mod in allModulePrefabs[worldIndex].wings){
 								modules.Add((Module)Instantiate(mod));
 							}
 						} else {
-							modules.Add((Module)Instantiate(allModulePrefabs[count].wings[(int)nLevel]));
+							modules.Add((Module)Instantiate(allModulePrefabs[worldIndex].wings[(int)nLevel]));
 						}
 					break;
 					
@@ -165,19 +165,19 @@ public class ModuleManager : Singleton<ModuleManager> {
 					// enum order.
 					case ModuleType.ALL:
 						if(nLevel==Levels.ALL){
-							foreach(Module mod in allModulePrefabs[count].boosters){
+							foreach(Module mod in allModulePrefabs[worldIndex].boosters){
 								modules.Add((Module)Instantiate(mod));
 							}
-							foreach(Module mod in allModulePrefabs[count].wings){
+							foreach(Module mod in allModulePrefabs[worldIndex].wings){
 								modules.Add((Module)Instantiate(mod));
 							}
-							foreach(Module mod in allModulePrefabs[count].shields){
+							foreach(Module mod in allModulePrefabs[worldIndex].shields){
 								modules.Add((Module)Instantiate(mod));
 							}
 						} else {
-							modules.Add((Module)Instantiate(allModulePrefabs[count].boosters[(int)nLevel]));
-							modules.Add((Module)Instantiate(allModulePrefabs[count].wings[(int)nLevel]));
-							modules.Add((Module)Instantiate(allModulePrefabs[count].shields[(int)nLevel]));
+							modules.Add((Module)Instantiate(allModulePrefabs[worldIndex].boosters[(int)nLevel]));
+							modules.Add((Module)Instantiate(allModulePrefabs[worldIndex].wings[(int)nLevel]));
+							modules.Add((Module)Instantiate(allModulePrefabs[worldIndex].shields[(int)nLevel]));
 						}
 					break;
 				}
