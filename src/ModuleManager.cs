@@ -126,38 +126,38 @@ public class ModuleManager : Singleton<ModuleManager> {
 	/// </summary>
 	public Module[] GetModules(GameController.Worlds nWorld, ModuleType nModuleType, Levels nLevel){
 		List<Module> modules = new List<Module>();
-		foreach(int count in System.Enum.GetValues(typeof(GameController.Worlds))){
+		foreach(int worldIndex in System.Enum.GetValues(typeof(GameController.Worlds))){
 			// With Worlds.All the loop also reaches the All value itself, so allModulePrefabs
 			// needs an entry at that index too.
-			if((nWorld == GameController.Worlds.All) || ((int)nWorld == count)){
+			if((nWorld == GameController.Worlds.All) || ((int)nWorld == worldIndex)){
 				switch(nModuleType){
 					case ModuleType.Booster:
 						if(nLevel==Levels.ALL){
-							foreach(Module mod in allModulePrefabs[count].boosters){
+							foreach(Module mod in allModulePrefabs[worldIndex].boosters){
 								modules.Add((Module)Instantiate(mod));
 							}
 						} else {
-							modules.Add((Module)Instantiate(allModulePrefabs[count].boosters[(int)nLevel]));
+							modules.Add((Module)Instantiate(allModulePrefabs[worldIndex].boosters[(int)nLevel]));
 						}
 					break;
 					
 					case ModuleType.Shield:
 						if(nLevel==Levels.ALL){
-							foreach(Module mod in allModulePrefabs[count].shields){
+							foreach(Module mod in allModulePrefabs[worldIndex].shields){
 								modules.Add((Module)Instantiate(mod));
 							}
 						} else {
-							modules.Add((Module)Instantiate(allModulePrefabs[count].shields[(int)nLevel]));
+							modules.Add((Module)Instantiate(allModulePrefabs[worldIndex].shields[(int)nLevel]));
 						}
 					break;
 					
 					case ModuleType.Wing:
 						if(nLevel==Levels.ALL){
-							foreach(Module mod in allModulePrefabs[count].wings){
+							foreach(Module mod in allModulePrefabs[worldIndex].wings){
 								modules.Add((Module)Instantiate(mod));
 							}
 						} else {
-							modules.Add((Module)Instantiate(allModulePrefabs[count].wings[(int)nLevel]));
+							modules.Add((Module)Instantiate(allModulePrefabs[worldIndex].wings[(int)nLevel]));
 						}
 					break;
 					
@@ -165,19 +165,19 @@ public class ModuleManager : Singleton<ModuleManager> {
 					// enum order.
 					case ModuleType.ALL:
 						if(nLevel==Levels.ALL){
-							foreach(Module mod in allModulePrefabs[count].boosters){
+							foreach(Module mod in allModulePrefabs[worldIndex].boosters){
 								modules.Add((Module)Instantiate(mod));
 							}
-							foreach(Module mod in allModulePrefabs[count].wings){
+							foreach(Module mod in allModulePrefabs[worldIndex].wings){
 								modules.Add((Module)Instantiate(mod));
 							}
-							foreach(Module mod in allModulePrefabs[count].shields){
+							foreach(Module mod in allModulePrefabs[worldIndex].shields){
 								modules.Add((Module)Instantiate(mod));
 							}
 						} else {
-							modules.Add((Module)Instantiate(allModulePrefabs[count].boosters[(int)nLevel]));
-							modules.Add((Module)Instantiate(allModulePrefabs[count].wings[(int)nLevel]));
-							modules.Add((Module)Instantiate(allModulePrefabs[count].shields[(int)nLevel]));
+							modules.Add((Module)Instantiate(allModulePrefabs[worldIndex].boosters[(int)nLevel]));
+							modules.Add((Module)Instantiate(allModulePrefabs[worldIndex].wings[(int)nLevel]));
+							modules.Add((Module)Instantiate(allModulePrefabs[worldIndex].shields[(int)nLevel]));
 						}
 					break;
 				}
@@ -241,7 +241,7 @@ public class ModuleManager : Singleton<ModuleManager> {
 	public ModuleStatus GetModuleStatus(GameController.Worlds world, ModuleType type, Levels level){
 		if (allModuleStatus [(int)world].types [(int)type].levels [(int)level]) {
 			return ModuleStatus.BOUGHT;
-		}else if((int)level==0){
+		}else if(level==Levels.LEVEL_1){
 			allModuleStatus [(int)world].types [(int)type].levels [(int)level] = true;
 			return ModuleStatus.BOUGHT;
 		}else{
@@ -333,27 +333,25 @@ public class ModuleManager : Singleton<ModuleManager> {
 	}
 	
 	public int GetTotalNumberOfModules(){
-		int count = 0;
 		// Assumes every world and type has the same number of levels as the first; with 4 worlds x
 		// 3 types x 3 levels this is 36.
-		count = allModuleStatus.Length * allModuleStatus[0].types.Length * allModuleStatus [0].types [0].levels.Length;
-		return count;
+		return allModuleStatus.Length * allModuleStatus[0].types.Length * allModuleStatus [0].types [0].levels.Length;
 	}
 	
 	public int GetNumberOfUnlockedModules(Levels moduleLevel){
-		int count = 0, lcount=0;
+		int count = 0, levelIndex=0;
 		foreach(ModuleUnlockTable table in allModuleStatus){
 			foreach(ModuleTypeUnlockTable type in table.types){
-				lcount=0;
+				levelIndex=0;
 				foreach(bool level in type.levels){
 					if(level){
-						// lcount is the level index within a type, so passing LEVEL_2 counts only
+						// levelIndex restarts for each type, so passing LEVEL_2 counts only
 						// second-tier unlocks across all worlds and types.
-						if(lcount==(int)moduleLevel || moduleLevel==Levels.ALL){
+						if(levelIndex==(int)moduleLevel || moduleLevel==Levels.ALL){
 							count++;
 						}
 					}
-					lcount++;
+					levelIndex++;
 				}
 			}
 		}
