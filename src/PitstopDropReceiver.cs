@@ -52,11 +52,11 @@ public class PitstopDropReceiver : MonoBehaviour
 		{
 			// Snaps to the rest scale and stops the tween, so a disabled receiver is not left
 			// enlarged.
-			TweenScale component = tweenTarget.GetComponent<TweenScale>();
-			if (component != null)
+			TweenScale tweenScale = tweenTarget.GetComponent<TweenScale>();
+			if (tweenScale != null)
 			{
-				component.value = mScale;
-				component.enabled = false;
+				tweenScale.value = mScale;
+				tweenScale.enabled = false;
 			}
 		}
 	}
