@@ -211,11 +211,11 @@ public class ScrollSprite : MyMonoBehaviour {
 
 		if(currGameobject == gameObject){
 
-			BoxCollider boxcolider = gameObject.GetComponent<BoxCollider>();
+			BoxCollider boxCollider = gameObject.GetComponent<BoxCollider>();
 
-			if(boxcolider != null){
+			if(boxCollider != null){
 
-				boxcolider.enabled = true;
+				boxCollider.enabled = true;
 			}
 		}
 	}
@@ -255,9 +255,9 @@ public class ScrollSprite : MyMonoBehaviour {
 		setChildSprites();
 	}
 
-	void updateScrollSpriteWorld(GameController.Worlds moduleWordToUpdate){
+	void updateScrollSpriteWorld(GameController.Worlds moduleWorldToUpdate){
 
-		updateScrollSprite(moduleType, moduleLevel, moduleWordToUpdate);
+		updateScrollSprite(moduleType, moduleLevel, moduleWorldToUpdate);
 	}
 
 	public void selectSprite(){

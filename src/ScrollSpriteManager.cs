@@ -125,9 +125,9 @@ public class ScrollSpriteManager : MyMonoBehaviour {
 		ArrayList[] modulesSortedByLevel = new ArrayList[level_num];
 
         GameController.Worlds level;
-        // Any development state other than -1 makes the part world Earth, whatever the race level
+        // Any development state other than OFF makes the part world Earth, whatever the race level
         // is.
-        if ((int)Singleton<GameController>.Instance.developmentState != -1)
+        if (Singleton<GameController>.Instance.developmentState != GameController.States.OFF)
             level = GameController.Worlds.Earth;
         else
             level = RaceState.Level;
@@ -227,7 +227,7 @@ public class ScrollSpriteManager : MyMonoBehaviour {
         int buyableCounter = 0;
         GameController.Worlds level;
 
-        if ((int)Singleton<GameController>.Instance.developmentState != -1)
+        if (Singleton<GameController>.Instance.developmentState != GameController.States.OFF)
             level = GameController.Worlds.Earth;
         else
             level = RaceState.Level;
@@ -290,15 +290,15 @@ public class ScrollSpriteManager : MyMonoBehaviour {
         GameObject scrollSprite = Instantiate(scrollSpritePrefab) as GameObject;
         // For example, count 12 gives "ScrollSprite_012", since "0" is always added in front.
         scrollSprite.name = "ScrollSprite_0" + count;
-        ScrollSprite var = scrollSprite.GetComponent<ScrollSprite>();
+        ScrollSprite scrollSpriteScript = scrollSprite.GetComponent<ScrollSprite>();
         scrollSprite.transform.parent = grid.transform;
-        var.transform.localScale = Vector3.one;
-        var.transform.localPosition = new Vector3(0.0f, 0.1f, 0.0f);
+        scrollSpriteScript.transform.localScale = Vector3.one;
+        scrollSpriteScript.transform.localPosition = new Vector3(0.0f, 0.1f, 0.0f);
         // StartMe must run before updateScrollSprite so the sprite is set up before it gets its
         // data.
-        var.StartMe();
-        var.updateScrollSprite(moduleType, moduleLevel, moduleWorld);
-        var.spriteType = currentState;
+        scrollSpriteScript.StartMe();
+        scrollSpriteScript.updateScrollSprite(moduleType, moduleLevel, moduleWorld);
+        scrollSpriteScript.spriteType = currentState;
 
         switch (currentState)
         {
@@ -306,13 +306,13 @@ public class ScrollSpriteManager : MyMonoBehaviour {
                 
                 // At the pit stop the sprite itself is dragged and used up; in the warehouse a
                 // clone is dragged and the list stays whole.
-                var.GetComponent<UIDragDropItem>().cloneOnDrag = false;
-                var.GetComponent<UIDragDropItem>().restriction = UIDragDropItem.Restriction.None;
+                scrollSpriteScript.GetComponent<UIDragDropItem>().cloneOnDrag = false;
+                scrollSpriteScript.GetComponent<UIDragDropItem>().restriction = UIDragDropItem.Restriction.None;
                 
                 break;
             case GameController.States.WAREHOUSE:
                 
-                var.GetComponent<UIDragDropItem>().cloneOnDrag = true;
+                scrollSpriteScript.GetComponent<UIDragDropItem>().cloneOnDrag = true;
                 
                 break;
         }
