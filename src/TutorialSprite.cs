@@ -82,9 +82,7 @@ public class TutorialSprite : MyMonoBehaviour {
 	public GameObject GetModuleSprite(GameObject scrollSpriteGO) {
 
 		var scrollSpriteScript = scrollSpriteGO.GetComponent<ScrollSprite>();
-		var module = scrollSpriteScript.childSprites[ScrollSprite.Sprites.Module];
-
-		return module;
+		return scrollSpriteScript.childSprites[ScrollSprite.Sprites.Module];
 	}
 
 	public void OnTweenUpdate() {

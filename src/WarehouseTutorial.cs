@@ -86,7 +86,7 @@ public class WarehouseTutorial : MyMonoBehaviour {
 			if (noHighScore && pitstopEntered <= 0f) {
 				// Increased before the tutorial runs, so it shows once even if left early.
 				Statistics.Increase(Statistics.StatisticsEntry.PitstopEntered, 1f);
-				StartTutorial = StartPitstopTuorial;
+				StartTutorial = StartPitstopTutorial;
 				StartCoroutine(DelayedStart(0f));
 			}
 			else {
@@ -125,7 +125,7 @@ public class WarehouseTutorial : MyMonoBehaviour {
 		tutorialSprite.StartTween();
 	}
 
-	public void StartPitstopTuorial() {
+	public void StartPitstopTutorial() {
 
 		tutorialInformation.informationText.text = ScriptLocalization.Get("PITSTOP WELCOME") + "\n\n" + ScriptLocalization.Get("PITSTOP INST") + "\n\n" + ScriptLocalization.Get("PITSTOP TIMER");
 		DisablePitstopUI();
