@@ -7,7 +7,7 @@ public class WarehouseCrate : MonoBehaviour {
 	private bool isGlowing = false;
 	private Color inactiveColor;
 	private Color activeColor;
-	private Material crateInteriorShader = null;
+	private Material crateInteriorMaterial = null;
 	
 	private float lerp_value = 0.0f;
 	private float SpeedFactor = 1.0f;
@@ -16,7 +16,7 @@ public class WarehouseCrate : MonoBehaviour {
 	void Start () {
 		// The glow is driven through the crate's second material, so the renderer must have at
 		// least two.
-		crateInteriorShader = crate.renderer.materials[1];
+		crateInteriorMaterial = crate.renderer.materials[1];
 	}
 	
 	// Update is called once per frame
@@ -25,7 +25,7 @@ public class WarehouseCrate : MonoBehaviour {
 			// Time.time is used, not a per-glow clock, so the value swings 0 to 1.5 and back
 			// regardless of when the glow began.
 			lerp_value = Mathf.PingPong(Time.time / SpeedFactor, 1.5f);
-			crateInteriorShader.SetFloat ("_lerp_value", lerp_value);
+			crateInteriorMaterial.SetFloat ("_lerp_value", lerp_value);
 		}
 	}
 	
@@ -39,6 +39,6 @@ public class WarehouseCrate : MonoBehaviour {
 	public void StopGlow() {
 		isGlowing = false;
 		// Resets the shader value so a stopped crate does not stay half lit.
-		crateInteriorShader.SetFloat ("_lerp_value", 0.0f);
+		crateInteriorMaterial.SetFloat ("_lerp_value", 0.0f);
 	}
 }

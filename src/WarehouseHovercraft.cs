@@ -370,7 +370,7 @@ public class WarehouseHovercraft : MyMonoBehaviour {
 	    if(WarehouseTutorial.isTutorialMode && Singleton<GameController>.Instance.CurrentState == GameController.States.WAREHOUSE)
 		{
 		
-			RotateToMissingModuleOrienatation();
+			RotateToMissingModuleOrientation();
 
 		}
 	}
@@ -441,17 +441,17 @@ public class WarehouseHovercraft : MyMonoBehaviour {
         module.StartMe();
 		
         //place the module at the corresponding position in hovercraft
-        Hovercraft.ModulePositions p = currentSelectedPosition;
+        Hovercraft.ModulePositions position = currentSelectedPosition;
         
         //disable spark
-        Singleton<Hovercraft> .Instance.HoverCraftModelObj.ActivateModuleLostFX((int)p, FireSparkSmokeController.FxSystem.All, false, false);
+        Singleton<Hovercraft> .Instance.HoverCraftModelObj.ActivateModuleLostFX((int)position, FireSparkSmokeController.FxSystem.All, false, false);
 
         Module currModule = hovercraftModel.modules[(int)currentSelectedPosition];
         // The removal event fires before the new module replaces the old one.
         if(currModule!=null)
-            OnModuleRemovedEvent(currModule,p);
-        hovercraftModel.AddModule(p, module);
-        OnModuleAddedEvent(module, p);
+            OnModuleRemovedEvent(currModule,position);
+        hovercraftModel.AddModule(position, module);
+        OnModuleAddedEvent(module, position);
       
 
 
@@ -567,13 +567,13 @@ public class WarehouseHovercraft : MyMonoBehaviour {
 	
 	 if(WarehouseTutorial.isTutorialMode)
 		{
-     		RotateToMissingModuleOrienatation();
+     		RotateToMissingModuleOrientation();
 
   		}
      
 	}
 	
-	void RotateToMissingModuleOrienatation(){
+	void RotateToMissingModuleOrientation(){
 	    iTween.RotateTo(gameObject, hovercraftOrientations[0].transform.eulerAngles, 2f);
 	}
 
