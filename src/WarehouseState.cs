@@ -37,11 +37,11 @@ public class WarehouseState : GameState
     stateObjects = new List<GameObject>();
     foreach(GameObject prefab in statePrefabs)
     {
-      // Outside NONE, every prefab slot reuses the one ObjectManager already in the scene, so the
+      // Outside OFF, every prefab slot reuses the one ObjectManager already in the scene, so the
       // list may hold the same object several times.
       if(Singleton<GameController>.Instance.developmentState != GameController.States.OFF)
       {
-        stateObjects.Add((GameObject)GameObject.FindObjectOfType<ObjectManager>().gameObject);
+        stateObjects.Add(GameObject.FindObjectOfType<ObjectManager>().gameObject);
       }
       else
       {
@@ -107,10 +107,7 @@ public class WarehouseState : GameState
     SetUpCharacter();
 
     // ~1 clears only bit 0, so layer 0 is removed from the game camera's culling mask.
-    int l = 1;
-    l = ~l;
-
-    GameCamera.Instance.MyCamera.cullingMask &= l;
+    GameCamera.Instance.MyCamera.cullingMask &= ~1;
     // Clears depth only, so this camera draws over what earlier cameras rendered.
     GameCamera.Instance.MyCamera.clearFlags = CameraClearFlags.Depth;
     GameCamera.Instance.MyCamera.backgroundColor = Color.black;
