@@ -69,7 +69,7 @@ public class GameOverState : GameState
 
         // Starts the home background music only if source index 10 is not already playing, so
         // returning to this screen does not restart the track.
-        if (!SoundManager.Instance.standardSoundsHolder.sources[10].isPlaying)
+        if (!SoundManager.Instance.standardSoundsHolder.sources[(int)SoundManager.StandardSounds.PLAYER_HOME_BG].isPlaying)
         {
             SoundManager.Instance.PlayStandardAudio(SoundManager.StandardSounds.PLAYER_HOME_BG);
         }

@@ -220,7 +220,7 @@ public class LoadingState : GameState {
 
         // Stops the home background track when sound source 10 is playing, then starts this
         // state's track 0.
-        if (Singleton<SoundManager>.Instance.standardSoundsHolder.sources[10].isPlaying)
+        if (Singleton<SoundManager>.Instance.standardSoundsHolder.sources[(int)SoundManager.StandardSounds.PLAYER_HOME_BG].isPlaying)
         {
             Singleton<SoundManager>.Instance.StopStandardAudio(SoundManager.StandardSounds.PLAYER_HOME_BG);
         }

@@ -48,7 +48,7 @@ public class MainMenuState : GameState
     public override void RunImplementation()
     {
         // Same music swap as LoadingState: the home track stops and this state's track 0 plays.
-        if (Singleton<SoundManager>.Instance.standardSoundsHolder.sources[10].isPlaying)
+        if (Singleton<SoundManager>.Instance.standardSoundsHolder.sources[(int)SoundManager.StandardSounds.PLAYER_HOME_BG].isPlaying)
         {
             Singleton<SoundManager>.Instance.StopStandardAudio(SoundManager.StandardSounds.PLAYER_HOME_BG);
         }
