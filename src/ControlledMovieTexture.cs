@@ -65,7 +65,7 @@ public class ControlledMovieTexture : MyMonoBehaviour
     }
 
     private const float btnWidth = 100f;
-    private const float btnHeght = 50f;
+    private const float btnHeight = 50f;
 
     public bool HasSoundSource
     {
@@ -83,21 +83,21 @@ public class ControlledMovieTexture : MyMonoBehaviour
     /// <summary>
     /// Immediate-mode debug buttons; call it only from OnGUI.
     /// </summary>
-    public void GuiPlaybackCotrolls()
+    public void GuiPlaybackControls()
     {
         if (_ClipGO == null)
             return;
 
-        if (GUI.Button(new Rect(0f, 0f, btnWidth, btnHeght), "Play"))
+        if (GUI.Button(new Rect(0f, 0f, btnWidth, btnHeight), "Play"))
         {
             Play();
         }
-        if (GUI.Button(new Rect(0f, btnHeght, btnWidth, btnHeght), "Pause"))
+        if (GUI.Button(new Rect(0f, btnHeight, btnWidth, btnHeight), "Pause"))
         {
             Pause();
         }
 
-        if (GUI.Button(new Rect(0f, btnWidth, btnWidth, btnHeght), "Stop"))
+        if (GUI.Button(new Rect(0f, btnWidth, btnWidth, btnHeight), "Stop"))
         {
             Stop();
         }

@@ -8,10 +8,10 @@ public class DemoVideoState : GameState
     /// Scaled by the GUI size factor; a head within 150 units of the screen centre on both axes
     /// counts as centred.
     /// </summary>
-    private const int headPositionTolarance = 150;
+    private const int headPositionTolerance = 150;
 
     private const string moveCloser = "move closer to the screen\ntry to place head";
-    private const string holdPositiion = "hold position";
+    private const string holdPosition = "hold position";
     private const string ready = "Ready";
 
     private const float outlineMultiplier = 2.5f;
@@ -173,7 +173,7 @@ public class DemoVideoState : GameState
         {
             if (MoveAndCenterizeCharacter())
             {
-                shownPrompt = holdPositiion;
+                shownPrompt = holdPosition;
                 // The head must stay centred for one full second in total; leaving the window
                 // resets the count.
                 holdPositionDuration += Time.deltaTime;
@@ -206,10 +206,10 @@ public class DemoVideoState : GameState
         legoFigure.transform.position = mainCam.ScreenToWorldPoint(headPos);
 
         var headsInCenterWindow = false;
-        if (headPos.x > Screen.width / 2 - headPositionTolarance * curSizeFactor &&
-            headPos.x < Screen.width / 2 + headPositionTolarance * curSizeFactor &&
-            headPos.y > Screen.height / 2 - headPositionTolarance * curSizeFactor &&
-            headPos.y < Screen.height / 2 + headPositionTolarance * curSizeFactor)
+        if (headPos.x > Screen.width / 2 - headPositionTolerance * curSizeFactor &&
+            headPos.x < Screen.width / 2 + headPositionTolerance * curSizeFactor &&
+            headPos.y > Screen.height / 2 - headPositionTolerance * curSizeFactor &&
+            headPos.y < Screen.height / 2 + headPositionTolerance * curSizeFactor)
         {
             headsInCenterWindow = true;
         }

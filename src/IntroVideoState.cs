@@ -11,7 +11,7 @@ public class IntroVideoState : GameState
 	/// <summary>
 	/// Pixel tolerance for head position; not referenced in this class.
 	/// </summary>
-	private const int headPositionTolarance = 150;
+	private const int headPositionTolerance = 150;
 
 	public ControlledMovieTexture VideoControllerPrefab;
 
