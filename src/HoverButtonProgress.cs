@@ -23,7 +23,7 @@ public class HoverButtonProgress : MonoBehaviour
 
 	private void Start()
 	{
-		UITexture component = base.gameObject.GetComponent<UITexture>();
+		UITexture texture = base.gameObject.GetComponent<UITexture>();
 		hoverButton = base.gameObject.GetComponent<HoverButton>();
 		hoverProgress = new GameObject();
 		hoverProgress.name = "hoverProgress";
@@ -33,11 +33,11 @@ public class HoverButtonProgress : MonoBehaviour
 		hoverProgress.transform.localRotation = Quaternion.identity;
 		// The quad spans -0.5 to 0.5 locally, so scaling it by the widget size makes it cover the
 		// texture.
-		hoverProgress.transform.localScale = new Vector3(component.localSize.x, component.localSize.y, 0f);
+		hoverProgress.transform.localScale = new Vector3(texture.localSize.x, texture.localSize.y, 0f);
 		hoverProgress.AddComponent<MeshFilter>();
 		hoverProgress.AddComponent<MeshRenderer>();
 		hoverProgress.renderer.material = new Material(Shader.Find("Unlit/Transparent Colored"));
-		hoverProgress.renderer.material.mainTexture = component.mainTexture;
+		hoverProgress.renderer.material.mainTexture = texture.mainTexture;
 		UpdateMesh();
 	}
 
@@ -56,23 +56,23 @@ public class HoverButtonProgress : MonoBehaviour
 		// left keeps the right edge at 0.5 and moves the left edge: progress 0.25 spans 0.25 to
 		// 0.5. right keeps the left edge at -0.5: progress 0.25 spans -0.5 to -0.25. Progress 0
 		// gives a zero-width quad.
-		float num = -0.5f;
-		float num2 = 0.5f;
+		float leftEdge = -0.5f;
+		float rightEdge = 0.5f;
 		switch (fillStyle)
 		{
 		case FillStyle.left:
-			num = num2 - progress;
+			leftEdge = rightEdge - progress;
 			break;
 		case FillStyle.right:
-			num2 = num + progress;
+			rightEdge = leftEdge + progress;
 			break;
 		}
 		Vector3[] vertices = new Vector3[4]
 		{
-			new Vector3(num, -0.5f, 0f),
-			new Vector3(num, 0.5f, 0f),
-			new Vector3(num2, -0.5f, 0f),
-			new Vector3(num2, 0.5f, 0f)
+			new Vector3(leftEdge, -0.5f, 0f),
+			new Vector3(leftEdge, 0.5f, 0f),
+			new Vector3(rightEdge, -0.5f, 0f),
+			new Vector3(rightEdge, 0.5f, 0f)
 		};
 		Vector2[] uv = new Vector2[vertices.Length];
 		for (int i = 0; i < uv.Length; i++)
