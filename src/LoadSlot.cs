@@ -29,13 +29,13 @@ public class LoadSlot : ButtonProgress
         }
         else
         {
-            TextMesh sh = (TextMesh)
+            TextMesh statsHeader = (TextMesh)
                 GameObject.Find("StatsHeader").GetComponent(typeof(TextMesh));
             // Slot enums start at 0, so the first slot shows as "Slot 1".
-            sh.text = "Slot " + ((int)slot + 1);
-            TextMesh sb = (TextMesh)
+            statsHeader.text = "Slot " + ((int)slot + 1);
+            TextMesh statsBody = (TextMesh)
                 GameObject.Find("StatsBody").GetComponent(typeof(TextMesh));
-            sb.text = "studs:" + studs + "\nHighscore: " + highscore;
+            statsBody.text = "studs:" + studs + "\nHighscore: " + highscore;
             selectedslot = slot;
             NewLoadSlot.selectedslot = slot;
             Debug.Log(selectedslot);

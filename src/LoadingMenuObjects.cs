@@ -43,15 +43,15 @@ public class LoadingMenuObjects : MyMonoBehaviour
         cursor.UpdateMe();
     }
 
-    public override void RenderMe(float sitzeFactor)
+    public override void RenderMe(float sizeFactor)
     {
 
         foreach (NewLoadSlot slot in slots)
         {
-            slot.RenderMe(sitzeFactor);
+            slot.RenderMe(sizeFactor);
         }
 
-        cursor.RenderMe(sitzeFactor);
+        cursor.RenderMe(sizeFactor);
 
     }
 

@@ -211,12 +211,12 @@ public class LoadingState : GameState {
 
         // Relies on the object Instantiate named "LoadingObjects(Clone)". The labels show slot 0's
         // values.
-        GameObject name = GameObject.Find("LoadingObjects(Clone)").GetComponent<LoadingMenuObjects>().slots[0].gameObject as GameObject;
+        GameObject firstSlot = GameObject.Find("LoadingObjects(Clone)").GetComponent<LoadingMenuObjects>().slots[0].gameObject;
 
         SlotName.GetComponent<UILabel>().text = "Slot 1";
         SlotName.GetComponent<UILabel>().text = I2.Loc.ScriptLocalization.Get("SLOT 1");
-        StudsNumber.GetComponent<UILabel>().text = I2.Loc.ScriptLocalization.Get("STUD COUNT") + " " + name.GetComponent<NewLoadSlot>().studs.ToString();
-        HighScore.GetComponent<UILabel>().text = I2.Loc.ScriptLocalization.Get("PORTAL COUNT") + " " + name.GetComponent<NewLoadSlot>().highscore.ToString();
+        StudsNumber.GetComponent<UILabel>().text = I2.Loc.ScriptLocalization.Get("STUD COUNT") + " " + firstSlot.GetComponent<NewLoadSlot>().studs.ToString();
+        HighScore.GetComponent<UILabel>().text = I2.Loc.ScriptLocalization.Get("PORTAL COUNT") + " " + firstSlot.GetComponent<NewLoadSlot>().highscore.ToString();
 
         // Stops the home background track when sound source 10 is playing, then starts this
         // state's track 0.
