@@ -167,10 +167,10 @@ public class GameOverState : GameState
         {
             if (Character.hasInstance)
             {  
-                Vector3 alterPos1 = GameCamera.Instance.MyCamera.transform.position;
-                alterPos1.z -= 10000;
-                alterPos1.x += 10000;
-                Character.Instance.gameObject.transform.position = alterPos1;
+                Vector3 alterPos = GameCamera.Instance.MyCamera.transform.position;
+                alterPos.z -= 10000;
+                alterPos.x += 10000;
+                Character.Instance.gameObject.transform.position = alterPos;
 
             }
         }

@@ -75,7 +75,6 @@ public class GameOverStats : MyMonoBehaviour
   /// </summary>
   string PickTeam()
   {
-    string teamString = string.Empty;
     if(characterUnlocked)
     {
       if(gameoverState.portalsRun >= Singleton<BalancingController>.Instance.UnlockTeam.UnlockTeamPortalsCount[(int)GameController.Worlds.Alien])
@@ -87,7 +86,7 @@ public class GameOverStats : MyMonoBehaviour
       if(gameoverState.portalsRun >= Singleton<BalancingController>.Instance.UnlockTeam.UnlockTeamPortalsCount[(int)GameController.Worlds.Pirate])
         return I2.Loc.ScriptLocalization.Get("PIRATE UNLOCK");
     }
-    return teamString;
+    return string.Empty;
   }
 
   public void ForceAnimation()
