@@ -26,7 +26,7 @@ public class ButtonProgress : MyMonoBehaviour
 		progressBar.transform.localScale = new Vector3(0,0,0);
 
 		// Overwrites any inspector value with a scale 5% larger than the starting one.
-		scaleToAtm = initialScaleArm * 1.05f;;
+		scaleToAtm = initialScaleArm * 1.05f;
 
 		StartCoroutine(StartRaycaster());		
 		StartCoroutine(SubscribeToOnCursorHitEvent());

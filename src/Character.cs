@@ -106,11 +106,10 @@ public class Character : Singleton<Character>, ICurveAdaptable {
         
 
         if(headMaterials.Length>0) {
-            int mimicID = 0;
             // The mimic value indexes headMaterials directly, so it must stay below
             // headMaterials.Length. The material is reassigned every frame, so SetDefaultMimic
             // holds only until the next UpdateMe.
-            mimicID = (int)inputController.Mimic;
+            int mimicID = (int)inputController.Mimic;
             headRenderer.material = headMaterials[mimicID];
         }
     }
