@@ -115,8 +115,7 @@ public class FirstInstructionsState : GameState
 
     public override void StopMeImplementation()
     {
-        // The & 31 keeps the shift within the 32 layer bits even if the layer name is not found.
-        GameCamera.Instance.MyCamera.cullingMask |= 1 << (LayerMask.NameToLayer("Default") & 31);
+        GameCamera.Instance.MyCamera.cullingMask |= 1 << LayerMask.NameToLayer("Default");
         GameCamera.Instance.MyCamera.clearFlags = CameraClearFlags.Skybox;
     }
 
