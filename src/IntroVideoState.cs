@@ -30,7 +30,7 @@ public class IntroVideoState : GameState
 
 	private bool readyToJump;
 
-	private bool unskipable;
+	private bool unskippable;
 
 	#region Properties
 
@@ -138,9 +138,9 @@ public class IntroVideoState : GameState
 		
 	}
 
-	public void SetUnskipable(bool activate)
+	public void SetUnskippable(bool activate)
 	{
-		unskipable = activate;
+		unskippable = activate;
 	}
 
 	#endregion
@@ -149,7 +149,7 @@ public class IntroVideoState : GameState
 
 	private void InputActionDetection()
 	{
-		if (unskipable)
+		if (unskippable)
 		{
 			return;
 		}
@@ -186,7 +186,7 @@ public class IntroVideoState : GameState
 		}
 
 		isGoingToNextState = true;
-		SetUnskipable(false);
+		SetUnskippable(false);
 		VideoController.DestroyClipObject();
 		yield return new WaitForSeconds(0.1f);
 		GameController.Instance.GoToState(GameController.States.MAINMENU, true);

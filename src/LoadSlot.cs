@@ -63,7 +63,7 @@ public class LoadSlot : ButtonProgress
         Singleton<SaverLoader>.Instance.SelectSlot(selectedslot);
         if (Singleton<SaverLoader>.Instance.SelectedSlot.IsEmpty)
         {
-            ((IntroVideoState) Singleton<GameController>.Instance.states[(int)GameController.States.INTROVIDEO]).SetUnskipable(true);
+            ((IntroVideoState) Singleton<GameController>.Instance.states[(int)GameController.States.INTROVIDEO]).SetUnskippable(true);
         }
         Singleton<GameController>.Instance.GoToState(GameController.States.INTROVIDEO, true);
     }
