@@ -69,7 +69,7 @@ public class GameOverState : GameState
 
         // Starts the home background music only if source index 10 is not already playing, so
         // returning to this screen does not restart the track.
-        if (!SoundManager.Instance.standardSoundsHolder.sources[10].isPlaying)
+        if (!SoundManager.Instance.standardSoundsHolder.sources[(int)SoundManager.StandardSounds.PLAYER_HOME_BG].isPlaying)
         {
             SoundManager.Instance.PlayStandardAudio(SoundManager.StandardSounds.PLAYER_HOME_BG);
         }
@@ -167,10 +167,10 @@ public class GameOverState : GameState
         {
             if (Character.hasInstance)
             {  
-                Vector3 alterPos1 = GameCamera.Instance.MyCamera.transform.position;
-                alterPos1.z -= 10000;
-                alterPos1.x += 10000;
-                Character.Instance.gameObject.transform.position = alterPos1;
+                Vector3 alterPos = GameCamera.Instance.MyCamera.transform.position;
+                alterPos.z -= 10000;
+                alterPos.x += 10000;
+                Character.Instance.gameObject.transform.position = alterPos;
 
             }
         }
