@@ -9,8 +9,7 @@ public class NewStageStateObjects : MyMonoBehaviour
 {
     public override void StartMe()
     {
-        bool flag = this.slots != null;
-        if (flag)
+        if (this.slots != null)
         {
             foreach (SelectCharacter selectCharacter in this.slots)
             {
@@ -30,13 +29,13 @@ public class NewStageStateObjects : MyMonoBehaviour
         this.cursor.UpdateMe();
     }
 
-    public override void RenderMe(float sitzeFactor)
+    public override void RenderMe(float sizeFactor)
     {
         foreach (SelectCharacter selectCharacter in this.slots)
         {
-            selectCharacter.RenderMe(sitzeFactor);
+            selectCharacter.RenderMe(sizeFactor);
         }
-        this.cursor.RenderMe(sitzeFactor);
+        this.cursor.RenderMe(sizeFactor);
     }
 
     public void DestroyMe()

@@ -33,14 +33,14 @@ public class StageInStoreStateObjects : MyMonoBehaviour
 		
 		cursor.UpdateMe();
 	}
-	public override void RenderMe(float sitzeFactor)
+	public override void RenderMe(float sizeFactor)
 	{
 		foreach (var slot in slots)
 		{
-			slot.RenderMe(sitzeFactor);
+			slot.RenderMe(sizeFactor);
 		}
 		
-		cursor.RenderMe(sitzeFactor);
+		cursor.RenderMe(sizeFactor);
 	}
 	
 	public void DestroyMe()

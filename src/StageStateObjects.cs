@@ -8,8 +8,7 @@ public class StageStateObjects : MyMonoBehaviour
 {
     public override void StartMe()
     {
-        bool flag = this.slots != null;
-        if (flag)
+        if (this.slots != null)
         {
             foreach (NewCharacterSelected newCharacterSelected in this.slots)
             {
@@ -29,13 +28,13 @@ public class StageStateObjects : MyMonoBehaviour
         this.cursor.UpdateMe();
     }
 
-    public override void RenderMe(float sitzeFactor)
+    public override void RenderMe(float sizeFactor)
     {
         foreach (NewCharacterSelected newCharacterSelected in this.slots)
         {
-            newCharacterSelected.RenderMe(sitzeFactor);
+            newCharacterSelected.RenderMe(sizeFactor);
         }
-        this.cursor.RenderMe(sitzeFactor);
+        this.cursor.RenderMe(sizeFactor);
     }
 
     public void DestroyMe()
