@@ -29,7 +29,7 @@ public class TweenObjectScale : MyMonoBehaviour {
 		StartCoroutine (StartTweenScaleCoroutine(scaleFrom, scaleTo));
 	}
 
-	public void StopStweenScale() {
+	public void StopTweenScale() {
 
 		StopAllCoroutines();
 		iTween.ScaleTo(gameObject, originalScale, 1.0f);
@@ -54,6 +54,6 @@ public class TweenObjectScale : MyMonoBehaviour {
 
 	void OnClick() {
 
-		StopStweenScale();
+		StopTweenScale();
 	}
 }

@@ -31,7 +31,7 @@ public class WarehouseDepthCamera : MyMonoBehaviour {
 			}
 			else {
 				if (isTweenScaling) {
-					GoButton.GetComponent<TweenObjectScale>().StopStweenScale();
+					GoButton.GetComponent<TweenObjectScale>().StopTweenScale();
 					isTweenScaling = false;
 				}
 			}
