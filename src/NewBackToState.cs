@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-#region using directives
-
-#endregion
-
 /// <summary>
 /// Game-over button that rebuilds the character and hovercraft when needed before changing state.
 /// </summary>
@@ -17,7 +13,7 @@ public class NewBackToState : MyMonoBehaviour
   /// <summary>
   /// Static fields are shared by all instances of this button.
   /// </summary>
-  public static bool useWhomholeOrNot = false;
+  public static bool useWormholeOrNot = false;
   public static GameController.States gotoState = GameController.States.MAINMENU;
   public static int stateIndex = 0;
 
