@@ -17,8 +17,8 @@ public class NewCharacterSelected : ButtonProgress
         // The racer already chosen keeps its 1.8 scale and is not touched by hover.
         if ((int)this.selectedHomeworld + 4 * (int)this.selectedGender != NewCharacterSelected.selectedIndex)
         {
-            GameObject gameObject = GameObject.Find("State_Stage(Clone)").GetComponent<StageState>().loadedmodels[(int)this.selectedHomeworld + 4 * (int)this.selectedGender];
-            iTween.ScaleTo(gameObject, new Vector3(1.8f, 1.8f, 1.8f), 1f);
+            GameObject model = GameObject.Find("State_Stage(Clone)").GetComponent<StageState>().loadedmodels[(int)this.selectedHomeworld + 4 * (int)this.selectedGender];
+            iTween.ScaleTo(model, new Vector3(1.8f, 1.8f, 1.8f), 1f);
         }
     }
 
@@ -27,8 +27,8 @@ public class NewCharacterSelected : ButtonProgress
         // Hover-out returns unchosen models to the resting 1.5 scale; the chosen one stays at 1.8.
         if ((int)this.selectedHomeworld + 4 * (int)this.selectedGender != NewCharacterSelected.selectedIndex)
         {
-            GameObject gameObject = GameObject.Find("State_Stage(Clone)").GetComponent<StageState>().loadedmodels[(int)this.selectedHomeworld + 4 * (int)this.selectedGender];
-            iTween.ScaleTo(gameObject, new Vector3(1.5f, 1.5f, 1.5f), 1f);
+            GameObject model = GameObject.Find("State_Stage(Clone)").GetComponent<StageState>().loadedmodels[(int)this.selectedHomeworld + 4 * (int)this.selectedGender];
+            iTween.ScaleTo(model, new Vector3(1.5f, 1.5f, 1.5f), 1f);
         }
     }
 
@@ -44,10 +44,10 @@ public class NewCharacterSelected : ButtonProgress
         }
         else
         {
-            TextMesh textMesh = (TextMesh)GameObject.Find("StatsHeader").GetComponent(typeof(TextMesh));
-            textMesh.text = this.textHeader;
-            TextMesh textMesh2 = (TextMesh)GameObject.Find("StatsBody").GetComponent(typeof(TextMesh));
-            textMesh2.text = this.textBody;
+            TextMesh statsHeader = (TextMesh)GameObject.Find("StatsHeader").GetComponent(typeof(TextMesh));
+            statsHeader.text = this.textHeader;
+            TextMesh statsBody = (TextMesh)GameObject.Find("StatsBody").GetComponent(typeof(TextMesh));
+            statsBody.text = this.textBody;
             Color color = this.continueButton.renderer.material.color;
             color.a = 255f;
             this.continueButton.renderer.material.color = color;
@@ -56,20 +56,20 @@ public class NewCharacterSelected : ButtonProgress
             NewCharacterSelected.selectedIndex = (int)this.selectedHomeworld + 4 * (int)this.selectedGender;
             // Only one close-up preview exists at a time; the previous one is destroyed before the
             // next is fetched.
-            if (NewCharacterSelected.charactertest != null)
+            if (NewCharacterSelected.closeUpCharacter != null)
             {
-                UnityEngine.Object.Destroy(NewCharacterSelected.charactertest.gameObject);
+                UnityEngine.Object.Destroy(NewCharacterSelected.closeUpCharacter.gameObject);
             }
-            NewCharacterSelected.charactertest = CharacterManager.Instance.GetStageCharacter(this.selectedHomeworld, this.selectedGender);
-            NewCharacterSelected.charactertest.StartMe();
+            NewCharacterSelected.closeUpCharacter = CharacterManager.Instance.GetStageCharacter(this.selectedHomeworld, this.selectedGender);
+            NewCharacterSelected.closeUpCharacter.StartMe();
             // StartMe is already called above, so a null result throws before this check is
             // reached.
-            if (NewCharacterSelected.charactertest != null)
+            if (NewCharacterSelected.closeUpCharacter != null)
             {
-                NewCharacterSelected.charactertest.transform.parent = this.closeUpCharacterHolder.transform;
-                NewCharacterSelected.charactertest.transform.localScale = new Vector3(1.8f, 1.8f, 1.8f);
-                NewCharacterSelected.charactertest.transform.localPosition = new Vector3(-23.5f, 10.5f, -3f);
-                NewCharacterSelected.charactertest.transform.Rotate(0f, -90f, 0f);
+                NewCharacterSelected.closeUpCharacter.transform.parent = this.closeUpCharacterHolder.transform;
+                NewCharacterSelected.closeUpCharacter.transform.localScale = new Vector3(1.8f, 1.8f, 1.8f);
+                NewCharacterSelected.closeUpCharacter.transform.localPosition = new Vector3(-23.5f, 10.5f, -3f);
+                NewCharacterSelected.closeUpCharacter.transform.Rotate(0f, -90f, 0f);
             }
             // The continue button builds the final character from its own fields, so the choice is
             // copied onto it here.
@@ -80,17 +80,17 @@ public class NewCharacterSelected : ButtonProgress
             // one is made to spin and grow.
             for (int i = 0; i < 8; i++)
             {
-                GameObject gameObject = GameObject.Find("State_Stage(Clone)").GetComponent<StageState>().loadedmodels[i];
-                this.spin = gameObject.gameObject.GetComponent<Spin>();
+                GameObject model = GameObject.Find("State_Stage(Clone)").GetComponent<StageState>().loadedmodels[i];
+                this.spin = model.GetComponent<Spin>();
                 this.spin.rotationsPerSecond = new Vector3(0f, 0f, 0f);
-                iTween.ScaleTo(gameObject, new Vector3(1.5f, 1.5f, 1.5f), 1f);
-                gameObject.transform.localRotation = Quaternion.identity;
-                gameObject.transform.Rotate(0f, -90f, 0f);
+                iTween.ScaleTo(model, new Vector3(1.5f, 1.5f, 1.5f), 1f);
+                model.transform.localRotation = Quaternion.identity;
+                model.transform.Rotate(0f, -90f, 0f);
             }
-            GameObject gameObject2 = GameObject.Find("State_Stage(Clone)").GetComponent<StageState>().loadedmodels[(int)this.selectedHomeworld + 4 * (int)this.selectedGender];
-            this.spin = gameObject2.gameObject.GetComponent<Spin>();
+            GameObject selectedModel = GameObject.Find("State_Stage(Clone)").GetComponent<StageState>().loadedmodels[(int)this.selectedHomeworld + 4 * (int)this.selectedGender];
+            this.spin = selectedModel.GetComponent<Spin>();
             this.spin.rotationsPerSecond = new Vector3(0f, 0.3f, 0f);
-            iTween.ScaleTo(gameObject2, new Vector3(1.8f, 1.8f, 1.8f), 1f);
+            iTween.ScaleTo(selectedModel, new Vector3(1.8f, 1.8f, 1.8f), 1f);
         }
     }
 
@@ -118,9 +118,9 @@ public class NewCharacterSelected : ButtonProgress
 
         yield return new WaitForEndOfFrame();
 
-        // Index 2 of the state list is cast to StageState; a different state there yields null
-        // here.
-        StageState stageState = Singleton<GameController>.Instance.states[2] as StageState;
+        // The STAGE entry of the state list is cast to StageState; a different state there yields
+        // null here.
+        StageState stageState = Singleton<GameController>.Instance.states[(int)GameController.States.STAGE] as StageState;
         stageState.GoToTargetStateWhenCharacterSelected();
         yield break;
     }
@@ -133,7 +133,7 @@ public class NewCharacterSelected : ButtonProgress
     public GameObject continueButton;
     public static bool characterSelectedOrNot;
     public GameObject closeUpCharacterHolder;
-    public static StageCharacter charactertest;
+    public static StageCharacter closeUpCharacter;
     public Spin spin;
     public static int selectedIndex = -1;
 }
