@@ -20,7 +20,7 @@ public class NewCharacterSelectedInStore : ButtonProgress
 		/// racer is created.
 		/// </summary>
 		public static int selectedIndex = -1;
-		public static StageCharacter charactertest;
+		public static StageCharacter closeUpCharacter;
 		
 		public GameObject spotlight;	
 		public Material outlineShader;
@@ -92,13 +92,13 @@ public class NewCharacterSelectedInStore : ButtonProgress
 		// first pick.
 		if(selectedIndex != -1)
 		{
-		var selectedCharacter = GameObject.Find("State_StageInStore(Clone)").GetComponent<StageInStoreState>().loadedmodels[selectedIndex];
-		selectedCharacter.GetComponent<StageCharacter>().ChangeOutline(1);
+		var previousCharacter = GameObject.Find("State_StageInStore(Clone)").GetComponent<StageInStoreState>().loadedmodels[selectedIndex];
+		previousCharacter.GetComponent<StageCharacter>().ChangeOutline(1);
 		}
 			
 		
-		var selectedCharacter2 =GameObject.Find("State_StageInStore(Clone)").GetComponent<StageInStoreState>().loadedmodels[(int)selectedHomeworld];
-		selectedCharacter2.GetComponent<StageCharacter>().ChangeOutline(0);								
+		var selectedCharacter =GameObject.Find("State_StageInStore(Clone)").GetComponent<StageInStoreState>().loadedmodels[(int)selectedHomeworld];
+		selectedCharacter.GetComponent<StageCharacter>().ChangeOutline(0);								
 		
 		// The world enum value doubles as the index into loadedmodels.
 		selectedIndex = (int)selectedHomeworld;
@@ -131,7 +131,7 @@ public class NewCharacterSelectedInStore : ButtonProgress
 		yield return new WaitForEndOfFrame();
 			
 		// instantiate character model and initialize it
-		Character characterModel = CharacterManager.Instance.GetCharacter((GameController.Worlds)selectedIndex,GameController.Gender.Male);
+		CharacterManager.Instance.GetCharacter((GameController.Worlds)selectedIndex,GameController.Gender.Male);
 		// Layer 0 moves the racer out of the UI layer so it renders outside NGUI.
 		NGUITools.SetLayer(Character.Instance.gameObject, 0);
 		Character.Instance.StartMe();
