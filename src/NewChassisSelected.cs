@@ -39,7 +39,7 @@ public class NewChassisSelected : ButtonProgress {
 	}
 
 	public override void FinishedLoading() {
-		StartCoroutine (AcceptChasisAndContinue ());
+		StartCoroutine (AcceptChassisAndContinue ());
 	}
 
 	public void OnClick () {
@@ -49,9 +49,9 @@ public class NewChassisSelected : ButtonProgress {
 				// A first-ever race skips the warehouse and goes through the wormhole into the
 				// race.
 				if (Singleton<GameController>.Instance.IsFirstRaceEver) 
-					StartCoroutine (AcceptChasisAndContinue_FirstTime ());
+					StartCoroutine (AcceptChassisAndContinue_FirstTime ());
 				else
-					StartCoroutine (AcceptChasisAndContinue ());
+					StartCoroutine (AcceptChassisAndContinue ());
 			}
 		}
 
@@ -89,12 +89,12 @@ public class NewChassisSelected : ButtonProgress {
 
 	}
 
-	private IEnumerator AcceptChasisAndContinue(){
+	private IEnumerator AcceptChassisAndContinue(){
 		Debug.Log ("moving to warehouse");
 		// Reads the static chassisIndex rather than this instance's world, so the continue button
 		// uses the board picked on another entry.
 		HovercraftModel model = Singleton<ModuleManager>.Instance.GetHovercraftModel((GameController.Worlds)chassisIndex);
-		Hovercraft hovercraft = Singleton<ModuleManager>.Instance.GetHovercraftInstance();
+		Singleton<ModuleManager>.Instance.GetHovercraftInstance();
 		Singleton<Hovercraft>.Instance.HoverCraftModelObj = model;
 		// The craft is parked at x = 1000 through the end-of-frame wait, and only then started and
 		// moved to the origin.
@@ -106,7 +106,7 @@ public class NewChassisSelected : ButtonProgress {
 	}
 
 
-	private IEnumerator AcceptChasisAndContinue_FirstTime(){
+	private IEnumerator AcceptChassisAndContinue_FirstTime(){
 		Debug.Log ("First race ever started");
 		Hovercraft.InitHovercraft();
 		yield return new WaitForEndOfFrame();
