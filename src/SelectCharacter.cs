@@ -81,9 +81,9 @@ public class SelectCharacter : MyMonoBehaviour
         }
         // Every button runs this, so the saved world's slot is set to its selected sprite once per
         // slot.
-        GameObject gameObject = GameObject.Find("NewStageObjects(Clone)").GetComponent<NewStageStateObjects>().slots[(int)this.LoadCharacterWorld].gameObject;
-        gameObject.gameObject.GetComponent<UISprite>().spriteName = gameObject.GetComponent<SelectCharacter>().buttonTexture[1].name;
-        gameObject.GetComponent<SelectCharacter>().frame.GetComponent<UISprite>().enabled = false;
+        GameObject savedWorldButton = GameObject.Find("NewStageObjects(Clone)").GetComponent<NewStageStateObjects>().slots[(int)this.LoadCharacterWorld].gameObject;
+        savedWorldButton.GetComponent<UISprite>().spriteName = savedWorldButton.GetComponent<SelectCharacter>().buttonTexture[1].name;
+        savedWorldButton.GetComponent<SelectCharacter>().frame.GetComponent<UISprite>().enabled = false;
         // Number of portals needed to unlock this team, shown when a locked team is clicked.
         this.unlocktime = BalancingController.Instance.UnlockTeam.UnlockTeamPortalsCount[(int)this.selectedHomeworld];
     }
@@ -106,11 +106,11 @@ public class SelectCharacter : MyMonoBehaviour
             {
                 // The models of the previously shown world are pushed 1000 units away in z rather
                 // than hidden, and this world's two models are brought to the stage.
-                GameObject gameObject = GameObject.Find("State_Stage(Clone)").GetComponent<StageState>().loadedmodels[SelectCharacter.selectedWorldIndex + 4 * i];
-                gameObject.transform.localPosition += new Vector3(0f, 0f, 1000f);
-                GameObject gameObject2 = GameObject.Find("State_Stage(Clone)").GetComponent<StageState>().loadedmodels[(int)this.selectedHomeworld + 4 * i];
-                gameObject2.transform.localPosition = new Vector3(0f, 0.1f, 0f);
-                gameObject2.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
+                GameObject previousModel = GameObject.Find("State_Stage(Clone)").GetComponent<StageState>().loadedmodels[SelectCharacter.selectedWorldIndex + 4 * i];
+                previousModel.transform.localPosition += new Vector3(0f, 0f, 1000f);
+                GameObject model = GameObject.Find("State_Stage(Clone)").GetComponent<StageState>().loadedmodels[(int)this.selectedHomeworld + 4 * i];
+                model.transform.localPosition = new Vector3(0f, 0.1f, 0f);
+                model.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
             }
             this.racerBioLabel.text = this.racerBio;
             this.teamNameLabel.text = this.teamName;
@@ -138,9 +138,9 @@ public class SelectCharacter : MyMonoBehaviour
             {
                 SelectCharacter.lastSelectedWorldIndex = SelectCharacter.selectedWorldIndex;
             }
-            GameObject gameObject3 = GameObject.Find("NewStageObjects(Clone)").GetComponent<NewStageStateObjects>().slots[SelectCharacter.selectedWorldIndex].gameObject;
-            gameObject3.gameObject.GetComponent<UISprite>().spriteName = gameObject3.gameObject.GetComponent<SelectCharacter>().buttonTexture[0].name;
-            gameObject3.gameObject.GetComponent<SelectCharacter>().racerName.SetActive(false);
+            GameObject previousButton = GameObject.Find("NewStageObjects(Clone)").GetComponent<NewStageStateObjects>().slots[SelectCharacter.selectedWorldIndex].gameObject;
+            previousButton.GetComponent<UISprite>().spriteName = previousButton.GetComponent<SelectCharacter>().buttonTexture[0].name;
+            previousButton.GetComponent<SelectCharacter>().racerName.SetActive(false);
             base.gameObject.GetComponent<UISprite>().spriteName = this.buttonTexture[1].name;
             this.racerName.SetActive(true);
             // Clicking a locked world still shows it, raising its depth so the unlock info with
@@ -174,11 +174,11 @@ public class SelectCharacter : MyMonoBehaviour
                     SelectCharacter.selectedGenderIndex = (int)this.selectedGender;
                 }
                 this.SelectRacer(SelectCharacter.selectedCharacterIndex, SelectCharacter.selectedWorldIndex);
-                gameObject3.GetComponent<SelectCharacter>().frame.GetComponent<UISprite>().enabled = false;
+                previousButton.GetComponent<SelectCharacter>().frame.GetComponent<UISprite>().enabled = false;
             }
             else
             {
-                gameObject3.GetComponent<SelectCharacter>().frame.GetComponent<UISprite>().enabled = true;
+                previousButton.GetComponent<SelectCharacter>().frame.GetComponent<UISprite>().enabled = true;
             }
         }
         else
@@ -204,40 +204,40 @@ public class SelectCharacter : MyMonoBehaviour
     /// </summary>
     private void UnselectRacer(int charIndex)
     {
-        GameObject gameObject = GameObject.Find("State_Stage(Clone)").GetComponent<StageState>().loadedmodels[charIndex];
-        Highlighter highlighter = gameObject.GetComponent<Highlighter>();
+        GameObject model = GameObject.Find("State_Stage(Clone)").GetComponent<StageState>().loadedmodels[charIndex];
+        Highlighter highlighter = model.GetComponent<Highlighter>();
         if (highlighter == null)
         {
-            highlighter = gameObject.gameObject.AddComponent<Highlighter>();
+            highlighter = model.AddComponent<Highlighter>();
         }
         highlighter.ConstantOff();
-        GameObject gameObject2 = GameObject.Find("NewStageObjects(Clone)").GetComponent<NewStageStateObjects>().slots[SelectCharacter.lastSelectedWorldIndex].gameObject;
-        gameObject2.GetComponent<SelectCharacter>().racerName_male.color = Color.white;
-        gameObject2.GetComponent<SelectCharacter>().racerName_female.color = Color.white;
+        GameObject lastButton = GameObject.Find("NewStageObjects(Clone)").GetComponent<NewStageStateObjects>().slots[SelectCharacter.lastSelectedWorldIndex].gameObject;
+        lastButton.GetComponent<SelectCharacter>().racerName_male.color = Color.white;
+        lastButton.GetComponent<SelectCharacter>().racerName_female.color = Color.white;
     }
 
     private void SelectRacer(int charIndex, int worldIndex)
     {
-        GameObject gameObject = GameObject.Find("NewStageObjects(Clone)").GetComponent<NewStageStateObjects>().slots[worldIndex].gameObject;
-        gameObject.GetComponent<SelectCharacter>().racerName_male.color = Color.white;
-        gameObject.GetComponent<SelectCharacter>().racerName_female.color = Color.white;
+        GameObject button = GameObject.Find("NewStageObjects(Clone)").GetComponent<NewStageStateObjects>().slots[worldIndex].gameObject;
+        button.GetComponent<SelectCharacter>().racerName_male.color = Color.white;
+        button.GetComponent<SelectCharacter>().racerName_female.color = Color.white;
         if (SelectCharacter.selectedGenderIndex == 0)
         {
-            gameObject.GetComponent<SelectCharacter>().racerName_male.color = new Color(0.9647059f, 0.73333335f, 0.18431373f);
+            button.GetComponent<SelectCharacter>().racerName_male.color = new Color(0.9647059f, 0.73333335f, 0.18431373f);
         }
         else
         {
-            gameObject.GetComponent<SelectCharacter>().racerName_female.color = new Color(0.9647059f, 0.73333335f, 0.18431373f);
+            button.GetComponent<SelectCharacter>().racerName_female.color = new Color(0.9647059f, 0.73333335f, 0.18431373f);
         }
         // Spotlights follow selectedGender while the name colour follows selectedGenderIndex; for
         // worlds 1 and 3 these differ.
         this.spotLight[(int)this.selectedGender].SetActive(true);
         this.spotLight[1 - (int)this.selectedGender].SetActive(false);
-        GameObject gameObject2 = GameObject.Find("State_Stage(Clone)").GetComponent<StageState>().loadedmodels[charIndex];
-        Highlighter highlighter = gameObject2.GetComponent<Highlighter>();
+        GameObject model = GameObject.Find("State_Stage(Clone)").GetComponent<StageState>().loadedmodels[charIndex];
+        Highlighter highlighter = model.GetComponent<Highlighter>();
         if (highlighter == null)
         {
-            highlighter = gameObject2.gameObject.AddComponent<Highlighter>();
+            highlighter = model.AddComponent<Highlighter>();
         }
         highlighter.ConstantOn(new Color(0f, 0.8980392f, 1f, 1f));
     }
@@ -246,8 +246,7 @@ public class SelectCharacter : MyMonoBehaviour
     {
         // Hover sprites change only on buttons that are not the current world, so the selected
         // sprite is never overwritten.
-        bool flag = base.gameObject.tag == "Button";
-        if (flag)
+        if (base.gameObject.tag == "Button")
         {
             if (SelectCharacter.selectedWorldIndex != (int)this.selectedHomeworld)
             {
