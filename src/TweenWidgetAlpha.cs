@@ -42,16 +42,16 @@ public class TweenWidgetAlpha : MonoBehaviour
         float d = this.duration;
         for (int i = 0; i < base.transform.childCount; i++)
         {
-            GameObject gameObject = base.transform.GetChild(i).gameObject;
-            Vector3 localPosition = gameObject.transform.localPosition;
+            GameObject child = base.transform.GetChild(i).gameObject;
+            Vector3 localPosition = child.transform.localPosition;
             if (i != 0)
             {
-                gameObject.transform.localPosition = base.transform.GetChild(i - 1).localPosition;
+                child.transform.localPosition = base.transform.GetChild(i - 1).localPosition;
             }
             // Each child's time shrinks from the previous; e.g. duration 1 with two children gives
             // 0.9 for the first, then about 0.63 for the second.
             d = Mathf.Lerp(d * 0.9f, d * 0.5f, (float)i / base.transform.childCount);
-            iTween.MoveTo(gameObject, iTween.Hash(new object[]
+            iTween.MoveTo(child, iTween.Hash(new object[]
             {
                 "time", d,
                 "position", localPosition,
