@@ -146,7 +146,7 @@ public class StageState : GameState
     }
 
 	/// <summary>
-	/// Idle countdown; UpdateMe shown here does not call it, so this state never times out on its
+	/// Idle countdown; UpdateMe does not call it, so this state never times out on its
 	/// own.
 	/// </summary>
 	void CheckForInputAction()
