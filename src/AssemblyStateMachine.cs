@@ -111,9 +111,9 @@ public class AssemblyStateMachine : StateMachineBase{
     }
 	void Checkforgrab_Update () {
 
-        // The A key toggles between the arm camera and the drawn hand cursor, and only in VR mode;
+        // The A key toggles between the arm camera and the drawn hand cursor, and only in Test mode;
         // exactly one of the two is active at a time.
-        if (Input.GetKeyDown(KeyCode.A) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.VR)
+        if (Input.GetKeyDown(KeyCode.A) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.Test)
         {
             if (assemblyGameObjectList["ArmCamera"].activeSelf)
             {

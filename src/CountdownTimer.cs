@@ -38,11 +38,11 @@ public class CountdownTimer : MyMonoBehaviour
     public override void UpdateMe()
     {
 		// Testing functions
-        if (Input.GetKeyDown(KeyCode.T) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.DEVELOPMENT)
+        if (Input.GetKeyDown(KeyCode.T) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.Test)
         {
             isTimerOn = !isTimerOn;
         }
-        if (Input.GetKeyDown(KeyCode.E) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.DEVELOPMENT)
+        if (Input.GetKeyDown(KeyCode.E) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.Test)
         {
             timeRemaining = 0;
         }

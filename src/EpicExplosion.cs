@@ -191,7 +191,7 @@ public class EpicExplosion:MyMonoBehaviour {
 		}
 
 		//toggle the debug pause
-		if (Input.GetKeyDown(KeyCode.T) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.DEBUG) {
+		if (Input.GetKeyDown(KeyCode.T) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.Test) {
 			debugPaused = !debugPaused;
 		}
 		// The debug toggle only adds pause; it never clears a game pause.

@@ -10,10 +10,7 @@ public class GameController : Singleton<GameController>
 
 	public enum ReleaseMode
 	{
-		Live, Test,
-		RELEASE_MODE = Live,
-		DEBUG = Test, Debug = Test, DEBUG_MODE = Test, DEBUB_MODE = Test, DEV = Test, DEVELOPMENT = Test, Develop = Test,
-		prototype = Test, ADMIN = Test, VR = Test, FAIR_PLAY = Test, Release = Test
+		Live, Test
 	}
 
     public enum States

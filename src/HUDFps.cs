@@ -64,9 +64,9 @@ public class HUDFps : MonoBehaviour
             }
         }
 
-        // The F key toggles the counter only in ADMIN mode. Switching it off resets max, min and
+        // The F key toggles the counter only in Test mode. Switching it off resets max, min and
         // the average.
-        if (Input.GetKeyDown(KeyCode.F) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.ADMIN)
+        if (Input.GetKeyDown(KeyCode.F) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.Test)
         {
             if (fpsActive)
             {

@@ -98,8 +98,8 @@ public class InputController : Singleton<InputController> {
 
     public override void UpdateMe() {
         // The mouse takes over when RealSense is switched off, while the right button or Left Ctrl
-        // is held, or in FAIR_PLAY mode. In those frames no tracker is updated.
-        if (InputMode == InputModes.NO_REALSENSE || Input.GetMouseButton(1) || Input.GetKey(KeyCode.LeftControl) || GameController.Instance.Mode == GameController.ReleaseMode.FAIR_PLAY) {
+        // is held, or in Test mode. In those frames no tracker is updated.
+        if (InputMode == InputModes.NO_REALSENSE || Input.GetMouseButton(1) || Input.GetKey(KeyCode.LeftControl) || GameController.Instance.Mode == GameController.ReleaseMode.Test) {
             UpdateMouseInput();
         }
         else {

@@ -42,7 +42,7 @@ public class KillSwitchState : GameState
 	{
 		// Mode is forced to release here, so the debug number keys below only work if Mode is
 		// changed after this.
-		GameController.Instance.Mode = GameController.ReleaseMode.RELEASE_MODE;
+		GameController.Instance.Mode = GameController.ReleaseMode.Live;
 
 		networkController = NetworkController.Instance;
 
@@ -72,7 +72,7 @@ public class KillSwitchState : GameState
 			if (networkController.finishedCheck) {
 				// Priority order: a missing RealSense camera in release mode wins over the kill
 				// switch, which wins over a required update, then an optional one.
-				if (InputController.Instance.InputMode == InputController.InputModes.NO_REALSENSE && GameController.Instance.Mode == GameController.ReleaseMode.RELEASE_MODE)
+				if (InputController.Instance.InputMode == InputController.InputModes.NO_REALSENSE && GameController.Instance.Mode == GameController.ReleaseMode.Live)
 				{
 					currentstate = KillSwitchStateStates.NO_REALSENSE;
 				}
@@ -97,23 +97,23 @@ public class KillSwitchState : GameState
 				currentstate = KillSwitchStateStates.STILL_CHECKING;
 			}
 
-			if (Input.GetKey(KeyCode.Alpha1) && GameController.Instance.Mode == GameController.ReleaseMode.DEBUG_MODE) {
+			if (Input.GetKey(KeyCode.Alpha1) && GameController.Instance.Mode == GameController.ReleaseMode.Test) {
 				currentstate = KillSwitchStateStates.ALL_GOOD ;
 			}
 
-			if (Input.GetKey(KeyCode.Alpha2) && GameController.Instance.Mode == GameController.ReleaseMode.DEBUG_MODE) {
+			if (Input.GetKey(KeyCode.Alpha2) && GameController.Instance.Mode == GameController.ReleaseMode.Test) {
 				currentstate = KillSwitchStateStates.CAN_UPDATE ;
 			}
 
-			if (Input.GetKey(KeyCode.Alpha3) && GameController.Instance.Mode == GameController.ReleaseMode.DEBUG_MODE) {
+			if (Input.GetKey(KeyCode.Alpha3) && GameController.Instance.Mode == GameController.ReleaseMode.Test) {
 				currentstate = KillSwitchStateStates.HAVE_TO_UPDATE ;
 			}
 
-			if (Input.GetKey(KeyCode.Alpha4) && GameController.Instance.Mode == GameController.ReleaseMode.DEBUG_MODE) {
+			if (Input.GetKey(KeyCode.Alpha4) && GameController.Instance.Mode == GameController.ReleaseMode.Test) {
 				currentstate = KillSwitchStateStates.KILLED ;
 			}
 
-			if (Input.GetKey(KeyCode.Alpha5) && GameController.Instance.Mode == GameController.ReleaseMode.DEBUG_MODE) {
+			if (Input.GetKey(KeyCode.Alpha5) && GameController.Instance.Mode == GameController.ReleaseMode.Test) {
 				currentstate = KillSwitchStateStates.NO_REALSENSE ;
 			}
 

@@ -257,8 +257,8 @@ public class LoadingState : GameState {
             this.state = GameState.GameStateStates.STOPPED;
         }
 
-        // Develop mode only: releasing C deletes all PlayerPrefs.
-        if (Input.GetKeyUp(KeyCode.C) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.Develop)
+        // Test mode only: releasing C deletes all PlayerPrefs.
+        if (Input.GetKeyUp(KeyCode.C) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.Test)
         {
             PlayerPrefs.DeleteAll();
         }

@@ -32,12 +32,12 @@ public class OperatorAdjustContol : Singleton<OperatorAdjustContol>
     }
 
     /// <summary>
-    /// The O key toggles operator mode only in ADMIN release mode, and each toggle pauses or
+    /// The O key toggles operator mode only in Test mode, and each toggle pauses or
     /// unpauses game time to match.
     /// </summary>
     public override void UpdateMe()
     {
-        if (Input.GetKeyDown(KeyCode.O) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.ADMIN)
+        if (Input.GetKeyDown(KeyCode.O) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.Test)
         {
             IsOperating = !IsOperating;
             GameTime.Paused = IsOperating;

@@ -584,7 +584,7 @@ public class RaceState : GameState
                     }
                     Singleton<Analytics>.Instance.Messages.EnterMenuState(GameController.States.RACE, string.Empty, GameTime.Paused);
                 }
-                if (gameController.Mode == GameController.ReleaseMode.Debug)
+                if (gameController.Mode == GameController.ReleaseMode.Test)
                 {
                     RaceDebug();
                 }

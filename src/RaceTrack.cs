@@ -73,7 +73,7 @@ public class RaceTrack : Singleton<RaceTrack>
 		
 		//debug: make single objects stop
 
-		if(Input.GetKeyDown(KeyCode.D)&&Singleton<GameController>.Instance.Mode==GameController.ReleaseMode.DEBUG&&thingsToStopForDebgingwithD!=null&&thingsToStopForDebgingwithD.Length>0){
+		if(Input.GetKeyDown(KeyCode.D)&&Singleton<GameController>.Instance.Mode==GameController.ReleaseMode.Test&&thingsToStopForDebgingwithD!=null&&thingsToStopForDebgingwithD.Length>0){
 			//negate
 			if(thingsToStopForDebgingwithD[0].PersonalSpeed==0){
 				foreach(var raceTrackPosition in thingsToStopForDebgingwithD){

@@ -168,15 +168,15 @@ public class ShowroomState : GameState
     {
         stateObjects.RenderMe(sizeFactor);
 
-		// Prototype-only test keys: up adds 50000 coins, down removes 50000, clamped at 0 before
+		// Test-mode keys: up adds 50000 coins, down removes 50000, clamped at 0 before
 		// saving.
-		if (Input.GetKeyUp (KeyCode.UpArrow) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.prototype)
+		if (Input.GetKeyUp (KeyCode.UpArrow) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.Test)
 		{
 			Singleton<SaverLoader>.Instance.SelectedSlot.Studs += 50000;
 			Singleton<SaverLoader>.Instance.SelectedSlot.Save();
 			totalstuds.updateStuds(Singleton<SaverLoader>.Instance.SelectedSlot.Studs);
 		}
-		if (Input.GetKeyUp (KeyCode.DownArrow) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.prototype)
+		if (Input.GetKeyUp (KeyCode.DownArrow) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.Test)
 		{
 			Singleton<SaverLoader>.Instance.SelectedSlot.Studs -= 50000;
 			if(Singleton<SaverLoader>.Instance.SelectedSlot.Studs < 0)

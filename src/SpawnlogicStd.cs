@@ -105,20 +105,20 @@ public class SpawnlogicStd : MyMonoBehaviour
 
         // Debug-mode keys inject items ahead of this node's normal content, on every node the key
         // is held.
-        if (Input.GetKey(KeyCode.X) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.DEBUB_MODE)
+        if (Input.GetKey(KeyCode.X) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.Test)
         {
             furtherpath.Add(new waypoint(RaceTrackItemSpawner.Lanes.O__, 1, RaceTrackItemSpawner.Lanes.___, Obstacle.ObstacleType.STIFF, RaceTrackItem.ItemType.STUD));
             furtherpath.Add(new waypoint(RaceTrackItemSpawner.Lanes.___, 1, RaceTrackItemSpawner.Lanes.O__, Obstacle.ObstacleType.TOWARDS, RaceTrackItem.ItemType.OBSTACLE));
             cheatsound.Play();
         }
 
-        if (Input.GetKey(KeyCode.P) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.DEBUB_MODE)
+        if (Input.GetKey(KeyCode.P) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.Test)
         {
             furtherpath.Add(new waypoint(RaceTrackItemSpawner.Lanes.___, 1, RaceTrackItemSpawner.Lanes.___, Obstacle.ObstacleType.STIFF, RaceTrackItem.ItemType.PORTAL));
             cheatsound.Play();
         }
 
-        if (Input.GetKey(KeyCode.R) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.DEBUB_MODE)
+        if (Input.GetKey(KeyCode.R) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.Test)
         {
             furtherpath.Add(new waypoint(RaceTrackItemSpawner.Lanes.___, 1, RaceTrackItemSpawner.Lanes.___, Obstacle.ObstacleType.STIFF, RaceTrackItem.ItemType.RAMP));
             cheatsound.Play();

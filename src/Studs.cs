@@ -22,8 +22,8 @@ public class Studs : MyMonoBehaviour {
 
 	public override void UpdateMe() {
 
-		// The S key adds 10000 studs only while the mode is Release.
-		if (Input.GetKeyDown(KeyCode.S) && GameController.Instance.Mode == GameController.ReleaseMode.Release) {
+		// The S key adds 10000 studs only while the mode is Test.
+		if (Input.GetKeyDown(KeyCode.S) && GameController.Instance.Mode == GameController.ReleaseMode.Test) {
 			SaverLoader.Instance.SelectedSlot.Studs += 10000;
 			updateStuds(SaverLoader.Instance.SelectedSlot.Studs);
 		}

@@ -30,7 +30,7 @@ public class TutorialSprite : MyMonoBehaviour {
 	
 	public override void UpdateMe() {
 
-		if (Input.GetKeyDown(KeyCode.T) && GameController.Instance.Mode == GameController.ReleaseMode.Release) {
+		if (Input.GetKeyDown(KeyCode.T) && GameController.Instance.Mode == GameController.ReleaseMode.Test) {
 			StartTween();
 		}
 	}

@@ -118,7 +118,7 @@ public class WarehouseHovercraft : MyMonoBehaviour {
         }
 
         // Dev builds only.
-        if (Input.GetKeyDown(KeyCode.H) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.DEV)
+        if (Input.GetKeyDown(KeyCode.H) && Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.Test)
         {
 			if(SeeThroughSwitch != null)
             	SeeThroughSwitch();

@@ -173,7 +173,7 @@ public class WarehouseState : GameState
       }
 
       // Debug shortcut: keys 1 to 6 fit that many level-1 modules and go straight to the race.
-      if(Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.DEBUG)
+      if(Singleton<GameController>.Instance.Mode == GameController.ReleaseMode.Test)
       {
         if(Input.GetKeyDown (KeyCode.Alpha1))
         {

@@ -80,7 +80,7 @@ public class KioskTests
         Assert.Equal(GameController.States.DEMOVIDEO, run.State);
 
         // The operator view (O, in the operator's mode) holds the count where it was.
-        run = InStore(GameController.ReleaseMode.ADMIN).Do("wait 8", "key O", "wait 15");
+        run = InStore(GameController.ReleaseMode.Test).Do("wait 8", "key O", "wait 15");
         Assert.Equal(GameController.States.STAGEINSTORE, run.State);
         run.Do("key O", "wait 3.5");
         Assert.Equal(GameController.States.DEMOVIDEO, run.State);
