@@ -54,8 +54,7 @@ public class GameController : Singleton<GameController>
         {
             // Missing key reads as 0, so a fresh install reports false until something sets it to
             // true.
-            var isFirstRaceEver = PlayerPrefs.GetInt("__IsFirstRaceEver__", 0);
-            return isFirstRaceEver == 0 ? false : true;
+            return PlayerPrefs.GetInt("__IsFirstRaceEver__", 0) != 0;
         }
         set
         {

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using UnityEngine;
-
 
 /// <summary>
 /// Chooses one of four candidate head objects each frame and keeps it for a few frames after

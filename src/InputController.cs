@@ -85,7 +85,7 @@ public class InputController : Singleton<InputController> {
     public override void StartMe() {
         InputMode = InputModes.TRACKING;
         headInput = Instantiate(headInputPrefab) as HeadInput;
-        mimicInput = Instantiate(mimicInputPrefab) as MimicInput; ;
+        mimicInput = Instantiate(mimicInputPrefab) as MimicInput;
         blopInput = Instantiate(blopInputPrefab) as DepthInput;
 
         headInput.StartMe();
