@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class LanguageSwitcher : MonoBehaviour
 {
-    private bool locked = false;
+    private bool allUnlocked = false;
 	// Use this for initialization
 	private void Start () 
 	{
@@ -78,15 +78,15 @@ public class LanguageSwitcher : MonoBehaviour
     /// </summary>
     void Unlock()
     {
-        if (!locked)
+        if (!allUnlocked)
         {
-            locked = true;
+            allUnlocked = true;
             Singleton<CharacterManager>.Instance.SetAllCharactersStatus("true-true-true-true");
             Singleton<ModuleManager>.Instance.setAllHovercraftsStatus("true-true-true-true");
         }
         else
         {
-            locked = false;
+            allUnlocked = false;
             Singleton<CharacterManager>.Instance.SetAllCharactersStatus("true-false-false-false");
             Singleton<ModuleManager>.Instance.setAllHovercraftsStatus("true-false-false-false");
         }

@@ -128,7 +128,7 @@ public class LocalizationController : Singleton<LocalizationController>
     /// <summary>
     /// Same fallback chain as for strings, ending in null instead of an empty string.
     /// </summary>
-    public Texture2D getLocalizedTextur(int key)
+    public Texture2D getLocalizedTexture(int key)
     {
         try
         {

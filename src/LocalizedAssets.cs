@@ -33,7 +33,7 @@ public abstract class LocalizedAssets : MyMonoBehaviour
         return string.Empty;
     }
 
-    public Texture2D getLocalizedTextur(int key) {
+    public Texture2D getLocalizedTexture(int key) {
         try
         {
             return assets[(int)Singleton<LocalizationController>.Instance.language].Textures[key];
