@@ -19,7 +19,7 @@ public class AspectRatioManager : Singleton<AspectRatioManager>
 	public bool LandscapeModeOnly = true;
 	public static bool _landscapeModeOnly = true;
 	
-	public float CurretAspectRatio
+	public float CurrentAspectRatio
 	{
 		get 
 		{
@@ -77,7 +77,7 @@ public class AspectRatioManager : Singleton<AspectRatioManager>
 		targetAspectRatio = TargetAspectRatio;
 		// Compared against 1.77, slightly below 16:9, so a true 16:9 screen passes despite float
 		// rounding.
-		IsTargetAspectRatio = CurretAspectRatio >= 1.77f;
+		IsTargetAspectRatio = CurrentAspectRatio >= 1.77f;
 		if(!templateCam)
 		{
 			templateCam = gameObject.GetComponent(typeof(Camera)) as Camera;

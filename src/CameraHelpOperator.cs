@@ -87,7 +87,7 @@ public class CameraHelpOperator : MyMonoBehaviour
 		//Set the viewarea on the screen
 		int screenWidth = Singleton<AspectRatioManager>.Instance.screenWidth;
 		int screenHeight = Singleton<AspectRatioManager>.Instance.screenHeight;
-		float screenAspectRatio = Singleton<AspectRatioManager>.Instance.CurretAspectRatio;
+		float screenAspectRatio = Singleton<AspectRatioManager>.Instance.CurrentAspectRatio;
 	
 		// Operator view rectangle is chosen by screen ratio bands: 16:9 and wider, 16:10, 3:2,
 		// then narrower.

@@ -47,12 +47,12 @@ public class FollowGameObject : MyMonoBehaviour
 			// x and y stay where they are, and the target z keeps the gap measured in
 			// MovingToExit. Example: hovercraft at z 10 and follower at z 4 give a gap of 6. When
 			// the hovercraft reaches 30, the follower heads for 24.
-			Vector3 b = new Vector3(followerObject.position.x, followerObject.position.y, Target.position.z - zDistanceOffset);
+			Vector3 targetPosition = new Vector3(followerObject.position.x, followerObject.position.y, Target.position.z - zDistanceOffset);
 			// With useGameCamera nothing is moved here. Only the camera settings in MovingToExit
 			// change.
 			if (!useGameCamera)
 			{
-				followerObject.position = Vector3.SmoothDamp(followerObject.position, b, ref smoothVelocity, smoothTime);
+				followerObject.position = Vector3.SmoothDamp(followerObject.position, targetPosition, ref smoothVelocity, smoothTime);
 			}
 		}
 	}

@@ -192,8 +192,7 @@ public class MyUtilities : MonoBehaviour {
 		float t = Time.deltaTime / speed;
 		Vector3 v0 = (targetPosition - pastTargetPosition) / t;
 		Vector3 v1 = (pastPosition - pastTargetPosition) + v0;
-		Vector3 output = targetPosition - v0 + v1*Mathf.Exp(-t);
-		return output;
+		return targetPosition - v0 + v1*Mathf.Exp(-t);
 	}
 
 	/// <summary>
