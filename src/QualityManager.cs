@@ -52,15 +52,15 @@ public class QualityManager : Singleton<QualityManager>
     {
     }
 
-    public void SetQuality(ProcessorType procesorType)
+    public void SetQuality(ProcessorType processorType)
     {
         // The enum value is used directly as the quality level index, so the project must have at
         // least four quality levels in this same order.
-        QualitySettings.SetQualityLevel((int)procesorType);
+        QualitySettings.SetQualityLevel((int)processorType);
 
-        print(String.Format("Set qualtiy to {0}", QualitySettings.names[(int)procesorType]));
+        print(String.Format("Set qualtiy to {0}", QualitySettings.names[(int)processorType]));
 
-        switch (procesorType)
+        switch (processorType)
         {
             // Higher dividers give smaller crowds. NoneIntel and i3 share the lowest settings, and
             // i7 keeps the full count.

@@ -135,12 +135,12 @@ public class SoundManager : Singleton<SoundManager> {
     /// </summary>
     public IEnumerator Fade(AudioSource source, float currentVolume, float desiredVolume, float time, bool end)
     {
-        float volume = 0;
+        float progress = 0;
         float step = 1 / time;
         
-        while (volume <= 1)
+        while (progress <= 1)
         {
-            volume += step * Time.deltaTime;
+            progress += step * Time.deltaTime;
 
 
             // The source can be destroyed while the fade is running, for example when a scene
@@ -148,7 +148,7 @@ public class SoundManager : Singleton<SoundManager> {
             if (source == null)
                 break; 
 
-            source.volume = Mathf.Lerp(currentVolume, desiredVolume, volume);
+            source.volume = Mathf.Lerp(currentVolume, desiredVolume, progress);
             yield return new WaitForSeconds(step * Time.deltaTime);
         }
         if (end && source != null)
