@@ -29,6 +29,6 @@ public class Analytics : Singleton<Analytics>
     void OnApplicationQuit()
     {
         if (Messages != null)
-            Messages.AppStoped();
+            Messages.AppStopped();
     }
 }

@@ -113,7 +113,7 @@ public class AnalyticsMsgHolder
 		myGua.sendEventHit(InstallationKey, string.Format("{0} [{1}]", SessionKey, AppStartLabel), string.Format("OperatingSystem : {0} [{1}]", SystemInfo.operatingSystem, TimeStamp), -1);
 	}
 
-	public void AppStoped()
+	public void AppStopped()
 	{
 		DebugLog("AppStop");
 

@@ -78,7 +78,7 @@ public class RealSenseDebugger: Singleton<RealSenseDebugger> {
 
     #region output variables
     
-    string handsOuput;
+    string handsOutput;
     List<string> faceOutput;
 
     /// <summary>
@@ -266,13 +266,13 @@ public class RealSenseDebugger: Singleton<RealSenseDebugger> {
 			#region DEBUG INFO HUD
             //////// Debug Info
 			{
-				GUIStyle StickPointsSyle = new GUIStyle ();
-				StickPointsSyle.normal.textColor = Color.red;
+				GUIStyle debugInfoStyle = new GUIStyle ();
+				debugInfoStyle.normal.textColor = Color.red;
 				
-				GUI.Label(new Rect(20,Screen.height-20,100,20), "update FPS: :" + updateFPS, StickPointsSyle);
-				GUI.Label(new Rect(20,Screen.height-40,100,20), "min update FPS: :" + minUpdateFPS, StickPointsSyle);
-				GUI.Label(new Rect(20,Screen.height-60,100,20), "max update FPS: :" + maxUpdateFPS, StickPointsSyle);
-				GUI.Label(new Rect(20,Screen.height-80,100,20), "average update FPS: :" +fps, StickPointsSyle);
+				GUI.Label(new Rect(20,Screen.height-20,100,20), "update FPS: :" + updateFPS, debugInfoStyle);
+				GUI.Label(new Rect(20,Screen.height-40,100,20), "min update FPS: :" + minUpdateFPS, debugInfoStyle);
+				GUI.Label(new Rect(20,Screen.height-60,100,20), "max update FPS: :" + maxUpdateFPS, debugInfoStyle);
+				GUI.Label(new Rect(20,Screen.height-80,100,20), "average update FPS: :" +fps, debugInfoStyle);
 				
 			}
 			#endregion
