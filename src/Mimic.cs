@@ -37,7 +37,7 @@ public class Mimic : MyMonoBehaviour
             points[21], points[22], points[23], points[24], points[25], points[26], points[27], points[28] };
         #endregion
 
-        // Base Trasnform position at point zero
+        // Base Transform position at point zero
         this.gameObject.transform.position = Vector3.zero;
         
         distances = new List<float>();
@@ -51,18 +51,18 @@ public class Mimic : MyMonoBehaviour
 
     public void saveOriginalPointPosition()
     {
-        GameObject aux;
+        GameObject copy;
 
         // Copies the current pose into new child objects. These copies are not updated afterwards,
         // so they hold the pose as it was at this call, and later blends start from it.
         originalPoints = new GameObject[points.Length];
         int count = 0;
         foreach (GameObject p in points) {
-            aux = new GameObject (p.name);
-            aux.transform.parent = this.gameObject.transform;
-            aux.transform.position = p.transform.position;
-            aux.transform.rotation = p.transform.rotation;
-            originalPoints [count] = aux;
+            copy = new GameObject (p.name);
+            copy.transform.parent = this.gameObject.transform;
+            copy.transform.position = p.transform.position;
+            copy.transform.rotation = p.transform.rotation;
+            originalPoints [count] = copy;
             count++;
         }
     }

@@ -17,7 +17,7 @@ public class MimicEstimate : MonoBehaviour {
 	public Mimic normalMimic;
     // Possible mimic options based on user mimic
 	public Mimic[] mimics;
-    // Distances to chooce the closer mimic
+    // Distances to choose the closer mimic
 	private float[] mimicsDifferences;
 	// current mimic value
 	public Mimic currentBest;
@@ -53,7 +53,7 @@ public class MimicEstimate : MonoBehaviour {
 
 	void Update()
 	{
-		// Time for chooce the best mimic.
+		// Time for choose the best mimic.
 		timer -= Time.deltaTime;
 
 		if (timer > 0)

@@ -40,9 +40,9 @@ public class WorldInformation : MyMonoBehaviour {
 	/// Moves the clicked world under this panel so it shows above the overlay; its old parent is
 	/// kept for OnClose.
 	/// </summary>
-	void ShowWorldInfo(WorldSwitchListener currWorldSwitchListner){
+	void ShowWorldInfo(WorldSwitchListener worldSwitchListener){
 
-		currWorld = currWorldSwitchListner;
+		currWorld = worldSwitchListener;
 
 		backgroundOverlay.gameObject.SetActive(true);
 		worldInformation.gameObject.SetActive(true);
