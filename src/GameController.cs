@@ -10,10 +10,7 @@ public class GameController : Singleton<GameController>
 
 	public enum ReleaseMode
 	{
-		Live, Test,
-		RELEASE_MODE = Live,
-		DEBUG = Test, Debug = Test, DEBUG_MODE = Test, DEBUB_MODE = Test, DEV = Test, DEVELOPMENT = Test, Develop = Test,
-		prototype = Test, ADMIN = Test, VR = Test, FAIR_PLAY = Test, Release = Test
+		Live, Test
 	}
 
     public enum States
@@ -57,8 +54,7 @@ public class GameController : Singleton<GameController>
         {
             // Missing key reads as 0, so a fresh install reports false until something sets it to
             // true.
-            var isFirstRaceEver = PlayerPrefs.GetInt("__IsFirstRaceEver__", 0);
-            return isFirstRaceEver == 0 ? false : true;
+            return PlayerPrefs.GetInt("__IsFirstRaceEver__", 0) != 0;
         }
         set
         {
