@@ -39,7 +39,7 @@ public class BackAndContinueButton : MyMonoBehaviour
 			else if (GameController.Instance.CurrentState == GameController.States.SHOWROOM 
 				&& ModuleManager.Instance.allHovercraftStatus.worlds[SelectHoverboard.selectedHoverboardIndex] == true)
 			{
-				StartCoroutine(AcceptChasisAndContinue());
+				StartCoroutine(AcceptChassisAndContinue());
 			}
 		}
 		else if (this.gameObject.tag == "BackButton")
@@ -133,7 +133,7 @@ public class BackAndContinueButton : MyMonoBehaviour
 			}
 		}
 		
-		private IEnumerator AcceptChasisAndContinue()
+		private IEnumerator AcceptChassisAndContinue()
 	{
 		Debug.Log ("moving to warehouse");
 		
@@ -197,7 +197,7 @@ public class BackAndContinueButton : MyMonoBehaviour
 		/// <summary>
 		/// Starts a race through the wormhole state, which is told to rebuild the hovercraft.
 		/// </summary>
-		private IEnumerator AcceptChasisAndContinue_FirstTime()
+		private IEnumerator AcceptChassisAndContinue_FirstTime()
 	{
 		Debug.Log ("First race ever started");
 		Hovercraft.InitHovercraft();
