@@ -53,7 +53,7 @@ public class MimicEstimate : MonoBehaviour {
 
 	void Update()
 	{
-		// Time for choose the best mimic.
+		// Time to choose the best mimic.
 		timer -= Time.deltaTime;
 
 		if (timer > 0)
