@@ -36,12 +36,13 @@ public class RaceTests
 
     /// <summary>
     /// As the game starts afresh: a race that an earlier test left running ends as quitting it does (the next
-    /// starts at the home world), and the process-wide statistics and random numbers start over.
+    /// starts at the home world), and the process-wide statistics, spawn counters and random numbers start over.
     /// </summary>
     internal static void FreshStart()
     {
         UnityEngine.Object.FindObjectOfType<RaceState>()?.QuitReset();
         Statistics.ResetAll();
+        SpawnlogicStd.sincelastRamp = SpawnlogicStd.sincelastEnergyPack = SpawnlogicStd.traveledDistance = 0;
         UnityEngine.Random.seed = 0;
     }
 
