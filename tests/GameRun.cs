@@ -6,6 +6,8 @@ using RSUnityToolkit;
 using UnityEngine;
 using Xunit;
 
+// The tests run one at a time in one process, with the classes in no fixed order, so the game's static fields
+// carry over from one test to the next: a test that races starts through RaceTests.FreshStart.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public sealed class GameRun
